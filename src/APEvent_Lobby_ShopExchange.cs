@@ -1,0 +1,28 @@
+using System;
+using UnityEngine;
+
+
+
+/// <summary>
+/// Shop exchange screen; back goes to the shop with the cancel sound.
+/// </summary>
+internal class APEvent_Lobby_ShopExchange : APEvent_Lobby_ChildBase
+{
+	#region define
+
+	#endregion
+	
+	#region private function
+	
+	protected override Type backState()
+	{
+		SystemBase<AudioManager2>.Instance.ReqSE("se_Cancel");
+		return typeof(LLState_Lobby_Shop);
+	}
+	
+	#endregion
+	
+	#region event function
+
+	#endregion
+}

@@ -1,0 +1,3 @@
+using System.Security.Cryptography; 
+
+public delegate void AccessTokenCallback(bool success, AccessTokenResponse response); 

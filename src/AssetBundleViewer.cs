@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Screen with only inherited default behaviour.
+/// </summary>
+public class AssetBundleViewer : LocationDefault<AssetBundleViewer> {}

@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// Empty; it serves only as a type argument for the log upload loader.
+/// </summary>
+public class ClientLogNotification : ISetting
+{
+}

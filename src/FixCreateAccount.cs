@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Screen for fixing account creation; it only runs LoadJsons_FixCreateAccount.
+/// </summary>
+public class FixCreateAccount : LocationDefault<FixCreateAccount> {
+	private object _collection = null;
+	public override string AutoComponentName (){return null;}
+	
+	public override void setMessageTable(){
+		return;
+	}
+	
+	public override	void AutoComponentPreAction(){
+		base.AutoComponentPreAction();
+		// Shows an information message taken from the background frame's messages while this
+		// screen is active.
+		InformationController.setActive (Messages.get (LocationEntityBase<BackGroundFrame>.getInstance().transform));
+	}
+	
+	protected override ILoadStreamUserCollection<FixCreateAccount> getLSUserCollectionClass(){
+		return collection as ILoadStreamUserCollection<FixCreateAccount>;
+	}
+	
+	
+	/// <summary>
+	/// Created lazily once and bound to this object's gameObject.
+	/// </summary>
+	private object collection{
+		get {
+			if (_collection == null)
+				_collection = new LSUser_FixCreateAccount<FixCreateAccount>{
+					gameObject = this.gameObject
+				};
+			return _collection;
+		}
+	}
+}
+public class LSUser_FixCreateAccount<T> : ILoadStreamUserCollection<T> {
+	
+	public override System.Type[] List() {
+		return new System.Type[]{
+			typeof(LoadJsons_FixCreateAccount)
+		};
+	}
+}

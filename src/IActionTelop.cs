@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IActionTelop
+{
+	void Play(string name);
+}

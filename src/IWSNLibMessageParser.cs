@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IWSNLibMessageParser {
+	string serialize<TData>(TData data);
+	TData deserialize<TData>(string msg);
+}

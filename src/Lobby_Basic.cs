@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Common base for lobby screens; T is the concrete screen type passed on to LocationDefault.
+/// </summary>
+public abstract class Lobby_Basic<T>: LocationDefault<T>
+	where T:class
+	{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Gacha result screen that adds nothing to Lobby_Basic.
+/// </summary>
+public class Lobby_GachaResult : Lobby_Basic<Lobby_GachaResult> {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Screen that adds nothing to Lobby_Basic.
+/// </summary>
+public class Lobby_OtherFund : Lobby_Basic<Lobby_OtherFund> {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Help screen that adds nothing to Lobby_Basic.
+/// </summary>
+public class Lobby_OtherHelp : Lobby_Basic<Lobby_OtherHelp> {
+}

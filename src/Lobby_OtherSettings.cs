@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Settings screen that adds nothing to Lobby_Basic.
+/// </summary>
+public class Lobby_OtherSettings : Lobby_Basic<Lobby_OtherSettings> {
+}

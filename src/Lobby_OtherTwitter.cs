@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Twitter screen that adds nothing to Lobby_Basic.
+/// </summary>
+public class Lobby_OtherTwitter : Lobby_Basic<Lobby_OtherTwitter> {
+}

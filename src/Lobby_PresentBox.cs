@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Present box screen that adds nothing to Lobby_Basic.
+/// </summary>
+public class Lobby_PresentBox : Lobby_Basic<Lobby_PresentBox> {
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Placeholder screen; all behaviour comes from LocationDefault.
+/// </summary>
+public class MatchingLobby : LocationDefault<MatchingLobby>
+{
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using System;
+using Network.TCP;
+
+/// <summary>
+/// Has no fields, so the start reply carries no data this class reads.
+/// </summary>
+[System.Serializable]
+public class MatchingStartResult : ISetting
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Getter for evolution master rows.
+/// </summary>
+public class MstEvolutionGetter : ISettingGetter<MstEvolution>{
+}

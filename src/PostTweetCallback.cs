@@ -1,0 +1,3 @@
+using System.Security.Cryptography; 
+
+public delegate void PostTweetCallback(bool success, string text); 

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// This screen adds nothing of its own to LocationDefault.
+/// </summary>
+public class PurchaseConfirmAge : LocationDefault<PurchaseConfirmAge> {
+    
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members; everything comes from ISettingGetter of RankingScoreReward.
+/// </summary>
+public class RankingScoreRewardGetter : ISettingGetter<RankingScoreReward>{
+
+}

@@ -1,0 +1,3 @@
+using System.Security.Cryptography; 
+
+public delegate void RequestTokenCallback(bool success, RequestTokenResponse response); 

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Placeholder screen; all behaviour comes from LocationDefault.
+/// </summary>
+public class Takeover : LocationDefault<Takeover>
+{
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+using Loader = LoaderPacketData;
+
+using ActionsOfVALVORIA;
+
+/// <summary>
+/// VALVORIABg.
+/// 背景を描画する
+/// </summary>
+public class VALVORIABg : VALVORIADefault
+{
+	public VALVORIABg()
+		:base()
+	{
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+using Loader_ActionUnitValue = LoaderPacketData.APD;
+using ActionsOfVALVORIA;
+
+/// <summary>
+/// Loader with no behaviour beyond VALVORIADefault.
+/// </summary>
+public class VALVORIALibraryControll : VALVORIADefault
+{
+	public VALVORIALibraryControll()
+		:base()
+	{
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using ChrDefine;
+
+using Loader_ActionUnitValue = LoaderPacketData.APD;
+using ActionsOfVALVORIA;
+
+public class VALVORIAScreenFit : VALVORIADefault{
+	public VALVORIAScreenFit() : base (){}	
+	
+	public override void PostAction()
+	{
+		base.PostAction();
+
+		// Adds screen fitting after the base setup has created the object.
+		newpref.AddComponent<NGUIUtil_FitScreen>();
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace com.norrobex.framework.logic.shop {
+	public interface IShopListView  {
+		void ExecBuyItem(ShopProductData shopItemData);
+	}
+}

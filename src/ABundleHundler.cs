@@ -557,7 +557,7 @@ public class ABundleHundler
 		{
 			result = 2;
 		}
-		else if (checksetting_LoadType == IAssetBundleReloadSetting.loadType.Loop)
+		else if (checksetting_LoadType == IAssetBundleReloadSetting.loadType.AllReloadAsset)
 		{
 			if (isNewOrUpdateAsset()) result = 3;
 		}

@@ -59,7 +59,7 @@ public class APEvent_Takeover : AttachPrefabEvent_Base
 		// Both inputs must have been attached first, or the dictionary lookup throws.
 		var uid = objectList[objectType.uid].GetComponentInChildren<UIInput>().value;
 		var code = objectList[objectType.code].GetComponentInChildren<UIInput>().value;
-		var texts = Messages.get(LocationEntityBase<BackGroundFrame>.getInstance().transform, uid, code).Split(',');
+		var texts = Messages.get(LocationEntityBase<BackGroundFrame>.getInstance().transform, "APEvent_Takeover.ExecuteTakeover", uid, code).Split(',');
 		DialogController.setActive(texts);
 		System.Action callback = () =>
 		{

@@ -98,5 +98,10 @@ public class ApiTarget
 		GetSerialCodeList,
 		GetSerialCodeHistoryList,
 		GetTitleBannerInfoData,
+		GetGetRanking,
+		GetMyRankingInfo,
+		GetRankingList,
+		GetActiveGachaEndDate,
+		GetActiveEventTerm,
 	}
 }

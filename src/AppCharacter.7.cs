@@ -1026,7 +1026,6 @@ public partial class AppCharacter : MonoBehaviour {
 
 	public delegate void MoveProcDelegate(ref  Vector3 vMove);
 	public delegate void AIProcDelegate();
-	private delegate void TriggerProcDelegate();
 	private delegate void ConditionProcDelegate();
 	private delegate void AttackProcDelegate();
 	

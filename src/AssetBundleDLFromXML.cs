@@ -40,7 +40,7 @@ public class AssetBundleDLFromXML : MonoBehaviour {
             return SaveGameList<ABSettingFormat, ABSettingSaveJsonData>.read ();
         }
         set { 
-            if (LoadAssetBundle.usingCreateFromType != LoadAssetBundle.UsingType.HTTP_LOADING) {
+            if (LoadAssetBundle.usingCreateFromType != LoadAssetBundle.CreateFrom.WWW) {
                 SaveGameList<ABSettingFormat, ABSettingSaveJsonData>.store (value);
             }
         }
@@ -102,7 +102,7 @@ public class AssetBundleDLFromXML : MonoBehaviour {
 
 
     public void LoadXml(bool fromServer, string category, Action setListLoaded, Action setListMissing){
-        var type = fromServer ? LoaderSetting.pathType.AssetBundle : LoaderSetting.pathType.AssetBundle_Local;
+        var type = fromServer ? LoaderSetting.pathType.AssetBundleList_Of_WWW : LoaderSetting.pathType.AssetBundleList_Of_Local;
         var filename = LoaderSetting_Method.getApiPath (category, type, null);
         assetBundleListSetting = new AssetBundleListSetting ();
         assetBundleListSetting.filename = filename;

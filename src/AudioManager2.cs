@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Runtime.Remoting.Channels;
 using System.Collections.Generic;
 using System.Linq;
 using System;
@@ -457,7 +456,7 @@ public class AudioManager2 : SystemBase<AudioManager2>
         }
     }
 
-    public void ReqBGM (string name,bool isLoop,string intro = null,string bundle = null) {
+    public void ReqBGM (string name,bool isLoop = true,string intro = null,string bundle = null) {
 
         if(forceNoRequest){
             return ;

@@ -140,7 +140,7 @@ public class BackGroundFrame : LocationDefault<BackGroundFrame>
         // fresh from the local copy.
         AssetBundleCacheIO.ClearNow ();
         IAssetBundleDL<AssetBundlePreLoading>.ReloadLocal (() => {
-            StartCoroutine (new FactoryPrefabFromAssetBundle ().loadAsync (asset_preload));
+            StartCoroutine (new FactoryPrefabFromAssetBundle ().loadAsync (asset_preload, null));
             Debug.Log ("AssetBundlePreLoading. ReloadLocal. ok");
         }, null);
         base.AutoComponentPreAction ();

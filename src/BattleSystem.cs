@@ -788,8 +788,6 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 	#region Item
 
 
-	private List<AppCharacter> mItemList = new List<AppCharacter>();
-	private List<AppCharacter> mUseItemList = new List<AppCharacter>();	// 拾ったアイテムすべて
 	private AppCharacter mUseItem = null;		// アクティブアイテム
 	private int mUseItemIdx = 0;
 	/// <summary>

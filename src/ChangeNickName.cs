@@ -69,7 +69,7 @@ public class LoadJsons_ChangeNickName : ILoadJsonUserNlib<JsonData_ChangeNickNam
 			
         }catch(Exception e)
         {
-            UnityEngine.Debug.LogError("{0}", e);
+            UnityEngine.Debug.LogErrorFormat("{0}", e);
         }
 	}
 	/// <summary>

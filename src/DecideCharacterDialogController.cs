@@ -61,9 +61,9 @@ public class DecideCharacterDialogController : MonoBehaviour
 			CharacterSelectDialogController.getInstance().gameObject.SetActive(false);
 			
 			Account.SetDecideCharID(mInstance.mInventoryID);
-			// The tutorial step is advanced only from WAKE_UP, so pressing yes again does not skip
+			// The tutorial step is advanced only from its first step (NONE), so pressing yes again does not skip
 			// a step.
-			if(Account.getTutorial.Step == LocationNode<Account>.Tutorial.eSTEP.WAKE_UP)
+			if(Account.getTutorial.Step == (int)Account.eTutorialStep.NONE)
 			{
 				Account.AddTutorialStep();
 			}

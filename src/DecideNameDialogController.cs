@@ -88,7 +88,7 @@ public class DecideNameDialogController : MonoBehaviour
 
 		// When the account is already at the draw-ready tutorial step, naming is skipped: the
 		// dialog hides itself and hands the tutorial window to the draw tutorial.
-		if( Account.getTutorial.Step == (int)Account.eTutorialStep.GASHA_READY && GachaTutorial.getInstance() != null ){
+		if( Account.getTutorial.Step == (int)Account.eTutorialStep.GASHA && GachaTutorial.getInstance() != null ){
 			mInstance.gameObject.SetActive( false );
 			GachaTutorial.getInstance().StartGachaMenu( tutorial );
 		}

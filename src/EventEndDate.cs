@@ -44,15 +44,15 @@ public class LoadJsons_EventEndDate : ILoadJsonUserNlib<JsonData_EventEndDate,Ev
 	/// JsonDataの拡張パラメーターのセットを行う<br/>
 	/// 同ファイルで宣言されているclassを参考に適切にジェネリックを使用してください
 	/// </summary>
-	protected override void  setParamExtensionParseBefore(ref JsonData val)
+	protected override void  setParamExtensionParseBefore<Tresult>(ref Tresult val)
 	{
-		JsonData data = val;
+		JsonData data = val as JsonData;
 		
 		// The server's null placeholder is turned into a real null before parsing.
 		if(data["endDate"].ToString()==LoaderSetting_Method.JSON_NULL_PARAM)
 			data["endDate"] = null;
 		
-		val = data;
+		val = data as Tresult;
 	}
 	//データのセット
 	protected override void setParamExtension(ref ISetting val)

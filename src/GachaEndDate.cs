@@ -44,16 +44,16 @@ public class LoadJsons_GachaEndDate : ILoadJsonUserNlib<JsonData_GachaEndDate,Ga
 	/// JsonDataの拡張パラメーターのセットを行う<br/>
 	/// 同ファイルで宣言されているclassを参考に適切にジェネリックを使用してください
 	/// </summary>
-	protected override void  setParamExtensionParseBefore(ref JsonData val)
+	protected override void  setParamExtensionParseBefore<Tresult>(ref Tresult val)
 	{
-		JsonData data = val;
+		JsonData data = val as JsonData;
 
 		// The server marks "no active gacha" with a placeholder string, which is replaced by null
 		// so that parsing gives a null endDate.
 		if(data["endDate"].ToString()==LoaderSetting_Method.JSON_NULL_PARAM)
 			data["endDate"] = null;
 		
-		val = data;
+		val = data as Tresult;
 	}
 	//データのセット
 	protected override void setParamExtension(ref ISetting val)

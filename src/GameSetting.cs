@@ -55,7 +55,7 @@ public class LoadJsons_GameSetting : ILoadJsonUserNlib<JsonData_GameSetting, Gam
         }
         catch (Exception e)
         {
-            UnityEngine.Debug.LogError("{0}", e);
+            UnityEngine.Debug.LogErrorFormat("{0}", e);
         }
     }
 }

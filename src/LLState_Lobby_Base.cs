@@ -27,13 +27,19 @@ public abstract class LLState_Lobby_Base<T> : LLState_Base<T> where T : Location
 		{
 			startAction( () => 
 			{
-				if(startup_setactive){
+				// A screen loaded on demand shows itself when the lobby is still moving to it.
+				if(startup_setactive || isCurrentChildState()){
 					callActive();
 				}else{
 					callNonActive();
 				}
 			});
 		};
+	}
+
+	private bool isCurrentChildState(){
+		var t = LLState_Base<Lobby>.currentChildState;
+		return t == GetType() || System.Array.Exists(subStateArray(), c => c.GetType() == t);
 	}
 
 	public override void Close(){

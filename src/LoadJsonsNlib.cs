@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
 using System;
+using LoadRecoverActions2;
 
 using obj = System.Object;
 

@@ -70,12 +70,12 @@ public class LoadJsons_GetMyRankingInfo : ILoadJsonUserNlib<JsonData_MyRankingIn
 		switch (status) 
 		{
 			case (int)DataStatus.NO_RANKING_INFO:
-				// Lobby_Achievement must exist, because its transform locates the message text.
-				message = Messages.get(LocationEntityBase<Lobby_Achievement>.getInstance().transform, "Ranking.NoRankingInfo").Split(',');
+				// Lobby_Ranking must exist, because its transform locates the message text.
+				message = Messages.get(LocationEntityBase<Lobby_Ranking>.getInstance().transform, "Ranking.NoRankingInfo").Split(',');
 				break;
 
 			case (int)DataStatus.NO_RANKING_DETAIL_INFO:
-				message = Messages.get(LocationEntityBase<Lobby_Achievement>.getInstance().transform, "Ranking.NoRankingDetailInfo").Split(',');
+				message = Messages.get(LocationEntityBase<Lobby_Ranking>.getInstance().transform, "Ranking.NoRankingDetailInfo").Split(',');
 				break;
 		}
 		
@@ -108,11 +108,11 @@ public class LoadJsons_GetMyRankingInfo : ILoadJsonUserNlib<JsonData_MyRankingIn
 	}
 
 	// 通信直後のJsonDataに値を設定する
-	protected override void  setParamExtensionParseBefore(ref JsonData val)
+	protected override void  setParamExtensionParseBefore<Tresult>(ref Tresult val)
 	{
 		// Passes the JSON through unchanged.
-		JsonData data = val;
-		val = data;
+		JsonData data = val as JsonData;
+		val = data as Tresult;
 	}
 	#endregion
 };

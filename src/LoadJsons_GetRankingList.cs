@@ -97,11 +97,11 @@ public class LoadJsons_GetRankingList : ILoadJsonUserNlib<JsonData_RankingList, 
         switch ( status )
         {
             case (int)DataStatus.NO_RANKING_INFO:
-                data = Messages.get(LocationEntityBase<Lobby_Achievement>.getInstance().transform, "Ranking.NoRankingInfo");
+                data = Messages.get(LocationEntityBase<Lobby_Ranking>.getInstance().transform, "Ranking.NoRankingInfo");
                 break;
 
             case (int)DataStatus.NO_RANKING_DETAIL_INFO:
-				data = Messages.get(LocationEntityBase<Lobby_Achievement>.getInstance().transform, "Ranking.NoRankingDetailInfo");
+				data = Messages.get(LocationEntityBase<Lobby_Ranking>.getInstance().transform, "Ranking.NoRankingDetailInfo");
                 break;
         }
 
@@ -142,7 +142,7 @@ public class LoadJsons_GetRankingList : ILoadJsonUserNlib<JsonData_RankingList, 
     /// パーサ前のセッター拡張
     /// </summary>
     /// <param name="result"> Result </param>
-    protected override void setParamExtensionParseBefore(ref JsonData result)
+    protected override void setParamExtensionParseBefore<Tresult>(ref Tresult result)
     {
     }
 }

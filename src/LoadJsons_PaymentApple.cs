@@ -36,6 +36,7 @@ public class LoadJsons_PaymentApple : LoadJsons_PaymentBase {
 	}
 
 	public override void OnDataStatus(int status) {
+        base.OnDataStatus(status);
         string message = null;
         // Any int casts to status0. Codes not listed here, such as 0 or 50012, show the default
         // message.

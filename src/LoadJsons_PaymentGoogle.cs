@@ -33,6 +33,7 @@ public class LoadJsons_PaymentGoogle : LoadJsons_PaymentBase {
     }
 
 	public override void OnDataStatus(int status) {
+        base.OnDataStatus(status);
         string message = null;
         // Unlisted codes show the default message. This includes 50010 and 50011, which the Apple
         // class maps.

@@ -10,6 +10,7 @@ public class LoadJsons_ReceiptPresent : ILoadJsonUserNlib<JsonData_ReceiptPresen
 {
     public enum DataStatus
     {
+        undefined = 0,
         no_present = 140001,
         //受取成功
         received_present = 140002,

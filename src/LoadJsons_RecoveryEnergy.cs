@@ -38,9 +38,9 @@ public class LoadJsons_RecoveryEnergy : ILoadJsonUserNlib<JsonData_RecoveryEnerg
     public override void OnLoad()
     {
         base.OnLoad();
-        // onFinish must be assigned before loading completes, or this throws; result may be null
-        // if the returned value was not a RecoveryEnergy.
-        onFinish(result);
+        // callAPI<T> sets no onFinish, so it is optional; result may be null if the returned value
+        // was not a RecoveryEnergy.
+        if (onFinish != null) onFinish(result);
     }
     
     /// <summary>

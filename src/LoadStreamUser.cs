@@ -5,6 +5,7 @@ using System.Linq;
 using System.Xml.Linq;
 using UnityEngine;
 using WebSocketSharp;
+using LoadRecoverActions2;
 
 public abstract class ILoadStreamUser : MonoBehaviour
 {
@@ -28,7 +29,7 @@ public abstract class ILoadStreamUser : MonoBehaviour
 	public LoginCheckparams response_container = new LoginCheckparams();
 	
 	// Starts the data acquisition
-	public abstract void	Load();
+	public virtual void	Load(){}
 	
 	// Fast loads are queued ahead of the others
 	public virtual bool isFastLoad(){ return false;	}
@@ -290,7 +291,7 @@ public class LoadStreamPolling
 			}
 		}; }
 
-	public static void Create<T>(T user, float interval) where T : ILoadStreamUser{
+	public static void Create<T>(T user, float interval = 0) where T : ILoadStreamUser{
 		Debug.Log ("polling next access... {0}, {1} seconds\nuri :: {2}", typeof(T), interval, LoadUri.getUriName(user.transform));
 		// The retry action is queued to run after interval seconds.
 		QueboxCollection.Que.Add(new QueEntity_Default(getAction(user)), interval, true);

@@ -207,16 +207,16 @@ public class LoaderSetting : LoaderSetting_Method
 	public static LoaderSetting		instance;
 
 	/// <summary> KTIDにBNG端末情報を含める </summary>
-	public bool USE_GARRIREX_KTID = false;
+	public bool USE_GARRIREX_IXDARIO = false;
 
 	/// <summary> KTIDのエラー復帰を自動で行うかどうかの設定 </summary>
 	public bool USE_ACCOUNT_MEMORY = false;
 
 	/// <summary> 闇招魂等で使っているアカウントメモリとは別に処理する </summary>
-	public bool USE_KTID_CUSTOM_BACKUP_ID = false;
+	public bool USE_IXDARIO_CUSTOM_BACKUP_ID = false;
 
 	/// <summary> バックアップIDの内容 </summary>
-	public string KTID_CUSTOM_BACKUP_ID = "01234567890123456789";
+	public string IXDARIO_CUSTOM_BACKUP_ID = "01234567890123456789";
 
 	//--------------------------------------------------------------------------------
 	/// <summary>バージョン表示</summary>
@@ -1025,7 +1025,8 @@ public class Setting_AssetBundleFilename
 	public string menuicon_asset		= "MenuIcon";
 	public string resultboss_atlas	= "ResultBoss_Atlas";
 	public string item_asset		    = "Item_Asset";
-	/// <summary>ロビーコモンアトラスや共通UIプレハブ</summary>public string ui_lobby_cmn_asset		= "UI_LobbyCmn";
+	/// <summary>ロビーコモンアトラスや共通UIプレハブ</summary>
+	public string ui_lobby_cmn_asset		= "UI_LobbyCmn";
 	public string ui_lobby_collection_asset	= "UI_LobbyCollection";
 	/// <summary>
 	/// The ui_lobby fields, bg_asset, shadow and banner fields, and the story and battle bgm fields
@@ -1046,25 +1047,36 @@ public class Setting_AssetBundleFilename
 	public string sound_asset_se		= "SE_Default";
 	public string sound_asset_bgm		= "BGM_Default";
 	public string sound_asset_voice	= "Voice_Default";
-	/// <summary>デフォルトで再生するSE</summary>public string sound_asset_se_defaultclip	= "SE_itemwav";
+	/// <summary>デフォルトで再生するSE</summary>
+	public string sound_asset_se_defaultclip	= "SE_itemwav";
 	public string shadow_asset		= "Effect_Default";
 	/// <summary>
 	/// shadow_prefab names a prefab, not a bundle. It pairs with shadow_asset, whose default
 	/// "Effect_Default" matches effect_asset.
 	/// </summary>
 	public string shadow_prefab		= "eff_cm_0900_00";
-	/// <summary>クエスト関連の画面で使われているアトラスなどのアセット（ロビーのクエストを受注する等）</summary>public string ui_quest_asset		= "UI_Quest";
-	/// <summary>ミッションバナーでバナーのアトラスなどのアセット</summary>public string banner_asset	= "BannerIcon";
-	/// <summary>ミッションバナーでタイトルのアトラスなどのアセット</summary>public string banner_title_asset	= "BannerIcon_Title";
-	/// <summary>クエストインゲーム時に使われるリソースのアセット(GPU負荷軽減・不使用アトラス等)</summary>public string quest_asset		= "Quest_Default";
+	/// <summary>クエスト関連の画面で使われているアトラスなどのアセット（ロビーのクエストを受注する等）</summary>
+	public string ui_quest_asset		= "UI_Quest";
+	/// <summary>ミッションバナーでバナーのアトラスなどのアセット</summary>
+	public string banner_asset	= "BannerIcon";
+	/// <summary>ミッションバナーでタイトルのアトラスなどのアセット</summary>
+	public string banner_title_asset	= "BannerIcon_Title";
+	/// <summary>クエストインゲーム時に使われるリソースのアセット(GPU負荷軽減・不使用アトラス等)</summary>
+	public string quest_asset		= "Quest_Default";
 	public string sound_asset_bgm_story	= "BGM_Story";
 	public string sound_asset_bgm_battle	= "BGM_Battle";
-	/// <summary> 動画音声(バトル) </summary>public string voice_koro_battle_asset	= "Voice_Koro_Battle";
-	/// <summary> 動画音声(メニューや会話) </summary>public string voice_koro_system_asset	= "Voice_Koro_System";
-	/// <summary> 動画音声(バトル) </summary>public string voice_karasuma_battle_asset	= "Voice_Karasuma_Battle";
-	/// <summary> 動画音声(メニューや会話) </summary>public string voice_karasuma_system_asset	= "Voice_Karasuma_System";
-	/// <summary> 動画音声(バトル) </summary>public string voice_bitch_battle_asset = "Voice_Bitch_Battle";
-	/// <summary> 動画音声(メニューや会話) </summary>public string voice_bitch_system_asset = "Voice_Bitch_System";
+	/// <summary> 動画音声(バトル) </summary>
+	public string voice_koro_battle_asset	= "Voice_Koro_Battle";
+	/// <summary> 動画音声(メニューや会話) </summary>
+	public string voice_koro_system_asset	= "Voice_Koro_System";
+	/// <summary> 動画音声(バトル) </summary>
+	public string voice_karasuma_battle_asset	= "Voice_Karasuma_Battle";
+	/// <summary> 動画音声(メニューや会話) </summary>
+	public string voice_karasuma_system_asset	= "Voice_Karasuma_System";
+	/// <summary> 動画音声(バトル) </summary>
+	public string voice_bitch_battle_asset = "Voice_Bitch_Battle";
+	/// <summary> 動画音声(メニューや会話) </summary>
+	public string voice_bitch_system_asset = "Voice_Bitch_System";
 };
 
 

@@ -25,7 +25,7 @@ public abstract class ILocationLoaderOnState
 }
 
 public abstract class LLState_Base<T>
-	: ILocationLoaderOnState
+	: ILocationLoaderOnStateCallable
 		where T : LocationEntityBase<T>
 {
 	public static Type currentChildState {get;protected set;}
@@ -81,6 +81,16 @@ public abstract class LLState_Base<T>
 			return false;
 		}
 		return this.location_instance.activeSelf;
+	}
+	/// <summary>
+	/// A plain state has no sub-states; the lobby states override these.
+	/// </summary>
+	public override ILocationLoaderOnState[] subStateArray()
+	{
+		return new ILocationLoaderOnState[]{};
+	}
+	public override void changeSubState(Type t)
+	{
 	}
 	public override void OnBackButton()
 	{

@@ -6,14 +6,27 @@ public class Messages: Singleton<Messages>{
 	private static readonly string COMMON = "BackGroundFrame";
 	private Dictionary<string, ILanguage> message_tables = new Dictionary<string, ILanguage>();
 
-	public static string get(Transform current_location_transform, object[] args)
+	/// <summary>
+	/// The caller's message ("Class.Method"), with any arguments filling {0}, {1}...; with none
+	/// the text is returned as it is.
+	/// </summary>
+	public static string get(Transform current_location_transform, params object[] args)
 	{
-		return string.Format(get_from_frame_index(current_location_transform, 1), args);
+		string text = get_from_frame_index(current_location_transform, 1);
+		return args.Length == 0 ? text : string.Format(text, args);
 	}
 
 	public static string get(Transform current_location_transform, object arg)
 	{
-		return get(current_location_transform, new object[]{arg});
+		return string.Format(get_from_frame_index(current_location_transform, 1), arg);
+	}
+
+	/// <summary>
+	/// The message with this key, as it is.
+	/// </summary>
+	public static string get(Transform current_location_transform, string index)
+	{
+		return get_from_index_name(current_location_transform, index);
 	}
 
 	/// <summary>
@@ -24,7 +37,7 @@ public class Messages: Singleton<Messages>{
 		return string.Format(get_from_frame_index(current_location_transform, index+1), args);
 	}
 
-	public static string get(Transform current_location_transform, string index, object[] args)
+	public static string get(Transform current_location_transform, string index, params object[] args)
 	{
 		return string.Format(get_from_index_name(current_location_transform, index), args);
 	}

@@ -43,7 +43,7 @@ public class RankingListBoxItem : UIControllBase
 		UISprite obj = this.getWidget<UISprite>( "icon_item" );
 		if( obj )
 		{
-			MstMonster mm = MstMonster.table( index.ToString() );
+			MstMonster mm = ISettingGetter<LitJson.JsonData, MstMonster>.table( index.ToString() );
 
 			obj.atlas = SystemBase<IconResManager>.Instance.GetChrAtlas(int.Parse(mm.index));
 			obj.spriteName = mm.image;

@@ -94,6 +94,31 @@ public class SaveGame
 	}
 
 	/// <summary>
+	/// Reads what Store wrote for the type, from the memory cache when it holds it; null when
+	/// nothing was saved.
+	/// </summary>
+	public T Read<T>() where T : class
+	{
+		if(cache.ContainsKey(typeof(T)))
+		{
+			return cache[typeof(T)] as T;
+		}
+		T myData;
+		lock(serializer)
+		{
+			string text = serializer.readSaveData (getPath(save_key_name,typeof(T)));
+			if(text == null)
+			{
+				return null;
+			}
+			var ecc = serializer.Deserialize<EncryptEcc> (StringToByte(text));
+			myData = serializer.Deserialize<T> (ecc.decode(ecc.data));
+		}
+		cache[typeof(T)] = myData;
+		return myData;
+	}
+
+	/// <summary>
 	/// NLibなどの外部ベースの場合、この処理で、データの削除ができません。
 	/// </summary>
 	/// <typeparam name="T">The 1st type parameter.</typeparam>

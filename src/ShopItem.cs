@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using com.norrobex.framework.logic.shop;
 
 public class ShopItem : ScrollViewItemBase
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using com.norrobex.framework.logic.shop;
 
 public abstract class ShopListBase<T> : ScrollViewBase, IShopListView where T : ShopItem
 {

@@ -13,7 +13,7 @@ public class StringEncryption {
 		EncryptEcc ec = new EncryptEcc ();
 		ec.enc_key = keyName;
 		// The key name is the cipher key, so decode must be given the same keyName.
-		ec.data = ec.encode( UTF8Encoding.UTF8.GetBytes(data),true );
+		ec.data = ec.encode( UTF8Encoding.UTF8.GetBytes(data) );
 		// Base64 makes the cipher bytes safe to store as text.
 		return System.Convert.ToBase64String( ec.data);
 	}
@@ -25,7 +25,7 @@ public class StringEncryption {
 
 		EncryptEcc ec = new EncryptEcc ();
 		ec.enc_key = keyName;
-		ec.data = ec.decode( System.Convert.FromBase64String(data) ,true);
+		ec.data = ec.decode( System.Convert.FromBase64String(data) );
 		// The bytes are UTF-8, matching encode.
 		return new System.Text.UTF8Encoding ().GetString (ec.data);
 	}

@@ -1,0 +1,88 @@
+using UnityEngine;
+using System;
+using System.Linq;
+
+/// <summary>
+/// The lobby: loads the Lobby location (header, footer, information panel) and hosts the lobby
+/// screens as additive states of the background frame. Home opens with the lobby; the other
+/// screens are loaded the first time they are chosen and are then shown and hidden.
+/// </summary>
+public class LLState_Lobby : LLState_Base<Lobby>
+{
+	private ILocationLoaderOnState[] states = new ILocationLoaderOnState[]{
+		new LLState_Lobby_Home(true),
+		new LLState_Lobby_Monster(),
+		new LLState_Lobby_QuestMode(),
+		new LLState_Lobby_Dungeon(),
+		new LLState_Lobby_Coop(),
+		new LLState_Lobby_Shop(),
+		new LLState_Lobby_Gasha(),
+		new LLState_Lobby_Friend(),
+		new LLState_Lobby_Other(),
+		new LLState_Lobby_PresentBox(),
+		new LLState_Lobby_Achievement(),
+		new LLState_Lobby_MissionList(),
+		new LLState_Lobby_Anime(),
+	};
+
+	public override void Execute()
+	{
+		base.Execute();
+		// The screen marked at construction (Home) is the one the lobby starts on.
+		APEvent_Lobby_ChildBase.now_state = currentChildState.ToString();
+		BackGroundFrame.additive_state = states[0];
+	}
+
+	public override ILocationLoaderOnState[] subStateArray()
+	{
+		return states;
+	}
+
+	/// <summary>
+	/// Shows the lobby screen t, or the screen whose sub-states hold t, and hides the others. A
+	/// screen not loaded yet is loaded and shows itself once ready; a parent not loaded yet is left
+	/// to APEvent_Lobby_ChildBase.changeState, which opens it first.
+	/// </summary>
+	public override void changeSubState(Type t)
+	{
+		currentChildState = t;
+		var frame = LocationEntityBase<BackGroundFrame>.getInstance();
+		foreach(var state in states){
+			bool inside = frame.getAdditionStateInstance(state.GetType()) != null;
+			if(state.GetType() == t){
+				if(inside){
+					state.callActive();
+				}else{
+					BackGroundFrame.additive_state = state;
+				}
+			}else if(state.subStateArray().Any(c => c.GetType() == t)){
+				if(inside && !state.isActive()){
+					state.callActive();
+				}
+			}else if(inside && state.isActive()){
+				state.callNonActive();
+			}
+		}
+	}
+
+	/// <summary>
+	/// True once the Lobby location and every lobby screen added to the frame have finished
+	/// loading, and no added screen is still waiting to be loaded.
+	/// </summary>
+	public static bool isProgressFinishAll()
+	{
+		var frame = LocationEntityBase<BackGroundFrame>.getInstance();
+		if(frame == null) return false;
+		var lobby = frame.getStateInstance<LLState_Lobby>();
+		if(lobby == null || lobby.location_hundler == null || !lobby.location_hundler.isProgressFinish) return false;
+		if(BackGroundFrame.additive_state_list.Count > 0) return false;
+		return frame.additive_state_collect.All(c => c.location_hundler == null || c.location_hundler.isProgressFinish);
+	}
+
+	/// <summary>
+	/// The lobby itself has no back action: Lobby_Home and each screen's state handle the key.
+	/// </summary>
+	public override void OnBackButton()
+	{
+	}
+}

@@ -1,8 +1,4 @@
 using UnityEngine;
-using Nlib;
-using NovaHTTP;
-using Network;
-using LoadJsonProtocols.Factory;
 using LoadRecoverActions2;
 
 

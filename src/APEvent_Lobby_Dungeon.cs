@@ -1288,7 +1288,7 @@ public class APEvent_Lobby_Dungeon : APEvent_Lobby_ChildBase {
 					{
 						// Items are named with a zero-padded index, for example ":item.007", so
 						// the name sorts below stay in numeric order for indices up to 999.
-						GameObject t_obj = FactoryPrefab.Create(origin_item,string.Format("{0}.{1:d3}",origin_item.name,int.Parse(((ISetting)Collection[key]).index)));
+						GameObject t_obj = FactoryPrefab.Create(origin_item,string.Format("{0}.{1:d3}",origin_item.name,int.Parse((Collection[key] as ISetting).index)));
 						t_obj.SetActive(true);
 						MonoBehaviour x = (t_obj.GetComponent(container.apevent) as MonoBehaviour) ?? (t_obj.AddComponent(container.apevent) as MonoBehaviour);
 						(x as IAPEvent_Lobby_Dungeon).currentdata = Collection[key] as ISetting;

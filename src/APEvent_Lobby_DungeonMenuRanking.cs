@@ -254,8 +254,8 @@ public class APEvent_Lobby_DungeonMenuRanking : IAPEvent_Lobby_Dungeon
 		
 		IsSelected = true;
 		
-		// The stage select BGM fades in before the menu is left.
-		SystemBase<AudioManager2>.Instance.ReqBGM("bgm_stageselect_01",isFading:true);
+		// The current BGM fades out and the stage select BGM follows before the menu is left.
+		SystemBase<AudioManager2>.Instance.StopAndPlayBGM("bgm_stageselect_01");
 		SystemBase<AudioManager2>.Instance.ReqSE("se_Cancel");
 		APEvent_Lobby_Dungeon.StaticEvent_Select_Prev();
 	}

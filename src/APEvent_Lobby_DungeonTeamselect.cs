@@ -123,7 +123,7 @@ internal class APEvent_Lobby_DungeonTeamselect : IAPEvent_Lobby_Dungeon {
         }
         APEvent_Lobby_DungeonTeamselect.IsSelected = true;
         SystemBase<AudioManager2>.Instance.ReqSE("se_Accept", null);
-        base.SendMessage(IAPEvent_Lobby_Dungeon.methodname_Load_Confirm, this);
+        base.SendMessage(APEvent_Lobby_Dungeon.methodname_Load_Confirm, this);
     }
 
     /// <summary>
@@ -153,11 +153,11 @@ internal class APEvent_Lobby_DungeonTeamselect : IAPEvent_Lobby_Dungeon {
         }
         loadJsons_QuestStart = LocationEntityBase<Lobby_DungeonTeamselect>.getInstance().gameObject.AddComponent<LoadJsons_QuestStart>();
         // int.Parse throws if the current quest ids are not numeric.
-        loadJsons_QuestStart.map_id = int.Parse(IAPEvent_Lobby_Dungeon.current_questsub.mapId);
-        loadJsons_QuestStart.part_id = int.Parse(IAPEvent_Lobby_Dungeon.current_questsub.partId);
-        loadJsons_QuestStart.quest_id = int.Parse(IAPEvent_Lobby_Dungeon.current_questsub.questId);
+        loadJsons_QuestStart.map_id = int.Parse(APEvent_Lobby_Dungeon.current_questsub.mapId);
+        loadJsons_QuestStart.part_id = int.Parse(APEvent_Lobby_Dungeon.current_questsub.partId);
+        loadJsons_QuestStart.quest_id = int.Parse(APEvent_Lobby_Dungeon.current_questsub.questId);
         loadJsons_QuestStart.gameUserId = questCooper.gameuserId;
-        loadJsons_QuestStart.select_deck = IAPEvent_Lobby_Dungeon.current_deck;
+        loadJsons_QuestStart.select_deck = APEvent_Lobby_Dungeon.current_deck;
         Action onCompleted = delegate
         {
             Action ac = delegate()

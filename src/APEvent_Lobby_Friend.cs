@@ -18,7 +18,7 @@ class APEvent_Lobby_Friend : APEvent_Lobby_ChildBase {
     }
     private void Event_Select_Invite(){
         SystemBase<AudioManager2>.Instance.ReqSE("se_Accept");
-        changeState(typeof(LLState_Lobby_FriendInvite));
+        changeState(typeof(LLState_Lobby_OtherFriendInvite));
     }
 
 

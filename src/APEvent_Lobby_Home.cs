@@ -55,8 +55,8 @@ internal class APEvent_Lobby_Home : APEvent_Lobby_ChildBase
 
 	/// <summary>
 	/// Records where a press on colliderObj began. On release, a horizontal drag of at least a
-	/// tenth of the screen width clears the start point. For example, on a 1080-wide screen, 108
-	/// pixels or more clears it.
+	/// tenth of the screen width turns the leader character and clears the start point. For
+	/// example, on a 1080-wide screen, 108 pixels or more counts.
 	/// </summary>
 	private void OnPress(bool isDown)
 	{
@@ -78,6 +78,8 @@ internal class APEvent_Lobby_Home : APEvent_Lobby_ChildBase
 			// Screen.width / 10 is integer division, so the threshold is rounded down.
 			if (Math.Abs(UICamera.currentTouch.pos.x - firstTouchPos.x) >= Screen.width / 10)
 			{
+				// A swipe turns to the next leader character in its direction.
+				StartCoroutine(UICamera.currentTouch.pos.x < firstTouchPos.x ? charaLeftRotation() : charaRightRotation());
 				firstTouchPos = Vector2.zero;
 			}
 		}
@@ -240,6 +242,17 @@ internal class APEvent_Lobby_Home : APEvent_Lobby_ChildBase
 					break;
 				}
 				BackGroundFrame.additive_state = new LLState_EventPage04(null);
+				break;
+			case "LLState_EventPage05":
+			case "LLState_EventPage06":
+			case "LLState_EventPage07":
+			case "LLState_EventPage08":
+			case "LLState_EventPage09":
+				if (LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance(Type.GetType(myBanner.State)) != null)
+				{
+					break;
+				}
+				BackGroundFrame.additive_state = (ILocationLoaderOnState)Activator.CreateInstance(Type.GetType(myBanner.State), new object[] { null });
 				break;
 			case "LLState_Lobby_Dungeon":
 				// Reserves a message for the dungeon screen to act on after the change, so it must

@@ -68,8 +68,8 @@ public class APEvent_QuestMainMenu : AttachPrefabEvent_Base {
             //リタイア=Yes
             {DialogController.selector.yes,new DialogController.Customize() { text = localize[2], action = () =>
                 {
-                    SystemBase<BattleSystem>.Instance.RetireFOr();
-                    DialogController.setActive();
+                    SystemBase<BattleSystem>.Instance.RetireFOr(1u);
+                    DialogController.setActive(false);
                     SystemBase<BattleSystem>.Instance.IsRetireDialogActive=false;//リタイアダイアログ表示フラグを戻す
                 }		                                                                                                         
             }},                                                                                                           
@@ -80,7 +80,7 @@ public class APEvent_QuestMainMenu : AttachPrefabEvent_Base {
                     BattleMenuDialogController.OpenWindow();
                     
                     //ダイアログ非表示
-                    DialogController.setActive();
+                    DialogController.setActive(false);
                     GameObject sysObj = GameObject.Find("BackGroundFrame/UISystem/Panel/:Add_window/DialogController");
                     sysObj.SetActive(false);
                     GameObject obj = GameObject.Find("BackGroundFrame/UISystem/Panel/ColliderMask");
@@ -166,10 +166,10 @@ public class APEvent_QuestMainMenu : AttachPrefabEvent_Base {
         DialogController.setActive(Messages.get(transform), () =>
         {
             BackGroundFrame.next_state = new LLState_Lobby();
-            DialogController.setActive();
+            DialogController.setActive(false);
         }, () =>
         {
-            DialogController.setActive();
+            DialogController.setActive(false);
         });
     }
     

@@ -1,4 +1,5 @@
 using System;
+using static APEvent_Lobby_Dungeon;
 using UnityEngine;
 
 internal class APEvent_QuestMap : IAPEvent_Lobby_Dungeon {

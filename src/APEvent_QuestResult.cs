@@ -5,7 +5,6 @@ using XXXXX  = LocationProjectDefine;
 using System.Xml.Serialization;
 using MessagePack;
 using Debug = UnityEngine.Debug;
-using VALVORIASendMessageTelegram = SendMessseageTelegram<LocationProjectDefine.VALVORIA_obj, LocationProjectDefine.CMD>;
 
 
 /// <summary>

@@ -4,7 +4,6 @@ using UnityEngine;
 using XXXXX  = LocationProjectDefine;
 using System.Xml.Serialization;
 using MessagePack;
-using VALVORIASendMessageTelegram = SendMessseageTelegram<LocationProjectDefine.VALVORIA_obj, LocationProjectDefine.CMD>;
 
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using XXXXX  = LocationProjectDefine;
 using System.Xml.Serialization;
 using MessagePack;
-using VALVORIASendMessageTelegram = SendMessseageTelegram<LocationProjectDefine.VALVORIA_obj, LocationProjectDefine.CMD>;
 
 /// <summary>
 /// Story-sequence UI; each Attach handler registers its object with the sequence handler under a

@@ -103,5 +103,6 @@ public class ApiTarget
 		GetRankingList,
 		GetActiveGachaEndDate,
 		GetActiveEventTerm,
+		GetEventLoginBonus,
 	}
 }

@@ -1142,7 +1142,7 @@ public partial class AppCharacter : MonoBehaviour
 	//ガード中
 	int anmUpdateGuard()
 	{
-        return (int)AnimBase.eANIMNO.PLAYER_GUARD_LOOP;
+        return (int)AnimBase.eANIMNO.GUARD_STAND;
 	}
 
 	//訪れ行動中

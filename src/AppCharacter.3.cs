@@ -23,7 +23,7 @@ public partial class AppCharacter : MonoBehaviour
     public void ExecDead()
     {
         Utility.clrFLAG(ref mChrF, (uint)Define.cf_e.TARGETING);
-        Utility.orFLAG(ref mChrF, (uint)BattleSystem.Define.cf_e.KILL);
+        Utility.orFLAG(ref mChrF, (uint)Define.cf_e.KILL);
 
         // Only enemies are removed from the entry list, counted as kills, and may drop a treasure.
         if (gameObject.tag == "Enemys")

@@ -431,9 +431,9 @@ public partial class AppCharacter : MonoBehaviour
             if (moveCheck)
             {	// 移動
                 AnimBase.eANIMNO animNo = mCurrentAnim.getAnimNo();
-                // Movement runs only while the current animation lies in [ENEMY_STANCE_BR1,
-                // ENEMY_STANCE_BR2).
-                if (animNo >= AnimBase.eANIMNO.ENEMY_STANCE_BR1 && animNo < AnimBase.eANIMNO.ENEMY_STANCE_BR2)
+                // Movement runs only while the current animation lies in [ENEMY_MOVENONE,
+                // ENEMY_MOVEANIME_MAX), the stand (move) patterns.
+                if (animNo >= AnimBase.eANIMNO.ENEMY_MOVENONE && animNo < AnimBase.eANIMNO.ENEMY_MOVEANIME_MAX)
                 {   // 待機中のみ移動する
                     MoveProc(ref vMove);
                 }
@@ -1220,13 +1220,13 @@ public partial class AppCharacter : MonoBehaviour
 
 		if (mEnemyTarget != null)
         {
-			// mEnemyAttackType is an offset from ENEMY_ATTACK_01_SH1.
-			int enemyAtkType = mEnemyAttackType + (int)AnimBase.eANIMNO.ENEMY_ATTACK_01_SH1;
+			// mEnemyAttackType is an offset from ENEMY_ATTACKNONE (the order of SetAttackDelegate).
+			int enemyAtkType = mEnemyAttackType + (int)AnimBase.eANIMNO.ENEMY_ATTACKNONE;
 
 			// These three attack types start at once, whatever the distance.
-			if (  enemyAtkType == (int)AnimBase.eANIMNO.ENEMY_ATTACK_03_SH1
-			   || enemyAtkType == (int)AnimBase.eANIMNO.ENEMY_ATTACK_05_PHY1
-			   || enemyAtkType == (int)AnimBase.eANIMNO.ENEMY_ATTACK_06_PHY2)
+			if (  enemyAtkType == (int)AnimBase.eANIMNO.ENEMY_ATTACKRANGED
+			   || enemyAtkType == (int)AnimBase.eANIMNO.ENEMY_ATTACKRANGEDCIRCLE
+			   || enemyAtkType == (int)AnimBase.eANIMNO.ENEMY_ATTACKLINE)
 			{
 				animReq((AnimBase.eANIMNO)enemyAtkType, 0f, false);
 				return;

@@ -762,9 +762,9 @@ public partial class AppCharacter : MonoBehaviour {
 			}
 
 			AnimBase.eANIMNO eno = mCurrentAnim.getAnimNo();
-			// The attack runs only while an attack animation is playing, between ATTACK and DEAD
+			// The attack runs only while an attack animation is playing, between ENEMY_ATTACKNONE and ENEMY_ATTACKMAX
 			// in the animation order.
-			if ( eno >= AnimBase.eANIMNO.ATTACK && eno < AnimBase.eANIMNO.DEAD )
+			if ( eno >= AnimBase.eANIMNO.ENEMY_ATTACKNONE && eno < AnimBase.eANIMNO.ENEMY_ATTACKMAX )
 			{
 				AttackProc();
 			}	
@@ -773,7 +773,7 @@ public partial class AppCharacter : MonoBehaviour {
 		if ( mFlgEnemyEro )
 		{
 			AnimBase.eANIMNO eno = mCurrentAnim.getAnimNo();
-			if ( eno >= AnimBase.eANIMNO.ATTACK && eno < AnimBase.eANIMNO.DEAD )
+			if ( eno >= AnimBase.eANIMNO.ENEMY_ATTACKNONE && eno < AnimBase.eANIMNO.ENEMY_ATTACKMAX )
 			{
 				AttackProc();
 			}

@@ -3,6 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 
 public class AttackTriangle : MonoBehaviour {
+	// 三角形の頂点（mTrianglePoint の添字）
+	enum mTriList { Pos0, Pos1, Pos2 }
+
 	//----------------------------------------------------------
 	//　三角形情報
 	//----------------------------------------------------------

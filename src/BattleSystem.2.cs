@@ -214,7 +214,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 		
 		// シーンに配置しているスクリプトから検索
 		// 単数
-		this.mFader = LocationEntityBase<BackGroundFrame>.getInstance().GetComponentInChildren<SimpleFader>();
+		mFader = LocationEntityBase<BackGroundFrame>.getInstance().GetComponentInChildren<SimpleFader>();
 	}
 	
 	// Update is called once per frame

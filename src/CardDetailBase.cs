@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ChrDefine;
+using static ChrDefine;
 
 /// <summary>
 /// Shared card detail panel. Assigning monsterJoin refreshes the name, the sprite and the favourite

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ChrDefine;
+using static ChrDefine;
 
 /// @brief ウィンドウ展開時のカードUI
 public class CardUpWindow : UIControllBase

@@ -416,7 +416,7 @@ public class CheckStartMenu : UIControllBase
 
 	public void SetAllCard(int[] ids)
 	{
-		IEnumerable<MonsterJoin>	listMJ = from c in MonsterManager.JoinOfHaving(search_mj:true) where c.trn != null select c;
+		IEnumerable<MonsterJoin>	listMJ = from c in MonsterManager.JoinOfHaving() where c.trn != null select c;
 		MonsterJoin[]				mjFiltered = listMJ.ToArray();
 		foreach(int new_id in ids)
 		{

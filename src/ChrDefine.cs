@@ -1293,6 +1293,15 @@ public class ChrDefine
         HEAL = 6,
         STRENGTH = 7,       // 体トレカ
         LIMITBREAK = 8,      // リミブレカード
+        GIVE = 9,           // 売却専用カード
+
+        /// <summary>
+        /// Names the card screens use for the types above: the card box lists ProofOfVictory with
+        /// the characters and Item in its item tab; BREAK cards feed strengthening.
+        /// </summary>
+        ProofOfVictory = STRENGTH,
+        Item = LIMITBREAK,
+        BREAK = LIMITBREAK,
 
         /// <summary>
         /// Because these share values with KNIFE and HEAL, Enum.ToString or GetName may report
@@ -1578,6 +1587,34 @@ public class ChrDefine
         MON_SCI = 5,    // 理科
         MON_SOC = 6,    // 社会
         MON_ENG = 7,    // 英語
+        // Behaviour groups read from the same column of the enemy setting
+        AUTO = 8,       // ranged attacker that waits for its attack animation
+        BOSS = 9,       // boss: keeps its animation while moving
+        PATI = 10,      // never turns its animation with the move direction
+        NORMAL = 11,    // hits with no attack-type effect
+    }
+
+    /// <summary>
+    /// Enemy move codes (mEnemyMoveType) beyond the ones the setting gives; SetMoveDelegate
+    /// treats them as no movement.
+    /// </summary>
+    public enum eEnemyMove
+    {
+        SCREEN_OUT = 11,    // leaving the field (escape)
+    }
+
+    /// <summary>Named mChrF bits (the CHRF word) tested by the field checks.</summary>
+    public enum eBitChrPattern : uint
+    {
+        CHR_SLEEP = CHRF.NOACTIVE,      // stopped: no moving, no bounds
+        CHR_DRAW = CHRF.ENENTRY,        // on the field and alive
+        CHR_ATTERR = CHRF._31,          // held by an attack error: no moving
+    }
+
+    /// <summary>Named mNotF bits (the NOTF word).</summary>
+    public enum eBitNotPattern : uint
+    {
+        NOVTAB = NOTF.HITWALL,          // no field bounds (while entering from outside)
     }
 
 

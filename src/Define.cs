@@ -77,4 +77,19 @@ public static class Define
 
 	// 進化用の素材MAX数
 	public static readonly int _evolution_material_max = 5;
+
+	/// <summary>mChrF bits (the ChrDefine.CHRF word) set by the collision and death code.</summary>
+	public enum cf_e : uint
+	{
+		KILL = ChrDefine.CHRF.DEAD,				// 死亡
+		TARGETING = ChrDefine.CHRF.ENENTRY,		// 狙える（死亡で外れる）
+		REFLECTION = ChrDefine.CHRF._30,		// ぶつかったら跳ね返る
+	}
+
+	/// <summary>mNotF bits (the ChrDefine.NOTF word) of the push after a collision.</summary>
+	public enum ncf_e : uint
+	{
+		IMPULSE = ChrDefine.NOTF._28,			// ぶつけられた勢い
+		REPUSH = ChrDefine.NOTF.PUSHBACK,		// 押し返し
+	}
 }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ChrDefine;
+using static ChrDefine;
 
 /// @brief 進化画面のカード詳細UI
 public class EvolutionCardDetail : CardDetailBase

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ChrDefine;
+using static ChrDefine;
 
 /// @brief 限界突破確認UI
 

@@ -80,6 +80,21 @@ public class GachaResult : UIControllBase
         public int inventoryId;
     }
 
+    /// <summary>A bonus ("omake") given with the draw: what kind (category) and which item.</summary>
+    public class ExtraResultData
+    {
+        public int category { get; set; }
+        public int itemId { get; set; }
+    }
+
+    /// <summary>The next bonus, given after need_cnt more draws.</summary>
+    public class ExtraResultInfoData
+    {
+        public int category { get; set; }
+        public int itemId { get; set; }
+        public int need_cnt { get; set; }
+    }
+
     private class AutoCombineData
     {
         public int base_Idx { get; set; }
@@ -176,6 +191,18 @@ public class GachaResult : UIControllBase
                 ++newDetailIndex;
                 gachaResultStep = GachaResultStep.ResultListShow;
                 break;
+        }
+    }
+
+    /// <summary>
+    /// OK on the bonus window closes it.
+    /// </summary>
+    private void OnOmakeOk()
+    {
+        GachaResultOmake omake = GetComponentInChildren<GachaResultOmake>();
+        if (omake != null)
+        {
+            omake.SetVisible(false);
         }
     }
 

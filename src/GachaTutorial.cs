@@ -302,7 +302,7 @@ public class GachaTutorial : UIControllBase {
 			mst         = DefaultMonsterMaster[GashaResult.inventoryId.ToString()];
 			
 			// 引いたこのIDを覚えて、あとはチュートリアル終了の通信時に、当該IDをデッキに編成してもらう。
-			Account.getTutorial.DecideCharIDGasya   = GashaResult.inventoryId;
+			Account.SetDecideCharIDGasha( GashaResult.inventoryId );
 			break;
 		}
 		

@@ -22,6 +22,7 @@ public class LLState_Lobby : LLState_Base<Lobby>
 		new LLState_Lobby_PresentBox(),
 		new LLState_Lobby_Achievement(),
 		new LLState_Lobby_MissionList(),
+		new LLState_Lobby_Ranking(),
 		new LLState_Lobby_Anime(),
 	};
 

@@ -6,6 +6,80 @@ using System.Collections.Generic;
 using Network;
 
 
+/// <summary>
+/// The Other menu's lobby state. Its pages (settings, help, ID issue, serial code, ...) are
+/// sub-states loaded the first time they are chosen; the menu stays shown under them.
+/// </summary>
+public class LLState_Lobby_Other : LLState_Lobby_Base<Lobby_Other>
+{
+	private ILocationLoaderOnState[] states = new ILocationLoaderOnState[]{
+		new LLState_Lobby_OtherSettings(),
+		new LLState_Lobby_OtherHelp(),
+		new LLState_Lobby_OtherFaq(),
+		new LLState_Lobby_OtherCredit(),
+		new LLState_Lobby_OtherFund(),
+		new LLState_Lobby_OtherSpecific(),
+		new LLState_Lobby_OtherUserAgreement(),
+		new LLState_Lobby_OtherInquiry(),
+		new LLState_Lobby_OtherNameModify(),
+		new LLState_Lobby_OtherSerial(),
+		new LLState_Lobby_OtherSerialInput(),
+		new LLState_Lobby_OtherSocial(),
+		new LLState_Lobby_OtherTwitter(),
+		new LLState_Lobby_OtherIdIssued(),
+		new LLState_Lobby_OtherIdUnissued(),
+		new LLState_Lobby_OtherIdResult(),
+		new LLState_Lobby_OtherAdvList(),
+		new LLState_Lobby_OtherAdvSubList(),
+		new LLState_Lobby_OtherFriendInput(),
+		new LLState_Lobby_OtherFriendInvite(),
+		new LLState_Lobby_MonsterZukan(),
+	};
+
+	public Type currentLobbyState{get;set;}
+
+	public LLState_Lobby_Other(bool startup_setactive = false) : base(startup_setactive){}
+
+	public override ILocationLoaderOnState[] subStateArray(){
+		return states;
+	}
+
+	/// <summary>
+	/// Shows page t (loading it first if needed), hides the other shown pages and unloads the
+	/// hidden ones; t = LLState_Lobby_Other closes every page.
+	/// </summary>
+	public override void changeSubState(Type t){
+		currentLobbyState = null;
+		foreach(var state in states){
+			if(LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance(state.GetType()) == null){
+				if(state.GetType() == t){
+					currentLobbyState = t;
+					BackGroundFrame.additive_state = state;
+				}
+			}else if(state.GetType() == t){
+				currentLobbyState = t;
+				state.callActive();
+			}else if(!state.isActive()){
+				LocationEntityBase<BackGroundFrame>.RemoveLocation(state);
+			}else{
+				state.callNonActive();
+			}
+		}
+	}
+
+	public override void callActive(){
+		onBackKey = false;
+		base.callActive();
+	}
+
+	public override void OnBackButton(){
+		// Only the shown menu takes the key, and only while none of its pages is open.
+		if(isActive() && currentLobbyState == null){
+			onBackKey = true;
+		}
+	}
+}
+
 class APEvent_Lobby_OtherIdIssued : APEvent_Lobby_ChildBase
 {
 	private static UILabel m_label_limit = null;
@@ -621,28 +695,23 @@ class APEvent_Lobby_OtherNameModify : APEvent_Lobby_ChildBase
 			case 0:
 				index = 1;
 				break;
-			// 日本語以外
-			case 121004:
+			// Codes as LoadJsons_ChangeNickName.DataStatus names them (the server's codes).
+			case (int)LoadJsons_ChangeNickName.DataStatus.long_name:
 				index = 3;
 				break;
-			// NG語
-			case 121001:
+			case (int)LoadJsons_ChangeNickName.DataStatus.name_empty:
 				index = 4;
 				break;
-			// 絵文字
-			case 121005:
+			case (int)LoadJsons_ChangeNickName.DataStatus.ng_name:
 				index = 5;
 				break;
-			//許可されていない文字
-			case 121002:
+			case (int)LoadJsons_ChangeNickName.DataStatus.no_changed:
 				index = 6;
 				break;
-			// 最大文字数以上
-			case 121003:
+			case (int)LoadJsons_ChangeNickName.DataStatus.no_target:
 				index = 7;
 				break;
-			// 名前変更が既に1回行われている場合
-			case 121006:
+			case (int)LoadJsons_ChangeNickName.DataStatus.ng_word:
 				index = 8;
 				break;
 			// それ以外

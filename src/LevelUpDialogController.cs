@@ -104,7 +104,7 @@ public class LevelUpDialogController : DialogController {
         //閉じるボタンイベント登録
         CreateActionClose();
 
-		Dictionary<string, QuestEndResult> QuestEndResult = JsonData_QuestEndDummy.GetAll ();
+		Dictionary<string, QuestEndResult> QuestEndResult = QuestEndGetter.GetAll ();
 
 		// クエスト終了時のデータを取得
 		QuestEndResult result = QuestEndResult["0"];

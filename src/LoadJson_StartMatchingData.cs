@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Network.TCP;
-using ApiTarget;
+using static ApiTarget;
 
 /// <summary>
 /// Request for starting matchmaking; map_id, part_id and quest_id are sent as the post parameters,

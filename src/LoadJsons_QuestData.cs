@@ -35,9 +35,9 @@ public class LoadJsons_QuestData : ILoadJsonUserPlaneType<QuestData>
 }
 
 /// <summary>
-/// Loads the player settings through the same parsing path as the enemy settings.
+/// Loads the player settings.
 /// </summary>
-public class LoadJsons_Playersetting : LoadJsons_EnemySetting
+public class LoadJsons_Playersetting : LoadJsons_PlayerSetting
 {
 
 }

@@ -41,6 +41,8 @@ public class QuestList : QuestInfo
     public MyDateTime endDate { get; set; }
     public int boostType { get; set; }
     public int inventoryId { get; set; }
+    /// <summary>True for a quest of the co-op ranking event (its menu shows the event icon).</summary>
+    public bool isRanking { get; set; }
 
     /// <summary>
     /// Enum.Parse throws ArgumentException for a name that is not a defined member. For a number

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using LitJson;
 
@@ -57,6 +58,40 @@ public class LoadJsons_QuestListTrn : ILoadJsonUserNlib<JsonData_QuestListTrn, Q
 
 [Serializable]
 public class QuestListTrn : QuestInfo {
+
+	/// <summary>
+	/// The master parts (map spots) the player has reached, marked isEnabled, followed by the next
+	/// locked part, so the map shows one spot ahead. A part matches on partId, and for type 0 also
+	/// on mapId.
+	/// </summary>
+	public static Dictionary<string, QuestList> mergeMaster(int type)
+	{
+		var result = new Dictionary<string, QuestList>();
+		var master = ILoadJsonUserDefault<QuestList>.GetInstance();
+		var trans = ILoadJsonUserDefault<JsonData_QuestListTrn>.GetInstance();
+		if (master == null || trans == null) {
+			return result;
+		}
+		var reached = trans.GetAll<QuestListTrn>().Values.Where(c => c != null).ToList();
+		bool locked_added = false;
+		foreach (var item in master.GetAll().OrderBy(c => int.Parse(c.Key))) {
+			item.Value.isEnabled = reached.Any(c => c.partId == item.Value.partId && (type > 0 || c.mapId == item.Value.mapId));
+			if (item.Value.isEnabled) {
+				result[item.Key] = item.Value;
+			} else if (!locked_added) {
+				locked_added = true;
+				result[item.Key] = item.Value;
+			}
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Loads the part master and the part progress together, then calls callback.
+	/// </summary>
+	public static void LoadToQuestListMerge(GameObject hundle, QuestDataCombine comb, System.Action callback) {
+		QuestDataUtility.LoadToMasterAndTransaction<LoadJsons_QuestList, LoadJsons_QuestListTrn>(hundle, comb, callback);
+	}
 }
 
 [Serializable]

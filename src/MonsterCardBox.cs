@@ -227,7 +227,7 @@ public class MonsterCardBox : MonsterMenuRoot
 	protected override void SetDetailView(DetailMode mode)
 	{
 		switch (mode) {
-		case DetailMode.NormalCladDetail:
+		case DetailMode.Normal:
 			SetViewMode (ViewMode.NormalCardDetail);
 			break;
 		}

@@ -35,7 +35,7 @@ public class EvolutionConfirmationData
 public class MonsterEvolutionList : TrnMonsterListBase
 {
 	/// <summary>
-	/// Keyed by mst.index. Entries are created empty in CardBaseSetting and filled only after the
+	/// Keyed by trn.mstId. Entries are created empty in CardBaseSetting and filled only after the
 	/// info query for a clicked card finishes.
 	/// </summary>
 	Dictionary<string, EvolutionConfirmationData> evolutionConfirmationData;
@@ -286,7 +286,7 @@ public class MonsterEvolutionList : TrnMonsterListBase
 		{
 			useflag = DeckUseInventoryIds.Contains(mj.trn.userInventoryId);
 
-			string key = mj.mst.index;
+			string key = mj.trn.mstId;
 			// An entry is created only once per key, so data already fetched for that key survives
 			// list rebuilds until ListReset.
 			if (!evolutionConfirmationData.ContainsKey(key))

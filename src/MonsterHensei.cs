@@ -54,7 +54,7 @@ public class MonsterHensei : MonsterMenuRoot
     protected bool IsReadySortDialogPrefab { get { return prefabDialogWindow && prefabSortScroll && prefabSortButton; } }
     protected bool IsReadyFilterDialogPrefab { get { return prefabDialogWindow && prefabFilterScroll && prefabFilterToggle; } }
     protected bool IsReadyDetailPrefab { get { return prefabNormalCardDetail && prefabCardUp; } }
-    protected bool IsReadyListPrefab { get { return prefabListView && prefabListButton && prefabSelectWindow && prefabCard && bof && prefabRandomDialog; } }
+    protected bool IsReadyListPrefab { get { return prefabListView && prefabListButton && prefabSelectWindow && prefabCard && prefabCardSelect && prefabRandomDialog; } }
 
     /// <summary>
     /// チーム編成メニューをカード選択から呼び出す為に使用する。
@@ -138,7 +138,7 @@ public class MonsterHensei : MonsterMenuRoot
         henseiList.emptyData = true;
         henseiList.updateNewIcon = false;
         henseiList.CreateList(prefabCard, TrnMonsterListBase.ScrollArea.Normal);
-        henseiList.CreateSelectMark(bof);
+        henseiList.CreateSelectMark(prefabCardSelect);
 
         // カード詳細の初期化
         go = Instantiate(prefabNormalCardDetail) as GameObject;
@@ -734,7 +734,7 @@ public class MonsterHensei : MonsterMenuRoot
     {
         switch (mode)
         {
-            case DetailMode.NormalCardDetail:
+            case DetailMode.Normal:
                 SetViewMode(ViewMode.NormalCardDetail);
                 break;
             default:

@@ -92,27 +92,27 @@ public class MonsterHenseiRandomDialog : UIControllBase
         widget = getWidgetContainer<UIButton>("total_btn");
         if (widget != null)
         {
-            AddEventTrigger(widget.gameObject, this, "OnSpiritButton", "onClick");
+            AddEventTrigger(widget.gameObject, this, "OnTotalButton", "onClick");
         }
         widget = getWidgetContainer<UIButton>("passion_btn");
         if (widget != null)
         {
-            AddEventTrigger(widget.gameObject, this, "OnSkillButton", "onClick");
+            AddEventTrigger(widget.gameObject, this, "OnSpiritButton", "onClick");
         }
         widget = getWidgetContainer<UIButton>("calm_btn");
         if (widget != null)
         {
-            AddEventTrigger(widget.gameObject, this, "OnBodyButton", "onClick");
+            AddEventTrigger(widget.gameObject, this, "OnSkillButton", "onClick");
         }
         widget = getWidgetContainer<UIButton>("nature_btn");
         if (widget != null)
         {
-            AddEventTrigger(widget.gameObject, this, "OnApButton", "onClick");
+            AddEventTrigger(widget.gameObject, this, "OnBodyButton", "onClick");
         }
         widget = getWidgetContainer<UIButton>("charisma_btn");
         if (widget != null)
         {
-            AddEventTrigger(widget.gameObject, this, "OnTotalButton", "onClick");
+            AddEventTrigger(widget.gameObject, this, "OnApButton", "onClick");
         }
     }
 

@@ -260,13 +260,13 @@ public class MonsterLibrary : MonsterMenuRoot
     }
 
     /// <summary>
-    /// Only NormalCard switches views; other detail modes are ignored here.
+    /// Only Normal switches views; other detail modes are ignored here.
     /// </summary>
     protected override void SetDetailView(DetailMode mode)
     {
         switch (mode)
         {
-            case DetailMode.NormalCard:
+            case DetailMode.Normal:
                 SetViewMode(ViewMode.NormalCardDetail);
                 break;
         }

@@ -579,7 +579,7 @@ public class MonsterSale : MonsterMenuRoot
 	{
 		switch(mode)
 		{
-		case DetailMode.NormalCard:
+		case DetailMode.Normal:
 			SetViewMode(ViewMode.NormalCardDetail);
 			break;
 

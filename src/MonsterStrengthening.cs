@@ -105,7 +105,7 @@ public class MonsterStrengthening : MonsterMenuRoot {
 
     protected bool IsReadyResultPrefab
     {
-        // prefabSkillName, prefabLevelUpObject and prefabSkillUpObject are passed to the result
+        // prefabSkillName, prefabLevelUp and prefabSkillUp are passed to the result
         // view but are not part of this check, so the list can start while they are still null.
         get { return (prefabExecution01 && prefabExecution02 && prefabExecution03 && prefabRebirth && prefabStrengtheningResult && prefabLevelUpMessage && prefabGreatMessage && prefabSuccessMessage); }
     }
@@ -131,9 +131,6 @@ public class MonsterStrengthening : MonsterMenuRoot {
     Object prefabLevelUpMessage;
     Object prefabGreatMessage;
     Object prefabSuccessMessage;
-    Object prefabSkillName;
-    Object prefabLevelUpObject;
-    Object prefabSkillUpObject;
     Object prefabRebirth;
 
     Object prefabExecution01;
@@ -153,12 +150,12 @@ public class MonsterStrengthening : MonsterMenuRoot {
     }
 
     /// <summary>
-    /// bof is the mark prefab given to CreateSelectMark, so the list cannot start until it is set
-    /// too.
+    /// prefabCardSelect is the mark prefab given to CreateSelectMark, so the list cannot start until
+    /// it is set too.
     /// </summary>
     protected bool IsReadyListPrefab
     {
-        get { return (prefabListView && prefabSelectWindow && prefabCard && bof); }
+        get { return (prefabListView && prefabSelectWindow && prefabCard && prefabCardSelect); }
     }
 
     /// <summary>
@@ -347,7 +344,7 @@ public class MonsterStrengthening : MonsterMenuRoot {
         strengtheningList.SetReceiver(this, strengtheningListBottomMenu);
         strengtheningListBottomMenu.SetView(false);
         strengtheningList.CreateList(prefabCard,TrnMonsterListBase.ScrollArea.Normal);
-        strengtheningList.CreateSelectMark(bof);
+        strengtheningList.CreateSelectMark(prefabCardSelect);
 
         obj = Instantiate(prefabStrengtheningExecution) as GameObject;
         SetParent(obj, transform);
@@ -369,7 +366,7 @@ public class MonsterStrengthening : MonsterMenuRoot {
         strengtheningResult = obj.AddComponent<MonsterStrengtheningResult>();
         strengtheningResult.SetView(false);
         strengtheningResult.SetReceiver(this);
-        strengtheningResult.CreateMessageObject(prefabLevelUpMessage,prefabGreatMessage,prefabSuccessMessage,prefabRebirth, prefabSkillName, prefabLevelUpObject, prefabSkillUpObject);
+        strengtheningResult.CreateMessageObject(prefabLevelUpMessage,prefabGreatMessage,prefabSuccessMessage,prefabRebirth, prefabSkillName, prefabLevelUp, prefabSkillUp);
 
         obj = Instantiate(prefabNormalCardDetail) as GameObject;
         SetParent(obj, transform);
@@ -1021,7 +1018,7 @@ public class MonsterStrengthening : MonsterMenuRoot {
             // list is rebuilt only once the monster data reports loaded, so it never shows cards
             // that were used up as materials.
             case StrengtheningStep.WaitGetInventoryList:
-            if (JsonData_TrnMonster.GetInstance().isLoaded())
+            if (ILoadJsonUserDefault<JsonData_TrnMonster>.GetInstance().isLoaded())
             {
                 step = StrengtheningStep.Running;
                 DialogController.setActive(false);
@@ -1046,7 +1043,7 @@ public class MonsterStrengthening : MonsterMenuRoot {
                 {
                     string[] message = null;
 
-                    var result_code = JsonData_CombineInventoryResult.GetInstance().response_container.result_code;
+                    var result_code = ILoadJsonUserDefault<JsonData_CombineInventoryResult>.GetInstance().response_container.result_code;
                     // The result code is read from the shared response container rather than from
                     // resultCombineInventory, which is null on this path. 201019 selects the
                     // level-max message; every other code gets the generic error.
@@ -1162,11 +1159,8 @@ public class MonsterStrengthening : MonsterMenuRoot {
     {
         switch (mode)
         {
-            case DetailMode.Image:
+            case DetailMode.Normal:
             SetViewMode(ViewMode.NormalCardDetail);
-            break;
-
-            case DetailMode.Status:
             break;
         }
     }

@@ -144,7 +144,7 @@ public class MonsterStrengtheningResult : UIControllBase
 		
 		combine_result = result;
 
-		MonsterJoin[] joins = MonsterManager.JoinOfHaving(null, null, true);
+		MonsterJoin[] joins = MonsterManager.JoinOfHaving(null, null, true).ToArray();
 
 		// combine
 		combine_mj = joins.Single((MonsterJoin c) => CheckUserInventoryId(c, result.base_id) );
@@ -562,7 +562,7 @@ public class MonsterStrengtheningResult : UIControllBase
 	{
 		ok_btn = getWidgetContainer<UIButton>("ok_btn");
 		if(ok_btn != null){
-			UIControllBase.AddEventTrigger(ok_btn.gameObject, this, "OnOkButton", "onClick");
+			AddEventTrigger(ok_btn.gameObject, this, "OnOkButton", "onClick");
 		}
 		
 		Label_name = getWidget<UILabel>("name");

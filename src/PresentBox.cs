@@ -128,7 +128,7 @@ public class PresentBox : UIControllBase {
 		//受け取りは開いてる分だけ
 		UserProfile owner = ParameterUserProfile.OwnerProfile;
 		// The count of owned monsters is the starting fill level of the card box.
-		int		    kind  = JsonData_TrnMonster.GetAll().Count;
+		int		    kind  = ISettingGetter<JsonData_TrnMonster,TrnMonster>.GetAll().Count;
 		receiptCardAllNon = false;
 		receiptAll = true;
 		if( presentBoxStep != PresentBoxStep.ListView ) return;

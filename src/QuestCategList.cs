@@ -2,12 +2,6 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Local master loader of the quest categories (chapters), Json/LoadJsons_QuestCategList.txt.
-/// </summary>
-public class LoadJsons_QuestCategList : ILoadJsonUserDefault<QuestCategList> {
-}
-
-/// <summary>
 /// A quest category: a story chapter map, the anime story, or an event list. type picks the quest
 /// master file and the menu (see LoadJsons_QuestList); pageInfo holds the number of spots on each
 /// map page.

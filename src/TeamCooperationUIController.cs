@@ -7,6 +7,12 @@ using UnityEngine;
 /// </summary>
 public class TeamCooperationUIController : SystemBase<TeamCooperationUIController> {
 
+	/// <summary>Why the partner is gone, as SingleModePopUp's number.</summary>
+	public enum DisconnectReason {
+		RETIRE	= 0,
+		NETWORK	= 1,
+	}
+
 	// 操作制限時間用ノード
 	GameObject mTimeParts;
 	// 待合い状態ノード

@@ -148,7 +148,7 @@ public class TrnMonster : ISetting
             // The lookup runs once; a miss leaves _mst null, so the next access searches again.
             if (_mst == null)
             {
-                List<MstMonster> list = MonsterManager.FindMaster(f => f.index == _mst_id);
+                List<MstMonster> list = MonsterManager.FindMaster(f => f.index == _mst_id, null);
                 if (list == null) { return null; }
                 _mst = list.Count() > 0 ? list.First() : null;
             }

@@ -374,7 +374,7 @@ public class UtilityGame {
 	/// <returns>合成できるキャラに必要な素材（最大5つ）と必要数</returns>
 	/// <param name="mst_id">マスタID</param>
 	public static string[] CalcEvolMaterial( string mst_id ) {
-		Dictionary<string, MstEvolution> all = MstEvolution.GetInstance().GetAll();
+		Dictionary<string, MstEvolution> all = ISettingGetter<LitJson.JsonData, MstEvolution>.GetAll();
 		if( !all.ContainsKey( mst_id ) ) {
 			return new string[0];
 		}
@@ -406,7 +406,7 @@ public class UtilityGame {
 	/// <returns>合成できるキャラのマスタID</returns>
 	/// <param name="mst_id">マスタID</param>
 	public static string CalcEvolId( string mst_id ) {
-		Dictionary<string, MstEvolution> all = MstEvolution.GetInstance().GetAll();
+		Dictionary<string, MstEvolution> all = ISettingGetter<LitJson.JsonData, MstEvolution>.GetAll();
 		if( !all.ContainsKey( mst_id ) ) {
 			return string.Empty;
 		}
@@ -420,7 +420,7 @@ public class UtilityGame {
 	/// <returns>合成に必要な強化費用</returns>
 	/// <param name="mst_id">マスタID</param>
 	public static int CalcEvolPrice( string mst_id ) {
-		Dictionary<string, MstEvolution> all = MstEvolution.GetInstance().GetAll();
+		Dictionary<string, MstEvolution> all = ISettingGetter<LitJson.JsonData, MstEvolution>.GetAll();
 		if( !all.ContainsKey( mst_id ) ) {
 			return 0;
 		}

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ChrDefine;
+using static ChrDefine;
 using ActionsOfVALVORIA;
 
 /// <summary>

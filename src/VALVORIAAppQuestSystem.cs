@@ -1,5 +1,5 @@
 using UnityEngine;
-using ChrDefine;
+using static ChrDefine;
 
 using Loader_ActionUnitValue = LoaderPacketData.APD;
 using ActionsOfVALVORIA;

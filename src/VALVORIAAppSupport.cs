@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using ChrDefine;
+using static ChrDefine;
 using ActionsOfVALVORIA;
 
 /// <summary>

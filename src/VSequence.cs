@@ -26,4 +26,25 @@ public class VSequence : LocationDefault<VSequence>
 
     public override void setMessageTable() {
     }
+
+    /// <summary>
+    /// Runs when the sequence's configuration could not be loaded, so the state can still end the
+    /// sequence and move on.
+    /// </summary>
+    public System.Action OnMissingConfig = () => {};
+
+    /// <summary>
+    /// The sequence's steps are built by VALVORIASequence, which plays them one after another.
+    /// </summary>
+    public override void AutoComponentPostAction() {
+        LoadPrefabs steps = GetComponentInChildren<LoadPrefabs>();
+        if (steps != null) {
+            steps.decorator = typeof(VALVORIASequence).ToString();
+        }
+        APEvent_VSequence_UI.sequencer = null;
+        base.AutoComponentPostAction();
+        if (LoaderAttatch.getConfigData(AutoComponentName()) == null) {
+            OnMissingConfig();
+        }
+    }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
-using WSNLib.BCData.Collection;
-using WSNLib.BCData.Object;
+using WSUserBCData;
 
 public class WSCoopBattle : SystemBase<WSCoopBattle>
 {
@@ -51,6 +50,13 @@ public class WSCoopBattle : SystemBase<WSCoopBattle>
 	}
 	
 	void Start () {
+		// The check-start room is handed on through the co-op status; a matched quest plays on in it.
+		Room room = APEvent_Lobby_Coop.CurrentStatus.mClient;
+		if( LocationEntityBase<Quest>.getInstance().matchingflg && room != null && room.mIsRoomIn )
+		{
+			mRoom = room;
+			mBattleCommonEvent = mRoom.attachRoomEvent( new RoomEventBattleCommon(), true ) as RoomEventBattleCommon;
+		}
 	}
 	
 	void Update () 
@@ -316,7 +322,7 @@ public class WSCoopBattle : SystemBase<WSCoopBattle>
 			// from showing twice.
 			if( quest.matchingflg )
 			{
-				TeamCooperationUIController.Instance.SingleModePopUp( TeamCooperationUIController.DisconnectReason.NETWORK );
+				TeamCooperationUIController.Instance.SingleModePopUp( (int)TeamCooperationUIController.DisconnectReason.NETWORK );
 				quest.matchingflg = false;
 			}
 			TeamCooperationUIController.Instance.SetActive( false );

@@ -12,7 +12,7 @@ public class WSNLibResponse {
 	public string eventId { get; private set; }
 	public uint timeout { get; private set; }
 
-	private Timer timer;
+	private System.Threading.Timer timer;
 	private readonly object timerLock = new object();
 
 	public void startCheckResponse(string eventType, string eventId, uint timeout) {
@@ -23,7 +23,7 @@ public class WSNLibResponse {
 			if(timer != null) {
 				timer.Dispose();
 			}
-			timer = new Timer(onTimer, null, (long)timeout, Timeout.Infinite);
+			timer = new System.Threading.Timer(onTimer, null, (long)timeout, Timeout.Infinite);
 		}
 	}
 

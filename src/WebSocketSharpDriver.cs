@@ -52,7 +52,9 @@ public class WebSocketSharpDriver : IWSDriver {
 					return isValidCert;
 				};
 			}
-			socket.ConnectAsync();
+			// Connects on a worker thread (the package's own ConnectAsync is not supported on .NET).
+			WebSocket connecting = socket;
+			System.Threading.ThreadPool.QueueUserWorkItem(state => connecting.Connect());
 			return true;
 		}
 		catch(Exception e) {
@@ -68,7 +70,7 @@ public class WebSocketSharpDriver : IWSDriver {
 		WebSocket closing = socket;
 		socket = null;
 		if(closing.ReadyState == WebSocketState.Open || closing.ReadyState == WebSocketState.Connecting) {
-			closing.CloseAsync();
+			System.Threading.ThreadPool.QueueUserWorkItem(state => closing.Close());
 		}
 		return true;
 	}

@@ -19,6 +19,9 @@ public class EventDelegate
 	MethodInfo mMethod;
 	object mResolvedFor;
 
+	// Removed from its list once it has run (NGUI's oneShot).
+	public bool oneShot;
+
 	public EventDelegate() { }
 
 	public EventDelegate(Callback call)
@@ -152,6 +155,11 @@ public class EventDelegate
 				del.Execute();
 				if (i >= list.Count) break;
 				if (list[i] != del) continue;
+				if (del.oneShot)
+				{
+					list.RemoveAt(i);
+					continue;
+				}
 			}
 			++i;
 		}
@@ -186,9 +194,16 @@ public class EventDelegate
 	// Adds a copy of the delegate unless the list has an equal one already.
 	static public void Add(List<EventDelegate> list, EventDelegate ev)
 	{
+		Add(list, ev, ev != null && ev.oneShot);
+	}
+
+	static public void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
+	{
 		if (list == null || ev == null) return;
 		foreach (EventDelegate d in list) if (d != null && d.Equals(ev)) return;
-		list.Add(ev.mRawDelegate != null ? new EventDelegate(ev.mRawDelegate) : new EventDelegate(ev.mTarget, ev.mMethodName));
+		EventDelegate copy = ev.mRawDelegate != null ? new EventDelegate(ev.mRawDelegate) : new EventDelegate(ev.mTarget, ev.mMethodName);
+		copy.oneShot = oneShot;
+		list.Add(copy);
 	}
 
 	static public bool Remove(List<EventDelegate> list, Callback callback)

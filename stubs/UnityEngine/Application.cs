@@ -415,6 +415,11 @@ namespace UnityEngine
 			return true;
 		}
 
+		public static bool MarkAsUsed(string url, int version)
+		{
+			return true;
+		}
+
 		public static bool IsVersionCached(string url, int version)
 		{
 			return false;

@@ -223,3 +223,11 @@ namespace UnityEngine.SceneManagement
 		}
 	}
 }
+
+namespace UnityEngine.UI
+{
+	// The engine's UI module: the game imports the namespace but uses none of its types.
+	internal static class NamespaceMarker
+	{
+	}
+}

@@ -70,9 +70,10 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
-			if (url != null && url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+			// A file:// URL, or a plain absolute path (as Application.streamingAssetsPath gives here), is read from disk.
+			if (url != null && (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) || Path.IsPathRooted(url)))
 			{
-				ReadFile(url);
+				ReadFile(url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? Uri.UnescapeDataString(url.Substring("file://".Length)) : url);
 				m_Task = Task.CompletedTask;
 				return;
 			}
@@ -139,7 +140,7 @@ namespace UnityEngine
 			{
 				if (m_AssetBundle == null && isDone && m_Error == null && m_Bytes != null)
 				{
-					m_AssetBundle = AssetBundle.FromBytes(m_Bytes, Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath));
+					m_AssetBundle = AssetBundle.FromBytes(m_Bytes, Path.GetFileNameWithoutExtension(url.Split('?')[0]));
 				}
 				return m_AssetBundle;
 			}
@@ -181,9 +182,8 @@ namespace UnityEngine
 			return Uri.UnescapeDataString((s ?? "").Replace("+", " "));
 		}
 
-		void ReadFile(string fileUrl)
+		void ReadFile(string path)
 		{
-			string path = Uri.UnescapeDataString(fileUrl.Substring("file://".Length));
 			try
 			{
 				m_Bytes = File.ReadAllBytes(path);

@@ -1,0 +1,8 @@
+/// <summary>
+/// A team as shown on the quest team selection: its name and the resource of its icon.
+/// </summary>
+public class DeckCharacter
+{
+	public string name { get; set; }
+	public string resource { get; set; }
+}

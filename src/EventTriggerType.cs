@@ -1,0 +1,7 @@
+/// <summary>
+/// Trigger names of LPDNGUI.AddEventTrigger.
+/// </summary>
+public static class EventTriggerType
+{
+	public const string onClick = "onClick";
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Battle stage parameters (the base of IBattleStageParams).
+/// </summary>
+public interface InterfaceBSP
+{
+}

@@ -1,0 +1,2 @@
+/// <summary>Rows of LoadJsons_CoopRoomInfo.</summary>
+public class JsonData_CoopRoomInfo : LitJson.JsonData { }

@@ -1,0 +1,2 @@
+/// <summary>Rows of LoadJsons_CoopStartMatching.</summary>
+public class JsonData_CoopStartMatching : LitJson.JsonData { }

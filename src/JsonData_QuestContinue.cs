@@ -1,0 +1,3 @@
+using LitJson;
+
+public class JsonData_QuestContinue : JsonData {}

@@ -1,0 +1,5 @@
+using LitJson;
+
+public class JsonData_RequestFriend : JsonData
+{
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// The limit break screen (Lobby_MonsterShinka) of the Monster menu.
+/// </summary>
+public class LLState_Lobby_MonsterShinka : LLState_Lobby_ChildBase<Lobby_MonsterShinka>
+{
+	/// <summary>
+	/// Raised on every entry; the screen builds (first time) or refreshes its list and clears it.
+	/// </summary>
+	public bool startMenu;
+
+	public LLState_Lobby_MonsterShinka(bool startup_setactive = false) : base(startup_setactive){}
+
+	public override void callActive(){
+		startMenu = true;
+		onBackKey = false;
+		base.callActive();
+	}
+
+	/// <summary>
+	/// The screen reads and clears the flag each frame.
+	/// </summary>
+	public override void OnBackButton(){
+		if(isActive()){
+			onBackKey = true;
+		}
+	}
+}

@@ -1,0 +1,3 @@
+public class LoadJsons_GetExpSpeech : ILoadJsonUserDefault<GetExpSpeech>
+{
+}

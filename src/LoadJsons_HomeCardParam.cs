@@ -1,0 +1,3 @@
+public class LoadJsons_HomeCardParam : ILoadJsonUserDefault<HomeCardParam>
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The shop's settings, read from Json/LoadJsons_LobbyShopSetting.txt.
+/// </summary>
+public class LoadJsons_LobbyShopSetting : ILoadJsonUserDefault<LobbyShopSetting>
+{
+}

@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// A row of LoadJsons_StageName.
+/// </summary>
+[Serializable]
+public class StageName : ISetting
+{
+}

@@ -1,0 +1,49 @@
+// Stand-in for the Unity player's first scene: the objects the boot scene holds, with the settings the inspector gives them.
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Player
+{
+	public static class Boot
+	{
+		/// <summary>The folder holding StreamingAssets/ and Resources/ (found upwards from the program).</summary>
+		public static string FindRoot()
+		{
+			for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+			{
+				if (Directory.Exists(Path.Combine(dir.FullName, "StreamingAssets")) && Directory.Exists(Path.Combine(dir.FullName, "src")))
+				{
+					return dir.FullName;
+				}
+			}
+			return Directory.GetCurrentDirectory();
+		}
+
+		/// <summary>Creates the boot scene: the settings first, then OnBoot (whose Awake loads the background frame), then the rest.</summary>
+		public static void CreateScene(string apiUrl, string dataFolder, string root = null)
+		{
+			root = root ?? FindRoot();
+			Application.persistentDataPath = Path.GetFullPath(dataFolder);
+			Application.streamingAssetsPath = Path.Combine(root, "StreamingAssets");
+			Resources.rootPath = Path.Combine(root, "Resources");
+
+			var setting = new GameObject("LoaderSetting").AddComponent<LoaderSetting>();
+			// The bundles here are the plain view format, not encrypted.
+			setting.setting_AssetBundleLoad.USING_ASSETBUNDLE_CREATEFROMTYPE = LoadAssetBundle.CreateFrom.NoEncrypt;
+
+			var url = new GameObject("UrlTarget").AddComponent<UrlTarget>();
+			url.Api = apiUrl;
+			url.isAssetBundleFromServer = false;
+
+			new GameObject("OnBoot").AddComponent<OnBoot>();
+			new GameObject("Logger").AddComponent<Logger>();
+			new GameObject("AudioManager2").AddComponent<AudioManager2>();
+			var dialog = new GameObject("DialogController");
+			dialog.AddComponent<Animator>();
+			dialog.AddComponent<DialogController>();
+			new GameObject("Develop_ApiCustomize").AddComponent<Develop_ApiCustomize>();
+			new GameObject("launch").AddComponent<launch>();
+		}
+	}
+}

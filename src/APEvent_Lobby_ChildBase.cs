@@ -115,8 +115,9 @@ public class APEvent_Lobby_ChildBase : AttachPrefabEvent_Base
 	// ロビー画面へ戻る: 専用
 	protected void Event_Select_Back() {
 		Debug.Log(this);
-		APEvent_Lobby_Home.callInformationWindow(backState());
-		changeState(backState());
+		Type back = backState();
+		APEvent_Lobby_Home.callInformationWindow(back);
+		changeState(back);
 
 		APEvent_Lobby_OtherSerial.mserialmode=false;
 	}
@@ -124,7 +125,8 @@ public class APEvent_Lobby_ChildBase : AttachPrefabEvent_Base
 	// ホーム画面へ戻る: 簡易策: 汎用
 	protected void Event_Select_BackToHome() {
 		Debug.Log(this);
-		APEvent_Lobby_Home.callInformationWindow(backStateToHome());
-		changeState(backStateToHome());
+		Type back = backStateToHome();
+		APEvent_Lobby_Home.callInformationWindow(back);
+		changeState(back);
 	}
 }

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections;
-using MessageHandler;
 
 /// <summary>
 /// One room entry in the co-op matching list, bound to a CoopRoomInfo through currentdata;

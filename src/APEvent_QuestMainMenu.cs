@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using LitJson;
 using System.Collections.Generic;
-using Star;
 using System.Linq;
 
 /// <summary>

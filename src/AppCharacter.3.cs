@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using XMLNodeUtil;
 
 /// <summary>
 /// キャラクターの外部データ受け渡し用

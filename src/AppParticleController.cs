@@ -11,6 +11,8 @@ public class AppParticleController : MonoBehaviour
 	public GameObject mOwner;
 	public string mEftName;
 	public bool mIsInfinite;
+	/// <summary>When set, the effect slows down with the battle's hit slow.</summary>
+	public bool EnableHitSlow = true;
 
 	public IEnumerator Load(string bundle, string path)
 	{
@@ -37,6 +39,16 @@ public class AppParticleController : MonoBehaviour
 			{
 				Destroy(gameObject, life);
 			}
+		}
+	}
+
+	void Update()
+	{
+		BattleSystem battle = SystemBase<BattleSystem>.Instance;
+		float speed = (EnableHitSlow && battle != null) ? battle.getHitSlowRate() : 1f;
+		foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>())
+		{
+			ps.playbackSpeed = speed;
 		}
 	}
 

@@ -560,7 +560,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 		List<TeamSkillSetting> m_lsit = new List<TeamSkillSetting>(TeamSkillSetting.GetAll().Values);
 
 		// プレイヤーチーム取得
-		Dictionary<string, PlayerSetting> m_Pl = PlayerSetting.GetInstance().GetAll();
+		Dictionary<string, PlayerSetting> m_Pl = ILoadJsonUserDefault<PlayerSetting>.GetInstance().GetAll();
 		Debug.Log(m_Pl.Count);
 		// プレイヤーチームアセット格納
 		var playerlist = new List<AppCharacter>();

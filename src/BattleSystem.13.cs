@@ -166,6 +166,31 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 		public Action<T> mCallBack;
 	}
 
+	/// <summary>
+	/// In the first tutorial stage a character's SP skill fires only in the attack that opens the
+	/// SP skill lesson (the step after the last guided combo input).
+	/// </summary>
+	private bool ChkTutorialSpSkill(AppCharacter chr)
+	{
+		return mTutorialStepBattle == Account.eTutorialStep.BATTLE_SPSKILL;
+	}
+
+	/// <summary>The closing guide edge of the triangle is drawn only in the first tutorial stage.</summary>
+	private bool ChkTutorialGuideline()
+	{
+		return Quest.getInstance().IsFirstTutorialStage();
+	}
+
+	/// <summary>The players' state carried from one block (wave) to the next, by PlList1 index.</summary>
+	public struct NEXT_BLOCK_TAKEOVER_DATA
+	{
+		public int[] PlayerUseSPSkillCount;
+		public int[] PlayerSPSkillKeepTurn;
+		public int[] PlayerLife;
+		public List<ChrDefine.eSPSkill>[] PlayerEffectiveSPSkillList;
+		public bool[] PlayerIsUseSPSkill;
+	}
+
 	/// <summary>A living player in the turn-order preview.</summary>
 	public class ALIVE_PL_LIST
 	{

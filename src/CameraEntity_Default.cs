@@ -51,7 +51,7 @@ public class CameraEntity_Default : ICameraEntity{
 		}
 
 		// Names come out as e.g. "hundl:root@MainCamera".
-		anchor = FactoryPrefab.Initialize(anchor, null, parent.transform, string.Format("hundl:{0}@{1}", index, transform.name));
+		anchor = FactoryPrefab.Initialize(anchor, null, parent.transform, string.Format("hundl:{0}@{1}", index, transform.name), true);
 
 		return anchor;
 	}

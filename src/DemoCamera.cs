@@ -161,7 +161,7 @@ public class DemoCamera : CameraBase
             selfChr = SystemBase<BattleCameraSystem>.Instance.Target.GetComponent<AppCharacter>();
         }
         // The target character is passed as selfChr and is excluded from the sphere check.
-        mChrList.AddRange(BattleCameraSystem.GetOverlapChr(mVisibleSphereRad, CameraObj.gameObject.transform.position, selfChr));
+        mChrList.AddRange(BattleCameraSystem.GetOverlapChr(mVisibleSphereRad, CameraObj.gameObject.transform.position, new[] { selfChr }));
         foreach (AppCharacter chr in mChrList)
         {
             if (chr == null)

@@ -21,7 +21,7 @@ public class ECC_PlaySE : MonoBehaviour
     // once; 2.0 to 0.0 stays silent.
     if (this.mOldReqPlayId < Mathf.FloorToInt(this.mReqPlayId))
     {
-      SystemBase<AudioManager2>.Instance.ReqSE(this.mSEName, (AudioManager2.ReqSettings) null);
+      SystemBase<AudioManager2>.Instance.ReqSE(this.mSEName, (string) null);
       Debug.Log("PlaySE = {0}", (object) this.mSEName);
     }
     this.mOldReqPlayId = Mathf.FloorToInt(this.mReqPlayId);

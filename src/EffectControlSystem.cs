@@ -2,16 +2,15 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Creates and removes the battle's particle effects. An effect is an object named uniquely
-/// (so callers can find it by name at once) that carries an AppParticleController; the effect
-/// prefab itself loads from the effect bundle into it.
+/// Creates and removes the battle's particle effects. An effect is an object named after the
+/// effect, its owner and its place (callers find it by that name at once) that carries an
+/// AppParticleController; the effect prefab itself loads from the effect bundle into it.
 /// Modes: "Joint"/"Joint2" ride on the owner and end when their particles end, "Infinite" rides
 /// on the owner until removed, "Infinite_NoFollow" stays where it was made until removed.
 /// </summary>
 public class EffectControlSystem : SystemBase<EffectControlSystem>
 {
 	private List<AppParticleController> mEftList = new List<AppParticleController>();
-	private int mSerial = 0;
 
 	public AppParticleController CreateEft(GameObject owner, string name, string mode)
 	{
@@ -37,8 +36,11 @@ public class EffectControlSystem : SystemBase<EffectControlSystem>
 	private AppParticleController CreateEft(GameObject owner, GameObject joint, string name, string mode, Vector3 offset, Vector3 rot)
 	{
 		bool follow = mode != "Infinite_NoFollow";
-		GameObject obj = new GameObject(string.Format("{0}_{1}", name, ++mSerial));
 		Transform parent = joint != null ? joint.transform : null;
+		// Named after the effect, its owner and the part it sits on, e.g.
+		// "[owner@eff_ga_0000_00@GetCard_Normal@target@GetCard_Normal]".
+		GameObject obj = new GameObject(string.Format("[owner@{0}@{1}@target@{2}]", name,
+			owner != null ? owner.name : string.Empty, parent != null ? parent.name : string.Empty));
 		if (follow && parent != null)
 		{
 			obj.transform.parent = parent;

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using ValraLix;
-using ValraLix.Net.API;
 
 /// <summary>
 /// フレンド検索（IDで検索）

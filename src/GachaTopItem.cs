@@ -1,6 +1,4 @@
 using UnityEngine;
-using Http;
-using CustomSerializableDictionaryValues;
 
 public class GachaTopItem : UIControllBase {
 	public GachaTopMenu gachaTopMenu;

@@ -1,4 +1,3 @@
-using MonsterFarm.NativeData;
 /**
  * ガチャ時カード
  */

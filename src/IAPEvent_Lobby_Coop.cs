@@ -1,6 +1,3 @@
-using Consts;
-using Quest;
-using Quest.Item;
 using System;
 using System.Xml.Serialization;
 using UnityEngine;

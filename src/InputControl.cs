@@ -1,5 +1,4 @@
 using UnityEngine;
-using QueNameSpace;
 
 /// <summary>
 /// 入力コントローラー

@@ -43,6 +43,14 @@ public class LLState_LoginCheck : LLState_Base<LoginCheck>
 	/// </summary>
 	private static void loadOwnerProfile(Action next)
 	{
+		// The card masters and the account's cards live on MonsterManager, loaded after the profile
+		// the same way.
+		if (LocationEntityBase<MonsterManager>.getInstance() == null) {
+			Action then = next;
+			next = () => LocationEntityBase<MonsterManager>.LoadLocation(then);
+		} else {
+			MonsterManager.Reload();
+		}
 		if (LocationEntityBase<OwnerProfileManager>.getInstance() == null) {
 			LocationEntityBase<OwnerProfileManager>.LoadLocation(next);
 			return;

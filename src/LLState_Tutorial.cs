@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 
-using Config;
-using Effect;
-using Cutscene;
 
 
 //-------------------------------------------------

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using MyDateTimeText;
 using LitJson;
 
 public class LoadJsons_QuestList : ILoadJsonUserDefault<QuestList> {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using MyDateTimeText;
 using LitJson;
 
 public class JsonData_QuestListSubTrn : JsonData {}

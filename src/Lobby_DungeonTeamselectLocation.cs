@@ -1,8 +1,4 @@
-using CommonEnum;
-using Fenvino.OssUtil;
 using LitJson;
-using MasterClassTable;
-using Network;
 using UnityEngine;
 
 /// <summary>

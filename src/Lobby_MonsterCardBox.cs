@@ -1,4 +1,3 @@
-using CommonEnum;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using System;
-using CommonEnum;
 using LitJson;
-using Network;
 using UnityEngine;
 
 /// <summary>

@@ -1,9 +1,4 @@
 using System;
-using CommonEnum;
-using Fenvino.OssUtil;
-using MasterClassTable;
-using Message;
-using Network;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

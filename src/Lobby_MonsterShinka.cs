@@ -1,10 +1,5 @@
 using System;
-using Awaken;
-using CommonEnum;
-using Fenvino.OssUtil;
 using LitJson;
-using MasterClassTable;
-using Network;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -1,12 +1,5 @@
 using UnityEngine;
 using System;
-using CommonEnum;
-using Fenvino.OssUtil;
-using Network;
-using Message;
-using Fenvino.Graphics;
-using Fenvino.Application;
-using MasterClassTable;
 
 /// <summary>
 /// Serial screen that keeps the campaign key and date for the current serial.

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Xft;
-using Mix;
 
 // Classes
 public class QuestCheckTelegram {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Network.TCP;
 
 /// <summary>
 /// Has no fields, so the start reply carries no data this class reads.

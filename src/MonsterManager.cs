@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using SYBEZO.Serialized;
 using LitJson;
 
 public class MonsterManager : Lobby_Basic<MonsterManager>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
-using Database;
 
 public class MonsterSaleList : TrnMonsterListBase {
 	private MonsterSale saleRoot;

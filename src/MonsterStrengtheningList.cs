@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Monster;
-using Mst;
 using System.Linq;
 using UnityEngine;
 

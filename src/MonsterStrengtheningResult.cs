@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using models;
 
 public class MonsterStrengtheningResult : UIControllBase
 {
@@ -47,6 +46,7 @@ public class MonsterStrengtheningResult : UIControllBase
 	// Sender
 	MonsterStrengthening strengtheningRoot;
 	GachaResult gachaRoot;
+	protected QuestResultDialogController questResultRoot;
 
 	// Message objects
 	MonsterStrengtheningLevelUp ctrlLevelUp;
@@ -197,6 +197,8 @@ public class MonsterStrengtheningResult : UIControllBase
 					}else{
 						strengtheningRoot.SendMessage("GoToCardList");
 					}
+				} else if (questResultRoot != null){
+					questResultRoot.SendMessage("GoToNextItem");
 				}
 				SystemBase<AudioManager2>.Instance.ReqSE("se_Accept", null);
 				break;

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using UnityEngine;
 
-using SYBEZO.Serialized;
 
 public class Quest : LocationDefault<Quest>	// singleton
 {
@@ -112,6 +111,7 @@ public class LSUser_Quest<T> : ILoadStreamUserCollection<T>
 						typeof(LoadJsons_LeaderSkillSetting),// リーダースキル設定
 						typeof(LoadJsons_TeamSkillSetting),	// チームスキル設定
 						typeof(LoadJsons_ActiveSkillSetting),// アクティブスキル設定
+						typeof(LoadJsons_VoiceSetting),// ボイス設定
 						typeof(LoadJsons_MstMonster),// マスターモンスター
 				};
 		}

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using ModelView;
 
 /// <summary>
 /// Holds per-character HP, attack and skill counts and attaches the mini status gauge.

@@ -2,7 +2,6 @@ using System.Xml;
 using System.Xml.XPath;
 using UnityEngine;
 
-using gamelogic;
 
 /// <summary>
 /// ゲームシーンムービーのロードシーンに適用

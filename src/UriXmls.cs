@@ -1,7 +1,6 @@
 using System.Xml;
 using System.Xml.XPath;
 using UnityEngine;
-using gamelogic;
 
 public class UriXmls : LoadUri
 {

@@ -11,6 +11,11 @@ public class UserProfile : ISetting
 	public string gameuserId { get; set; }
 	/// <summary>The ID other players type to find this one; null until the server gives one.</summary>
 	public int? userUid { get; set; }
+	/// <summary>The ID as shown: twelve digits, as on the title.</summary>
+	public string userUidD12
+	{
+		get { return string.Format("{0:D12}", userUid ?? 0); }
+	}
 	public string nickname { get; set; }
 
 	public int level { get; set; }

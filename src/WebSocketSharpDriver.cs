@@ -29,9 +29,6 @@ public class WebSocketSharpDriver : IWSDriver {
 		try {
 			socket = new WebSocket(URLInfo.url);
 			socket.Log.Output = (data, file) => {};
-			socket.OnOpen += (sender, e) => {
-				if(connectionOpenEvent != null) connectionOpenEvent(this, EventArgs.Empty);
-			};
 			socket.OnMessage += (sender, e) => {
 				if(e.IsBinary) {
 					if(receivedBinaryEvent != null) receivedBinaryEvent(this, new WSBinaryMessageEventArgs(e.RawData));
@@ -52,9 +49,16 @@ public class WebSocketSharpDriver : IWSDriver {
 					return isValidCert;
 				};
 			}
-			// Connects on a worker thread (the package's own ConnectAsync is not supported on .NET).
+			// Connects on a worker thread (the package's ConnectAsync relies on Delegate.BeginInvoke,
+			// which .NET does not have). The open is told only once Connect has returned: a message that
+			// reaches the package while it is still raising its own OnOpen would go to BeginInvoke too.
 			WebSocket connecting = socket;
-			System.Threading.ThreadPool.QueueUserWorkItem(state => connecting.Connect());
+			System.Threading.ThreadPool.QueueUserWorkItem(state => {
+				connecting.Connect();
+				if(connecting == socket && connecting.ReadyState == WebSocketState.Open && connectionOpenEvent != null) {
+					connectionOpenEvent(this, EventArgs.Empty);
+				}
+			});
 			return true;
 		}
 		catch(Exception e) {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Nlib;
 using UnityEngine;
 using LoadRecoverActions2;
 

@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -459,7 +460,38 @@ namespace GameServer
 
 			protected override void OnOpen()
 			{
+				TakeOverOpeningMessages();
 				Rooms.OnOpen(this);
+			}
+
+			static readonly FieldInfo s_QueueLock = typeof(WebSocket).GetField("_forMessageEventQueue", BindingFlags.NonPublic | BindingFlags.Instance);
+			static readonly FieldInfo s_Queue = typeof(WebSocket).GetField("_messageEventQueue", BindingFlags.NonPublic | BindingFlags.Instance);
+			static readonly FieldInfo s_InMessage = typeof(WebSocket).GetField("_inMessage", BindingFlags.NonPublic | BindingFlags.Instance);
+
+			/// <summary>
+			/// websocket-sharp hands the messages that arrive while a session is opening (the client sends "connect" at once) to
+			/// Delegate.BeginInvoke, which .NET does not have, and drops the connection. They are handled here instead, and the
+			/// session is set to take later ones the ordinary way.
+			/// </summary>
+			void TakeOverOpeningMessages()
+			{
+				WebSocket socket = Context.WebSocket;
+				object gate = s_QueueLock.GetValue(socket);
+				var queue = (Queue<MessageEventArgs>)s_Queue.GetValue(socket);
+				while (true)
+				{
+					MessageEventArgs e;
+					lock (gate)
+					{
+						if (queue.Count == 0)
+						{
+							s_InMessage.SetValue(socket, false);
+							return;
+						}
+						e = queue.Dequeue();
+					}
+					OnMessage(e);
+				}
 			}
 
 			protected override void OnMessage(MessageEventArgs e)

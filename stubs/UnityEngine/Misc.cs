@@ -123,31 +123,89 @@ namespace UnityEngine
 
 	public delegate void AndroidJavaRunnable();
 
-	/// <summary>An object on the Java side of an Android device. There is no Java VM here: calls answer null or the default value.</summary>
+	/// <summary>
+	/// An object on the Java side of the device. There is no Java VM here: this models the few
+	/// services the game asks for, as on a Wi-Fi phone with no SIM card — the activity and its
+	/// services, the Wi-Fi connection's MAC address, the android_id setting, and the clipboard.
+	/// Anything else answers null or the default value.
+	/// </summary>
 	public class AndroidJavaObject : IDisposable
 	{
+		/// <summary>What the game last put on the clipboard.</summary>
+		public static string ClipboardText;
+
+		readonly object m_Value;
+
 		public AndroidJavaObject(string className, params object[] args)
 		{
 			ClassName = className;
 		}
 
+		AndroidJavaObject(string className, object value)
+		{
+			ClassName = className;
+			m_Value = value;
+		}
+
 		public string ClassName { get; }
+
+		static string DeviceHex
+		{
+			get { return (SystemInfo.deviceUniqueIdentifier + "000000000000").Substring(0, 12); }
+		}
+
+		object Answer(string methodName, object[] args)
+		{
+			switch (ClassName + "." + methodName)
+			{
+				case "activity.getSystemService":
+					return new AndroidJavaObject(args.Length > 0 ? args[0] as string : null, null);
+				case "activity.getContentResolver":
+					return new AndroidJavaObject("contentResolver", null);
+				case "wifi.getConnectionInfo":
+					return new AndroidJavaObject("wifiInfo", null);
+				case "wifiInfo.getMacAddress":
+					string h = DeviceHex;
+					return "02:" + h.Substring(2, 2) + ":" + h.Substring(4, 2) + ":" + h.Substring(6, 2) + ":" + h.Substring(8, 2) + ":" + h.Substring(10, 2);
+				case "com.unity3d.player.UnityPlayer.currentActivity":
+					return new AndroidJavaObject("activity", null);
+				case "android.provider.Settings$Secure.getString":
+					return args.Length > 1 && (args[1] as string) == "android_id" ? DeviceHex + "0000" : null;
+				case "android.content.ClipData.newPlainText":
+					return new AndroidJavaObject("clipData", args.Length > 1 ? args[1] : null);
+				case "clipboard.setPrimaryClip":
+					ClipboardText = (args.Length > 0 ? (args[0] as AndroidJavaObject)?.m_Value : null) as string;
+					return null;
+				case "clipboard.setText":
+					ClipboardText = args.Length > 0 ? args[0] as string : null;
+					return null;
+				default:
+					return null;
+			}
+		}
+
+		static T As<T>(object value)
+		{
+			return value is T t ? t : default(T);
+		}
 
 		public void Call(string methodName, params object[] args)
 		{
 			if (methodName == "runOnUiThread" && args.Length == 1 && args[0] is AndroidJavaRunnable run)
 			{
 				run();
+				return;
 			}
+			Answer(methodName, args);
 		}
 
-		public T Call<T>(string methodName, params object[] args) { return default(T); }
-		public T Get<T>(string fieldName) { return default(T); }
+		public T Call<T>(string methodName, params object[] args) { return As<T>(Answer(methodName, args)); }
+		public T Get<T>(string fieldName) { return As<T>(Answer(fieldName, new object[0])); }
 		public void Set<T>(string fieldName, T val) { }
-		public T GetStatic<T>(string fieldName) { return default(T); }
+		public T GetStatic<T>(string fieldName) { return As<T>(Answer(fieldName, new object[0])); }
 		public void SetStatic<T>(string fieldName, T val) { }
-		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+		public void CallStatic(string methodName, params object[] args) { Answer(methodName, args); }
+		public T CallStatic<T>(string methodName, params object[] args) { return As<T>(Answer(methodName, args)); }
 		public void Dispose() { }
 	}
 
@@ -156,6 +214,11 @@ namespace UnityEngine
 		public AndroidJavaClass(string className) : base(className)
 		{
 		}
+	}
+
+	public static class iPhoneSettings
+	{
+		public static string systemVersion { get { return "4.4.2"; } }
 	}
 
 	public class AndroidJavaProxy

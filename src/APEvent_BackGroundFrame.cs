@@ -13,7 +13,8 @@ class APEvent_BackGroundFrame : AttachPrefabEvent_Base
 	/// is shared by all buttons and instances.
 	/// </summary>
 	private static readonly float DialogInterval = 1f;
-	private static float DialogIntervalCount = Time.time;
+	// Starts a full interval back, so the first tap of a session is taken.
+	private static float DialogIntervalCount = -DialogInterval;
 
 	/// <summary>
 	/// ダイアログでYesを押したとき

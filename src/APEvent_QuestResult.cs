@@ -1,7 +1,6 @@
 using System;
 
 using UnityEngine;
-using XXXXX  = LocationProjectDefine;
 using System.Xml.Serialization;
 using MessagePack;
 using Debug = UnityEngine.Debug;

@@ -1,10 +1,8 @@
 using System;
 
 using UnityEngine;
-using XXXXX  = LocationProjectDefine;
 using System.Xml.Serialization;
 using MessagePack;
-using VALVORIASendMessageTelegram = SendMessseageTelegram<LocationProjectDefine.VALVORIA_obj, LocationProjectDefine.CMD>;
 
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using XXXXX  = LocationProjectDefine;
 using System.Xml.Serialization;
 using MessagePack;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using BattleDefine;
 
 /// <summary>
 /// Circular melee attack; MAN enemies get a coloured ring effect sized by the attack parameter, and

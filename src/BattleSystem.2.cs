@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using BattleAnimClp;
 
 public partial class BattleSystem : SystemBase<BattleSystem>
 {

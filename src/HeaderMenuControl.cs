@@ -1,5 +1,4 @@
 using UnityEngine;
-using ChrAIState;
 
 public class HeaderMenuControl : UIControllBase {
 

@@ -154,6 +154,8 @@ public class LoadAssetBundle : ILoadStreamingAssets
         if (www.assetBundle != null){
             if (develop) Debug.Log("* call assetbundle. ExtensionCoroutineAction *\n  ...{0}, {1}", wwwFactoryCache.streamtype, wwwFactoryCache.filename);
             if(usingCreateFromType == CreateFrom.NoEncrypt){
+                // Nothing to decrypt or cache: the downloaded bundle is the one in use.
+                ((ILoadAssetBundleUser)info.From).isCacheLoaded = true;
                 callback(www.assetBundle as T);
             }else{
 				TextAsset assetbundle_keytext = www.assetBundle.mainAsset as TextAsset;

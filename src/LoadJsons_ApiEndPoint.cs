@@ -26,7 +26,7 @@ public class LoadJsons_ApiEndPoint : ILoadJsonUserNlib<JsonData_ApiEndPoint, Jso
 	public override void OnLoad()
 	{
 		var json = Get<JsonData>("0");
-		if (json != null && json.IsObject && ((IDictionary<string, JsonData>)json).ContainsKey("api_endpoint"))
+		if (json != null && json.IsObject && json.ContainsKey("api_endpoint"))
 		{
 			string api = (string)json["api_endpoint"];
 			if (!string.IsNullOrEmpty(api))

@@ -24,7 +24,7 @@ public class LoadJsons_GetResourceDownloadSignedUrl : ILoadJsonUserNlib<JsonData
 	public override void OnLoad()
 	{
 		var json = Get<JsonData>("0");
-		if (json != null && json.IsObject && ((IDictionary<string, JsonData>)json).ContainsKey("signedUrl"))
+		if (json != null && json.IsObject && json.ContainsKey("signedUrl"))
 		{
 			signedUrl = (string)json["signedUrl"];
 		}

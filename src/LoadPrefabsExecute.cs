@@ -22,8 +22,13 @@ public partial class LoadPrefabs
 			decorator.loadprefab = this;
 			decorator.Ready(transform.parent, element);
 
+			// An element found or made at once (no bundle to wait for) goes on in the same frame.
 			var factory = new FactoryPrefabFromUriElement();
-			yield return StartCoroutine(factory.LoadFromUriElement(element, this));
+			var loading = StartCoroutine(factory.LoadFromUriElement(element, this));
+			if (!factory.result.loaded)
+			{
+				yield return loading;
+			}
 			LoadResult[element].gameObject = factory.result.gameObject;
 			nowexecuteVALVORIA(decorator, element);
 

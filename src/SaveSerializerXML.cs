@@ -34,6 +34,8 @@ public class SaveSerializerXML : ISaveSerializer
 		{
 			file.Delete();
 		}
+		// The save folder does not exist before the first save.
+		file.Directory.Create();
 		using(var writer = file.CreateText())
 		{
 			writer.Write(_data);

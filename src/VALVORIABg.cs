@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Loader = LoaderPacketData;
 
 using ActionsOfVALVORIA;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Loader_ActionUnitValue = LoaderPacketData.APD;
 using ActionsOfVALVORIA;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using static ChrDefine;
 
-using Loader_ActionUnitValue = LoaderPacketData.APD;
 using ActionsOfVALVORIA;
 
 public class VALVORIALabeling : VALVORIADefault{

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Linq;
 
-using Loader_ActionUnitValue = LoaderPacketData.APD;
 using ActionsOfVALVORIA;
 
 public class VALVORIALoginBonus : VALVORIADefault

@@ -52,7 +52,8 @@ public class WSCoopBattle : SystemBase<WSCoopBattle>
 	void Start () {
 		// The check-start room is handed on through the co-op status; a matched quest plays on in it.
 		Room room = APEvent_Lobby_Coop.CurrentStatus.mClient;
-		if( LocationEntityBase<Quest>.getInstance().matchingflg && room != null && room.mIsRoomIn )
+		Quest quest = LocationEntityBase<Quest>.getInstance();
+		if( quest != null && quest.matchingflg && room != null && room.mIsRoomIn )
 		{
 			mRoom = room;
 			mBattleCommonEvent = mRoom.attachRoomEvent( new RoomEventBattleCommon(), true ) as RoomEventBattleCommon;

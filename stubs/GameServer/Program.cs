@@ -27,7 +27,7 @@ namespace GameServer
 			using (var server = new Server(data, streaming) { Maintenance = maintenance })
 			{
 				server.Start(port);
-				Console.WriteLine("Game server stand-in: " + server.ApiUrl + "  (data: " + Path.GetFullPath(data) + ")");
+				Console.WriteLine("Game server stand-in: " + server.ApiUrl + ", co-op rooms on port " + server.Rooms.Port + "  (data: " + Path.GetFullPath(data) + ")");
 				Thread.Sleep(Timeout.Infinite);
 			}
 		}

@@ -97,6 +97,8 @@ namespace GameServer
 		Thread m_Thread;
 
 		public readonly Store Store;
+		/// <summary>The co-op room server (WebSocket), started beside the API.</summary>
+		public readonly RoomServer Rooms = new RoomServer();
 		public int Port { get; private set; }
 		/// <summary>While set, every call answers "maintenance" (11000).</summary>
 		public bool Maintenance;
@@ -145,6 +147,7 @@ namespace GameServer
 			}
 			m_Thread = new Thread(Loop) { IsBackground = true, Name = "GameServer" };
 			m_Thread.Start();
+			Rooms.Start(0);
 		}
 
 		static int FreePort()
@@ -298,6 +301,7 @@ namespace GameServer
 
 		public void Dispose()
 		{
+			Rooms.Dispose();
 			try
 			{
 				m_Listener.Stop();

@@ -39,9 +39,6 @@ namespace Player
 			new GameObject("OnBoot").AddComponent<OnBoot>();
 			new GameObject("Logger").AddComponent<Logger>();
 			new GameObject("AudioManager2").AddComponent<AudioManager2>();
-			var dialog = new GameObject("DialogController");
-			dialog.AddComponent<Animator>();
-			dialog.AddComponent<DialogController>();
 			new GameObject("Develop_ApiCustomize").AddComponent<Develop_ApiCustomize>();
 			new GameObject("launch").AddComponent<launch>();
 		}

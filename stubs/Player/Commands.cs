@@ -10,7 +10,7 @@ namespace Player
 	public static class Commands
 	{
 		/// <summary>Runs frames for at least minSeconds of game time, then until nothing is loading (at most maxSeconds).</summary>
-		public static void Settle(float minSeconds = 0.5f, float maxSeconds = 30f)
+		public static void Settle(float minSeconds = 1.1f, float maxSeconds = 30f)
 		{
 			PlayerLoop.Run(minSeconds);
 			PlayerLoop.RunUntil(() => !LoadBase.isLoading(), maxSeconds);

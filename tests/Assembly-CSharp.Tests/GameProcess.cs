@@ -4,6 +4,10 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 using GameServer;
+using Xunit;
+
+// One server and room server at a time: the room server is reached through a static.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {

@@ -193,15 +193,26 @@ namespace GameServer
 		/// </summary>
 		public static Dictionary<string, object> PlayerRow(Account a)
 		{
-			return new Dictionary<string, object>
+			var row = new Dictionary<string, object>
 			{
 				{ "gameuserId", a.gameuser_id },
 				{ "nickname", a.nickname },
 				{ "level", a.level },
-				{ "lastLoginDate", a.last_login == null ? null : new Dictionary<string, object> { { "date", a.last_login }, { "timezone_type", 3 }, { "timezone", "UTC" } } },
-				{ "inventoryLeader", CardRow(Leader(a, 0)) },
-				{ "inventorySubLeader", CardRow(Leader(a, 1)) },
 			};
+			// What the player lacks is left out: the client reads a JSON null as the text ":Missing".
+			if (a.last_login != null)
+			{
+				row["lastLoginDate"] = new Dictionary<string, object> { { "date", a.last_login }, { "timezone_type", 3 }, { "timezone", "UTC" } };
+			}
+			for (int slot = 0; slot < 2; slot++)
+			{
+				Card card = Leader(a, slot);
+				if (card != null)
+				{
+					row[slot == 0 ? "inventoryLeader" : "inventorySubLeader"] = CardRow(card);
+				}
+			}
+			return row;
 		}
 
 		/// <summary>The master id of the main team's leader (slot 0) or sub-leader (slot 1); 0 when the slot is empty.</summary>
@@ -220,10 +231,6 @@ namespace GameServer
 		/// <summary>A card as the client's TrnMonster reads it (inventoryId and mstId both name the master).</summary>
 		static Dictionary<string, object> CardRow(Card c)
 		{
-			if (c == null)
-			{
-				return null;
-			}
 			return new Dictionary<string, object>
 			{
 				{ "userInventoryId", c.userInventoryId }, { "inventoryId", c.inventoryId }, { "mstId", c.mstId },

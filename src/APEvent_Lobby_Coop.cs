@@ -302,6 +302,16 @@ public class APEvent_Lobby_Coop : APEvent_Lobby_ChildBase
         changeState(typeof(LLState_Lobby_QuestMode));
     }
 
+    /// <summary>
+    /// Opens the co-op lobby: the way in for a button of another screen (the quest mode's co-op
+    /// button) that carries this handler.
+    /// </summary>
+    void Event_Select_Coop()
+    {
+        SystemBase<AudioManager2>.Instance.ReqSE("se_Accept");
+        changeState(typeof(LLState_Lobby_Coop));
+    }
+
     void Event_PartSelect()
     {
         if (IsSelected)
@@ -1041,6 +1051,8 @@ public class APEvent_Lobby_Coop : APEvent_Lobby_ChildBase
             //   選択したパーティとデッキの情報を保存する
 
             current_questsub = (from as APEvent_Lobby_CoopSubMenu).currentdata as QuestListSub;
+            // The co-op lobby has no team choice of its own: the main team plays.
+            current_deck = ParameterUserProfile.OwnerProfile.mainDeckId;
 
             UIToggle isNear = getListObject(objectMainType.btn_nearplay).GetComponent<UIToggle>();
             UIToggle isWorld = getListObject(objectMainType.btn_worldplay).GetComponent<UIToggle>();
@@ -1112,6 +1124,7 @@ public class APEvent_Lobby_Coop : APEvent_Lobby_ChildBase
             CoopRoomInfo data = coopper.currentdata as CoopRoomInfo;
 
             c.room_id = data.roomId;
+            current_deck = ParameterUserProfile.OwnerProfile.mainDeckId;
             c.select_deck = current_deck;
             c.matching_userId = data.gameuserId;
 

@@ -63,6 +63,22 @@ internal class APEvent_Lobby_Other : APEvent_Lobby_ChildBase
 	private void Event_Select_Zukan() { Open(typeof(LLState_Lobby_MonsterZukan)); }
 
 	/// <summary>
+	/// The sound player and the asset bundle viewer are screens of their own (their back key
+	/// leads to the title).
+	/// </summary>
+	private void Event_Select_SoundPlayer()
+	{
+		SystemBase<AudioManager2>.Instance.ReqSE("se_Accept");
+		BackGroundFrame.next_state = new LLState_SoundPlayer();
+	}
+
+	private void Event_Select_AssetBundleViewer()
+	{
+		SystemBase<AudioManager2>.Instance.ReqSE("se_Accept");
+		BackGroundFrame.next_state = new LLState_AssetBundleViewer();
+	}
+
+	/// <summary>
 	/// The ID page: the issued ID while one is kept and still valid, otherwise the page that
 	/// offers to issue one.
 	/// </summary>

@@ -41,7 +41,7 @@ internal class APEvent_Lobby : APEvent_Lobby_ChildBase
 
 	public void callInformationWindow()
 	{
-		LobbyInformationController.setActive(Messages.get(LocationEntityBase<Lobby>.getInstance().transform, 1));
+		LobbyInformationController.setActive(Messages.get(LocationEntityBase<Lobby>.getInstance().transform, 1, new object[0]));
 	}
 
 	///////////////

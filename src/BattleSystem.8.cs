@@ -665,6 +665,8 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 		GameObject gameObject = FactoryPrefab.Create(SystemBase<BattleResManager>.Instance.GetLoadResource(LoaderSetting.ui_quest_asset, "UI_parts_HUD_gauge"), GameObject.Find("PlayerGaugeBox"));
 		gameObject.transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
 		_chr.MiniStatusPrefab = gameObject;
+		_chr.mStatusBaseObj = gameObject;
+		_chr.mPowerLabel = gameObject.transform.Find("power").gameObject;
 		_chr.gameObject.GetComponent<StatusController>().AttachGauge(StatusController.GaugeType.mini_status, gameObject);
 	}
 

@@ -95,6 +95,17 @@ public class GetCardControl : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	}
+
+	/// <summary>
+	/// OK on the card (sent by the prefab's button): the card screen goes and the caller's
+	/// callback runs.
+	/// </summary>
+	void OnPushOK()
+	{
+		GetCard location = LocationEntityBase<GetCard>.getInstance();
+		LocationEntityBase<BackGroundFrame>.RemoveLocation(location.state);
+		if (location.mPushOK != null) location.mPushOK();
+	}
 	
 	private void CardLoad()
 	{

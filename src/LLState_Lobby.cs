@@ -29,9 +29,11 @@ public class LLState_Lobby : LLState_Base<Lobby>
 	public override void Execute()
 	{
 		base.Execute();
-		// The screen marked at construction (Home) is the one the lobby starts on.
+		// The screen marked at construction (Home) is the one the lobby starts on. It is added once
+		// the Lobby layer has loaded, since Home binds its labels to the header's profile.
 		APEvent_Lobby_ChildBase.now_state = currentChildState.ToString();
-		BackGroundFrame.additive_state = states[0];
+		var lobby = location_hundler;
+		QueboxCollection.createQueboxAndAddQue("LLState_Lobby.Home." + GetHashCode(), () => lobby.isProgressFinish, () => BackGroundFrame.additive_state = states[0]);
 	}
 
 	public override ILocationLoaderOnState[] subStateArray()

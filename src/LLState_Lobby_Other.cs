@@ -72,8 +72,8 @@ public class LLState_Lobby_Other : LLState_Lobby_Base<Lobby_Other>
 	}
 
 	public override void OnBackButton(){
-		// Only the shown menu takes the key, and only while none of its pages is open.
-		if(isActive() && currentLobbyState == null){
+		// Only the shown menu takes the key, and only while none of its pages is shown.
+		if(isActive() && !Array.Exists(states, c => c.isActive())){
 			onBackKey = true;
 		}
 	}

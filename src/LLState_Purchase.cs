@@ -15,12 +15,8 @@ public class LLState_Purchase : LLState_Base<Purchase>
 	public LLState_Purchase(Action onClose)
 	{
 		this.onClose = onClose;
-	}
-
-	public override void Execute()
-	{
-		base.Execute();
-		changeState(typeof(LLState_Purchase_ShopStart));
+		// The age check comes once Purchase has loaded its settings (the monthly limits it shows).
+		this.callback += () => changeState(typeof(LLState_Purchase_ShopStart));
 	}
 
 	public override void Close()

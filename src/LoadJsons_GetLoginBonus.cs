@@ -2,7 +2,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Receives today's daily login bonus (GetLoginBonus): the server stamps the sheet and gives the
-/// prize; the sheet goes to the LoginBonus screen, whose decorator builds it.
+/// prize; the sheet goes to the LoginBonus screen, whose decorator builds it, and the owner profile is
+/// loaded again with the next bonus date.
 /// </summary>
 public class LoadJsons_GetLoginBonus : ILoadJsonUserNlib<JsonData_GetLoginBonus, LoginBonusSeet>
 {
@@ -21,6 +22,8 @@ public class LoadJsons_GetLoginBonus : ILoadJsonUserNlib<JsonData_GetLoginBonus,
 		if (LocationEntityBase<LoginBonus>.getInstance() != null) {
 			LocationEntityBase<LoginBonus>.getInstance().SetSeet(Get<LoginBonusSeet>("0"));
 		}
+		// The profile holds when the next bonus is due; the lobby checks it to send the player back.
+		OwnerProfileManager.Reload();
 		base.OnLoad();
 	}
 }

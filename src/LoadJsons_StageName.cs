@@ -1,6 +1,10 @@
 /// <summary>
-/// Stage names of the quest scene, Json/LoadJsons_StageName.txt. Loaded with the scene; nothing reads its rows by field.
+/// The stage table of the quest scene (name, turn limit), Json/LoadJsons_StageName.txt; StageGetter reads its rows.
 /// </summary>
-public class LoadJsons_StageName : ILoadJsonUserDefault<StageName>
+public class LoadJsons_StageName : ILoadJsonUserDefault<Stagesetting>
 {
+	public override string getMyApiName()
+	{
+		return "StageName";
+	}
 }

@@ -11,6 +11,8 @@ using System.Xml;
 public class LoaderAttatch
 {
 	private static Dictionary<string, ILoadXmlUser> configs = new Dictionary<string, ILoadXmlUser>();
+	/// <summary>A location's object name → its configuration key, where they differ (VSequence → VSequence_0101001).</summary>
+	private static Dictionary<string, string> aliases = new Dictionary<string, string>();
 	private static GameObject holder;
 
 	/// <summary>
@@ -40,6 +42,11 @@ public class LoaderAttatch
 	public static XmlDocument getConfigData(string key)
 	{
 		ILoadXmlUser loader;
+		string alias;
+		if (key != null && !configs.ContainsKey(key) && aliases.TryGetValue(key, out alias))
+		{
+			key = alias;
+		}
 		if (key == null || !configs.TryGetValue(key, out loader) || loader == null || !loader.isLoaded() || loader.error != null)
 		{
 			return null;
@@ -50,6 +57,12 @@ public class LoaderAttatch
 	public static void RemoveConfig(string key)
 	{
 		ILoadXmlUser loader;
+		string alias;
+		if (key != null && aliases.TryGetValue(key, out alias))
+		{
+			aliases.Remove(key);
+			RemoveConfig(alias);
+		}
 		if (key != null && configs.TryGetValue(key, out loader))
 		{
 			configs.Remove(key);
@@ -90,6 +103,11 @@ public class LoaderAttatch
 		{
 			build();
 			return;
+		}
+		if (name != go.name)
+		{
+			// The prefab tree looks its configuration up by the root object's name.
+			aliases[go.name] = name;
 		}
 		ILoadXmlUser loader = setConfig<Tprefabsetting>(name).Load(name);
 		QueboxCollection.createQueboxAndAddQue("LoaderAttatch." + go.GetHashCode(), () => loader == null || loader.isLoaded(), build);

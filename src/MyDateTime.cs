@@ -25,6 +25,7 @@ public class MyDateTime {
 		get;
 		set;
 	}
+	[System.Xml.Serialization.XmlIgnore]
 	public DateTime datetime {
 		get; 
 		private set;

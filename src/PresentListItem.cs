@@ -8,7 +8,7 @@ public class PresentListItem : UIControllBase
 {
 	private PresentBoxData presentBoxData;
 	private UILabel Label_name;
-	private UILabel Label_num;
+	private UILabel Label_count;
 
 	/// <summary>
 	/// Shows the present's first item. names holds the names of the kinds of present, by category
@@ -35,9 +35,9 @@ public class PresentListItem : UIControllBase
 		{
 			Label_name.text = name;
 		}
-		if (Label_num != null)
+		if (Label_count != null)
 		{
-			Label_num.text = string.Format("×{0}", item.count);
+			Label_count.text = string.Format("×{0}", item.count);
 		}
 	}
 
@@ -53,7 +53,7 @@ public class PresentListItem : UIControllBase
 	protected override void awakeControll()
 	{
 		Label_name = getWidget<UILabel>("Label_name");
-		Label_num = getWidget<UILabel>("Label_num");
+		Label_count = getWidget<UILabel>("Label_count");
 		Transform btn = getWidgetContainerTransform<UIButton>("btn_receive");
 		if (btn)
 		{

@@ -125,6 +125,14 @@ public class UISlider : UIWidgetContainer
 		UISprite sp = foregroundWidget as UISprite;
 		if (sp != null && sp.type == UISprite.Type.Filled) sp.fillAmount = mValue;
 	}
+
+	// A drag along the slider moves the thumb with the finger: the value changes by the dragged distance over the
+	// slider's length (its background widget's width, else the screen's).
+	protected void OnDrag(Vector2 delta)
+	{
+		float length = backgroundWidget != null && backgroundWidget.width > 0 ? backgroundWidget.width : Screen.width;
+		value += delta.x / length;
+	}
 }
 
 public class UIScrollBar : UISlider
@@ -144,6 +152,12 @@ public class UIScrollBar : UISlider
 
 	protected override void UpdateVisuals()
 	{
+	}
+
+	// Sent after its widgets are swapped: the bar sets itself up again.
+	protected void OnStart()
+	{
+		UpdateVisuals();
 	}
 }
 

@@ -6,6 +6,8 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using UnityEngine;
 
+// Serializable as NGUI's is, so a copy made by Instantiate keeps the handlers of its original.
+[Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();

@@ -31,6 +31,8 @@ namespace Player
 			var setting = new GameObject("LoaderSetting").AddComponent<LoaderSetting>();
 			// The bundles here are the plain view format, not encrypted.
 			setting.setting_AssetBundleLoad.USING_ASSETBUNDLE_CREATEFROMTYPE = LoadAssetBundle.CreateFrom.NoEncrypt;
+			// Save paths by name: string hashes here change with every process, so hashed paths would not be found after a restart.
+			setting.setting_AssetBundleLoad.USE_HASH_OF_FILEPATH = false;
 
 			var url = new GameObject("UrlTarget").AddComponent<UrlTarget>();
 			url.Api = apiUrl;
@@ -39,6 +41,8 @@ namespace Player
 			new GameObject("OnBoot").AddComponent<OnBoot>();
 			new GameObject("Logger").AddComponent<Logger>();
 			new GameObject("AudioManager2").AddComponent<AudioManager2>();
+			new GameObject("IconResManager").AddComponent<IconResManager>();
+			new GameObject("CardResManager").AddComponent<CardResManager>();
 			new GameObject("Develop_ApiCustomize").AddComponent<Develop_ApiCustomize>();
 			new GameObject("launch").AddComponent<launch>();
 		}

@@ -64,6 +64,12 @@ namespace Player
 			if (target != null)
 			{
 				GameObject go = Require(target);
+				// A switched-off button takes no touch (NGUI turns its collider off).
+				UIButton button = go.GetComponent<UIButton>();
+				if (button != null && !button.isEnabled)
+				{
+					throw new ArgumentException(target + " is switched off");
+				}
 				UICamera.currentTouch.pos = new Vector2(Screen.width / 2f, Screen.height / 2f);
 				UICamera.currentTouch.delta = Vector2.zero;
 				go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
@@ -77,26 +83,66 @@ namespace Player
 			Settle();
 		}
 
-		/// <summary>Presses on an object, drags it by (dx, dy) screen pixels over a few frames and releases it.</summary>
-		public static void Drag(string target, float dx, float dy)
+		/// <summary>Presses on an object, keeps the finger on it for some seconds and lifts it (a long press: no click follows).</summary>
+		public static void Hold(string target, float seconds)
 		{
 			GameObject go = Require(target);
-			var start = new Vector2(Screen.width / 2f, Screen.height / 2f);
-			Input.SimulateDrag(start, start + new Vector2(dx, dy), 5);
+			UICamera.currentTouch.pos = new Vector2(Screen.width / 2f, Screen.height / 2f);
+			UICamera.currentTouch.delta = Vector2.zero;
+			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			PlayerLoop.Run(seconds);
+			if (go)
+			{
+				go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			}
+			Settle();
+		}
+
+		/// <summary>
+		/// Presses on an object, drags it by (dx, dy) screen pixels over a few frames and releases it; further
+		/// (dx, dy) legs go on from there without lifting the finger. A field object is pressed where it shows.
+		/// </summary>
+		public static void Drag(string target, params Vector2[] legs)
+		{
+			GameObject go = Require(target);
+			Vector2 start = ScreenPoint(go) ?? new Vector2(Screen.width / 2f, Screen.height / 2f);
+			var path = new List<Vector3> { start };
+			foreach (Vector2 leg in legs)
+			{
+				path.Add(path[path.Count - 1] + (Vector3)leg);
+			}
+			int moves = Input.SimulateDrag(path, 20f);
 			UICamera.currentTouch.pos = start;
 			UICamera.currentTouch.delta = Vector2.zero;
 			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			PlayerLoop.Step();
-			for (int i = 1; i <= 5; i++)
+			for (int i = 1; i <= moves; i++)
 			{
-				var delta = new Vector2(dx, dy) / 5f;
+				var delta = (Vector2)Input.mousePosition - UICamera.currentTouch.pos;
 				UICamera.currentTouch.delta = delta;
-				UICamera.currentTouch.pos = start + delta * i;
+				UICamera.currentTouch.pos = Input.mousePosition;
 				go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
 				PlayerLoop.Step();
 			}
 			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			Settle();
+		}
+
+		/// <summary>Where a field object (one outside the UI) shows on screen, through the camera that draws its layer; null for UI objects.</summary>
+		static Vector2? ScreenPoint(GameObject go)
+		{
+			if (NGUITools.FindInParents<UIRoot>(go) != null)
+			{
+				return null;
+			}
+			foreach (Camera cam in Camera.allCameras)
+			{
+				if (cam.GetComponent<UICamera>() == null && (cam.cullingMask & (1 << go.layer)) != 0)
+				{
+					return cam.WorldToScreenPoint(go.transform.position);
+				}
+			}
+			return null;
 		}
 
 		/// <summary>Types into the input under an object and submits it.</summary>
@@ -125,7 +171,7 @@ namespace Player
 			PlayerLoop.Run(seconds);
 		}
 
-		/// <summary>The screen as text: each visible label, sprite and tappable object, by path.</summary>
+		/// <summary>The screen as text: each visible label, sprite, input, toggle, slider and tappable object, the sounds playing and the web pages shown, by path.</summary>
 		public static string Show()
 		{
 			var sb = new StringBuilder();
@@ -151,6 +197,21 @@ namespace Player
 				{
 					parts.Add("toggle=" + (toggle.value ? "on" : "off"));
 				}
+				AudioSource audio = go.GetComponent<AudioSource>();
+				if (audio != null && audio.isPlaying && audio.clip != null)
+				{
+					parts.Add("playing=" + audio.clip.name);
+				}
+				WebViewObject web = go.GetComponent<WebViewObject>();
+				if (web != null && web.Visible)
+				{
+					parts.Add("web=" + web.Url);
+				}
+				UISlider slider = go.GetComponent<UISlider>();
+				if (slider != null && !(slider is UIScrollBar))
+				{
+					parts.Add("slider=" + slider.value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
+				}
 				UISprite sprite = go.GetComponent<UISprite>();
 				if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName))
 				{
@@ -158,9 +219,18 @@ namespace Player
 				}
 				UIButton button = go.GetComponent<UIButton>();
 				Collider collider = go.GetComponent<Collider>();
-				if ((button != null && button.isEnabled) || go.GetComponent<UIEventTrigger>() != null || (collider != null && collider.enabled && button == null))
+				if (button != null && !button.isEnabled)
+				{
+					parts.Add("(off)");
+				}
+				else if ((button != null && button.isEnabled) || go.GetComponent<UIEventTrigger>() != null || (collider != null && collider.enabled && button == null))
 				{
 					parts.Add("(tap)");
+					Vector2? at = collider != null ? ScreenPoint(go) : null;
+					if (at != null)
+					{
+						parts.Add(string.Format(System.Globalization.CultureInfo.InvariantCulture, "at {0:0},{1:0}", at.Value.x, at.Value.y));
+					}
 				}
 				else if (button != null)
 				{

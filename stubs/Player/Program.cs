@@ -1,6 +1,6 @@
 // Stand-in for the Unity player: boots the game and reads commands (the touch screen) from standard input.
 //   dotnet run --project stubs/Player -- [--server http://127.0.0.1:8080/api] [--data run/player1] [--log file]
-//   commands: show | tap [object] | drag <object> <dx> <dy> | type <object> <text> | back | wait <seconds> | quit
+//   commands: show | tap [object] | hold <object> <seconds> | drag <object> <dx> <dy> [<dx> <dy>...] | type <object> <text> | back | wait <seconds> | quit
 using System;
 using System.Globalization;
 using System.IO;
@@ -30,7 +30,7 @@ namespace Player
 
 			Boot.CreateScene(server, data);
 			Commands.Settle(1f);
-			Console.WriteLine("ready (type show, tap <object>, type <object> <text>, drag <object> <dx> <dy>, back, wait <s>, quit)");
+			Console.WriteLine("ready (type show, tap <object>, hold <object> <s>, type <object> <text>, drag <object> <dx> <dy>, back, wait <s>, quit)");
 			string line;
 			while ((line = Console.ReadLine()) != null)
 			{
@@ -48,8 +48,17 @@ namespace Player
 						case "tap": Commands.Tap(words.Length > 1 ? line.Trim().Substring(4).Trim() : null); break;
 						case "type": Commands.Type(words[1], words.Length > 2 ? words[2] : ""); break;
 						case "drag":
-							string[] d = line.Trim().Split(' ');
-							Commands.Drag(d[1], float.Parse(d[2], CultureInfo.InvariantCulture), float.Parse(d[3], CultureInfo.InvariantCulture));
+							string[] d = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+							var legs = new Vector2[(d.Length - 2) / 2];
+							for (int l = 0; l < legs.Length; l++)
+							{
+								legs[l] = new Vector2(float.Parse(d[2 + 2 * l], CultureInfo.InvariantCulture), float.Parse(d[3 + 2 * l], CultureInfo.InvariantCulture));
+							}
+							Commands.Drag(d[1], legs);
+							break;
+						case "hold":
+							string[] h = line.Trim().Split(' ');
+							Commands.Hold(string.Join(" ", h, 1, h.Length - 2), float.Parse(h[h.Length - 1], CultureInfo.InvariantCulture));
 							break;
 						case "back": Commands.Back(); break;
 						case "wait": Commands.Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;

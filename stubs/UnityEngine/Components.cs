@@ -532,8 +532,33 @@ namespace UnityEngine
 			((PlayerLoop.ITicker)this).Tick(deltaTime);
 		}
 
+		/// <summary>
+		/// The states the controller (art) runs through by itself on layer 0, a view attribute ("start,end"): the first is
+		/// entered each time the object is shown, each lasts StateLength, the last one holds. Play/CrossFade still jump anywhere.
+		/// </summary>
+		public string states { get; set; }
+		int m_LastTick = -2;
+
 		void PlayerLoop.ITicker.Tick(float deltaTime)
 		{
+			if (!string.IsNullOrEmpty(states))
+			{
+				string[] list = states.Split(',');
+				bool shown = Time.frameCount - m_LastTick > 1;
+				m_LastTick = Time.frameCount;
+				m_StateByLayer.TryGetValue(0, out string now);
+				int i = Array.IndexOf(list, now);
+				if (shown)
+				{
+					Play(list[0], 0, 0f);
+					return;
+				}
+				if (0 <= i && i < list.Length - 1 && m_TimeByLayer[0] >= StateLength)
+				{
+					Play(list[i + 1], 0, 0f);
+					return;
+				}
+			}
 			foreach (int l in m_TimeByLayer.Keys.ToList())
 			{
 				m_TimeByLayer[l] += deltaTime * speed;

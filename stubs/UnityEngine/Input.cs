@@ -100,6 +100,24 @@ namespace UnityEngine
 			s_Queue.Enqueue(new FrameInput { up = true, position = to });
 		}
 
+		/// <summary>A press at the path's first point, a move along each leg (one frame per step pixels or part of them), and a release at its last point.</summary>
+		public static int SimulateDrag(IList<Vector3> path, float step)
+		{
+			s_Queue.Enqueue(new FrameInput { down = true, held = true, position = path[0] });
+			int moves = 0;
+			for (int p = 1; p < path.Count; p++)
+			{
+				int frames = Mathf.Max(1, Mathf.CeilToInt(Vector3.Distance(path[p - 1], path[p]) / step));
+				for (int i = 1; i <= frames; i++)
+				{
+					s_Queue.Enqueue(new FrameInput { held = true, position = Vector3.Lerp(path[p - 1], path[p], (float)i / frames) });
+				}
+				moves += frames;
+			}
+			s_Queue.Enqueue(new FrameInput { up = true, position = path[path.Count - 1] });
+			return moves;
+		}
+
 		/// <summary>A key pressed during the next frame (the back key is Escape).</summary>
 		public static void SimulateKeyDown(KeyCode key)
 		{

@@ -80,6 +80,69 @@ namespace Tests
 			return Do("show");
 		}
 
+		/// <summary>The game's log so far (Debug.Log lines; "> next_state　...LLState_X" marks each screen change).</summary>
+		public string Log
+		{
+			get
+			{
+				using (var stream = new FileStream(Path.Combine(DataFolder, "player.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+				using (var reader = new StreamReader(stream))
+				{
+					return reader.ReadToEnd();
+				}
+			}
+		}
+
+		/// <summary>
+		/// A Player whose account has finished the tutorial, at the lobby (LLState_Lobby): the server makes such an account
+		/// through its own calls, the Player takes it over from the title (the game's takeover), then starts: title, terms,
+		/// sound, login, the day's login bonus (received and closed), the lobby. setup may change the account before the Player
+		/// first sees it.
+		/// </summary>
+		public static GameProcess StartInLobby(Server server = null, Action<GameServer.Account> setup = null)
+		{
+			var game = new GameProcess(server);
+			game.Do("tap");
+			game.Do("wait 3");
+			GameServer.Account account = FinishedAccount(game.Server);
+			setup?.Invoke(account);
+			game.TakeOver(account);
+			foreach (string command in new[] { "tap Title/Button", "tap btn_yes", "tap yes", "tap submit", "wait 5", "tap submit", "tap btn_close", "wait 3" })
+			{
+				game.Do(command);
+			}
+			return game;
+		}
+
+		/// <summary>An account made through the server's own calls, its tutorial done and a transfer code issued.</summary>
+		public static GameServer.Account FinishedAccount(Server server)
+		{
+			LitJson.JsonData made = Call(server, "api", "CreateAccount");
+			string session = (string)Call(server, "api", "Login", "gameuser_id", (string)made["gameuser_id"], "password", (string)made["password"])["session_key"];
+			Call(server, "api", "SetTutorialState", "session_key", session, "tutorial_state", "1", "tutorial_step", "65");
+			Call(server, "api", "StartTakeover", "session_key", session);
+			return server.Store.ById((string)made["gameuser_id"]);
+		}
+
+		static LitJson.JsonData Call(Server server, params string[] fields)
+		{
+			var form = new Dictionary<string, string>();
+			for (int i = 0; i < fields.Length; i += 2)
+			{
+				form[fields[i]] = fields[i + 1];
+			}
+			return LitJson.JsonMapper.ToObject(server.Handle(form));
+		}
+
+		/// <summary>From the title: takes the account over with its transfer ID and code (the title's takeover button).</summary>
+		public void TakeOver(GameServer.Account account, string code = null)
+		{
+			foreach (string command in new[] { "tap Title/button_takeover", "type field_id " + account.user_uid, "type field_code " + (code ?? account.takeoverCode), "tap btn_submit", "tap yes", "wait 3", "tap submit" })
+			{
+				Do(command);
+			}
+		}
+
 		public void Dispose()
 		{
 			try

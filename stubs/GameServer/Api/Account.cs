@@ -31,7 +31,7 @@ namespace GameServer
 
 		/// <summary>Stamps received on the daily sheet so far.</summary>
 		public int login_stamp;
-		/// <summary>When the next daily bonus is due (UTC, TimeFormat).</summary>
+		/// <summary>When the next daily bonus is due (UTC, TimeFormat); a new account's first is due from the start of its day.</summary>
 		public string login_bonus_next;
 
 		/// <summary>The play logs the game uploaded (ClientLogNotification), oldest first.</summary>
@@ -86,6 +86,7 @@ namespace GameServer
 			{
 				a.user_uid = NewUid(r.Server.Store);
 			}
+			a.last_login = Format(Now());
 			r.Account = a;
 			Reply reply = Reply.Ok();
 			reply.Extra["tutorial_state"] = a.tutorial_state;
@@ -116,7 +117,7 @@ namespace GameServer
 				app_id = Token(),
 				password = Token(),
 				device_id = known == null ? device : null,
-				login_bonus_next = Now().ToString(TimeFormat, CultureInfo.InvariantCulture),
+				login_bonus_next = Format(DayStart(Now())),
 			};
 			a.user_uid = NewUid(store);
 			store.Accounts.Add(a);
@@ -173,7 +174,7 @@ namespace GameServer
 				{ "maxInventory", a.maxInventory },
 				{ "mainDeckId", a.mainDeckId },
 				{ "presentNum", a.presents.Count },
-				{ "FriendRequest", 0 },
+				{ "FriendRequest", FriendApi.RequestCount(a) },
 				{ "nowDataTime", new Dictionary<string, object> { { "date", Format(now) }, { "timezone_type", 3 }, { "timezone", "UTC" } } },
 				{ "StartDateTime", Format(DayStart(now)) },
 				{ "NormalNextLoginBonusDate", TryParse(a.login_bonus_next, out next) ? Format(next) : Format(default(DateTime)) },

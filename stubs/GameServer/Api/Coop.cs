@@ -42,10 +42,14 @@ namespace GameServer
 		// rows (field names are the client's)
 		public sealed class RoomRow
 		{
+			/// <summary>The row's key on the client (the room id).</summary>
+			public string index;
 			public string roomId;
 			public string gameuserId;
 			public string userName;
 			public int userLevel;
+			/// <summary>The host's leader card (TrnMonster's fields), or null when the host has none.</summary>
+			public object inventoryLeader;
 			public string partId;
 			public string questId;
 			public int needStamina;
@@ -88,15 +92,25 @@ namespace GameServer
 					{
 						continue;
 					}
+					// A friend room is listed to the host's friends only.
+					if (filter == Filter.friend && !r.Account.friends.Contains(m.HostId))
+					{
+						continue;
+					}
 					if (filter == Filter.near && !(Distance(location, m.Location) <= NearKm))
 					{
 						continue;
 					}
+					Account host = r.Server.Store.ById(m.HostId);
+					Dictionary<string, object> player = host != null ? FriendApi.PlayerRow(host) : new Dictionary<string, object>();
 					rows.Add(new RoomRow
 					{
+						index = m.RoomId,
 						roomId = m.RoomId,
 						gameuserId = m.HostId,
-						userName = "",
+						userName = host != null ? host.nickname : "",
+						userLevel = host != null ? host.level : 0,
+						inventoryLeader = player.TryGetValue("inventoryLeader", out object leader) ? leader : null,
 						partId = m.PartId,
 						questId = m.QuestId,
 						needStamina = m.NeedStamina,

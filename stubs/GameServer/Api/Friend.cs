@@ -143,11 +143,12 @@ namespace GameServer
 				{
 					return Reply.Status(MaxValueTarget);
 				}
+				a.friend_requests.Remove(id);
 				a.friends.Add(id);
 				other.friends.Add(a.gameuser_id);
-				a.friend_new.Add(id);
 				other.friend_new.Add(a.gameuser_id);
 				other.friend_requests.Remove(a.gameuser_id);
+				return Reply.Ok();
 			}
 			a.friend_requests.Remove(id);
 			a.friend_new.Remove(id);

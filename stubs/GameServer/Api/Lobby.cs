@@ -20,6 +20,7 @@ namespace GameServer
 		{
 			new Banner { Image = "banner_gacha", Atlas = "BannerAtlas", Bundle = "BannerIcon", State = "LLState_Lobby_Gasha", Type = 1 },
 			new Banner { Image = "banner_event", Atlas = "BannerAtlas", Bundle = "BannerIcon", State = "LLState_EventPage05", Type = 1 },
+			new Banner { Image = "banner_ranking", Atlas = "BannerAtlas", Bundle = "BannerIcon", State = "LLState_Lobby_Ranking", Type = 1 },
 		};
 
 		[Api("GetBannerInfoData")]

@@ -296,6 +296,18 @@ namespace GameServer
 			return ids;
 		}
 
+		/// <summary>Master rows as one JSON array (LitJson writes JsonData rows of a list without the commas between them).</summary>
+		static JsonData Rows(IEnumerable<JsonData> rows)
+		{
+			var all = new JsonData();
+			all.SetJsonType(JsonType.Array);
+			foreach (JsonData row in rows)
+			{
+				all.Add(row);
+			}
+			return all;
+		}
+
 		static Dictionary<string, object> Row(Card c)
 		{
 			return new Dictionary<string, object>
@@ -475,13 +487,13 @@ namespace GameServer
 		static Reply GetLimitbreakInfo(Request r)
 		{
 			JsonData info = MonsterMasters.Of(r.Server).LimitbreakInfo(r.Int("inventory_id").ToString(), r.Int("limitbreak_count"));
-			return Reply.Ok(info == null ? null : new[] { info });
+			return Reply.Ok(info == null ? null : Rows(new[] { info }));
 		}
 
 		[Api("GetLimitbreakMaterialInfo")]
 		static Reply GetLimitbreakMaterialInfo(Request r)
 		{
-			return Reply.Ok(MonsterMasters.Of(r.Server).Table("Server/LoadJsons_LimitbreakMaterialInfo.txt").Values.ToList());
+			return Reply.Ok(Rows(MonsterMasters.Of(r.Server).Table("Server/LoadJsons_LimitbreakMaterialInfo.txt").Values));
 		}
 
 		[Api("GetLimitbreakMaterialUserData")]

@@ -174,6 +174,19 @@ namespace GameServer
 			return all == null ? null : all.Cast<JsonData>().FirstOrDefault(c => S(c, "map_id") == mapId && S(c, "part_id") == partId && S(c, "quest_id") == questId);
 		}
 
+		/// <summary>A master's JSON as plain lists, dictionaries and values, which the reply writer takes.</summary>
+		static object Plain(JsonData j)
+		{
+			if (j == null) return null;
+			if (j.IsArray) return j.Cast<JsonData>().Select(Plain).ToList();
+			if (j.IsObject) return j.Keys.ToDictionary(k => k, k => Plain(j[k]));
+			if (j.IsString) return (string)j;
+			if (j.IsBoolean) return (bool)j;
+			if (j.IsInt) return (int)j;
+			if (j.IsLong) return (long)j;
+			return (double)j;
+		}
+
 		static int[] RankSetting(JsonData data)
 		{
 			var ranks = new int[5];
@@ -262,16 +275,10 @@ namespace GameServer
 			var rows = new List<object>();
 			foreach (Account h in r.Server.Store.Accounts.Where(x => x.gameuser_id != r.Account.gameuser_id).Take(HelperCount))
 			{
-				Deck deck = h.Decks().FirstOrDefault(d => d.deckId == h.mainDeckId);
-				Card leader = deck != null && deck.ids.Count > 0 ? h.CardById(deck.ids[0]) : null;
-				rows.Add(new Dictionary<string, object>
-				{
-					{ "gameuserId", h.gameuser_id }, { "nickname", h.nickname }, { "level", h.level },
-					{ "point", HelperPoint }, { "type", 1 },
-					{ "inventoryLeader", leader == null ? null : new Dictionary<string, object> {
-						{ "userInventoryId", leader.userInventoryId }, { "inventoryId", leader.inventoryId }, { "mstId", leader.mstId },
-						{ "level", leader.level }, { "skillId", leader.skillId }, { "skillLevel", leader.skillLevel.ToString() } } },
-				});
+				Dictionary<string, object> row = FriendApi.PlayerRow(h);
+				row["point"] = HelperPoint;
+				row["type"] = r.Account.friends.Contains(h.gameuser_id) ? 2 : 1;
+				rows.Add(row);
 			}
 			return Reply.Ok(rows);
 		}
@@ -302,8 +309,8 @@ namespace GameServer
 			JsonData data = QuestData(r.Server, mapId, partId, questId);
 			var questData = new Dictionary<string, object>
 			{
-				{ "PlayerSetting", data != null && data.ContainsKey("PlayerSetting") ? data["PlayerSetting"] : new JsonData() },
-				{ "EnemySetting", data != null && data.ContainsKey("EnemySetting") ? data["EnemySetting"] : new JsonData() },
+				{ "PlayerSetting", data != null && data.ContainsKey("PlayerSetting") ? Plain(data["PlayerSetting"]) : new List<object>() },
+				{ "EnemySetting", data != null && data.ContainsKey("EnemySetting") ? Plain(data["EnemySetting"]) : new List<object>() },
 				{ "RankSetting", RankSetting(data) },
 			};
 			return Reply.Ok(new Dictionary<string, object> { { "instanceId", a.quest.instanceId }, { "QuestData", questData } });
@@ -336,17 +343,21 @@ namespace GameServer
 			return Reply.Ok(new Dictionary<string, object> { { "continue_id", r.Str("continue_id") } });
 		}
 
+		/// <summary>
+		/// A quest's play rank: score1..score5 and result1..result5 run from D to S (the result screen reads score5 as
+		/// the S threshold, the spot's rank panel lists result5 as the S reward); RankReward rows are in the same order.
+		/// </summary>
 		static Dictionary<string, object> PlayRank(QuestRecord rec, int[] thresholds, JsonData data, List<int> newRanks)
 		{
 			var play = new Dictionary<string, object>
 			{
-				{ "rankSetting", new Dictionary<string, object> { { "score1", thresholds[4] }, { "score2", thresholds[3] }, { "score3", thresholds[2] }, { "score4", thresholds[1] }, { "score5", thresholds[0] } } },
+				{ "rankSetting", new Dictionary<string, object> { { "score1", thresholds[0] }, { "score2", thresholds[1] }, { "score3", thresholds[2] }, { "score4", thresholds[3] }, { "score5", thresholds[4] } } },
 				{ "highScore", new Dictionary<string, object> { { "rank", rec != null ? rec.rank : 0 }, { "score", rec != null ? rec.highScore : 0 } } },
 			};
 			JsonData rewards = data != null && data.ContainsKey("RankReward") ? data["RankReward"] : null;
 			for (int n = 1; n <= 5; n++)
 			{
-				int rank = 6 - n;
+				int rank = n;
 				JsonData reward = rewards != null && rewards.Count >= n ? rewards[n - 1] : null;
 				play["result" + n] = new Dictionary<string, object>
 				{
@@ -404,6 +415,7 @@ namespace GameServer
 			}
 			a.quest = null;
 			int score = Math.Max(r.Int("score"), 0);
+			if (RankingApi.IsRankingQuest(r.Server, inst.mapId, inst.partId)) RankingApi.AddScore(a, score);
 			JsonData data = QuestData(r.Server, inst.mapId, inst.partId, inst.questId);
 			int[] thresholds = RankSetting(data);
 			QuestRecord rec = a.Record(inst.mapId, inst.partId, inst.questId, true);
@@ -422,7 +434,7 @@ namespace GameServer
 				if (rec.rewardedRanks.Contains(rk)) continue;
 				rec.rewardedRanks.Add(rk);
 				newRanks.Add(rk);
-				JsonData reward = data != null && data.ContainsKey("RankReward") && data["RankReward"].Count > 5 - rk ? data["RankReward"][5 - rk] : null;
+				JsonData reward = data != null && data.ContainsKey("RankReward") && data["RankReward"].Count >= rk ? data["RankReward"][rk - 1] : null;
 				switch (I(reward, "category"))
 				{
 					case 0: if (S(reward, "item_id") != null) drops.Add(DropRow(a.GiveCard(monsters, S(reward, "item_id")))); break;
@@ -455,9 +467,9 @@ namespace GameServer
 					{ "money", money }, { "friendPoint", a.friendPoint } } },
 				{ "commonDropList", drops },
 				{ "firstClear", new Dictionary<string, object> { { "category", firstClear ? I(data, "firstClearCategory") : 0 }, { "itemId", 0 }, { "count", 0 } } },
-				{ "repeatClear", new Dictionary<string, object> { { "category", 0 }, { "itemId", 0 }, { "count", 0 } } },
+				{ "repeatClear", null },
 				{ "isLevelUp", a.level > before },
-				{ "helperList", helper == null ? null : new Dictionary<string, object> { { "gameuserId", helper.gameuser_id }, { "nickname", helper.nickname }, { "level", helper.level }, { "type", 1 } } },
+				{ "helperList", helper == null ? null : FriendApi.PlayerRow(helper) },
 				{ "playRank", PlayRank(rec, thresholds, data, newRanks) },
 				{ "lastPart", false },
 			});

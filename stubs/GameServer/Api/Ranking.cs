@@ -34,6 +34,28 @@ namespace GameServer
 			a.ranking_high_score = Math.Max(a.ranking_high_score, score);
 		}
 
+		/// <summary>Whether a quest counts for the ranking: its part's row in the part masters (Json/LoadJsons_QuestList_*.txt) says isRanking.</summary>
+		public static bool IsRankingQuest(Server server, string mapId, string partId)
+		{
+			string dir = Path.Combine(server.StreamingAssets ?? "", "Json");
+			if (!Directory.Exists(dir))
+			{
+				return false;
+			}
+			foreach (string file in Directory.GetFiles(dir, "LoadJsons_QuestList_*.txt"))
+			{
+				foreach (JsonData row in JsonMapper.ToObject(File.ReadAllText(file)))
+				{
+					if (row.ContainsKey("isRanking") && row["isRanking"].IsBoolean && (bool)row["isRanking"]
+						&& row.ContainsKey("mapId") && row["mapId"].ToString() == mapId && row.ContainsKey("partId") && row["partId"].ToString() == partId)
+					{
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+
 		/// <summary>
 		/// The running event (name, term_text, and which boards are open: ranking_high_score_available,
 		/// ranking_total_score_available), from Server/LoadJsons_RankingInfo.txt; null when no event runs.

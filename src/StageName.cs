@@ -1,9 +1,0 @@
-using System;
-
-/// <summary>
-/// A row of LoadJsons_StageName.
-/// </summary>
-[Serializable]
-public class StageName : ISetting
-{
-}

@@ -1,0 +1,131 @@
+using System;
+using System.IO;
+using System.Linq;
+using LoadRecoverActions2;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The recovery table (LoadRecoverActions2/LoadJsonsNlib_ErrorCode.cs) as the reply handler applies it: the game boots in
+	/// this process up to its background frame, and replies are handed to LoadJsonsNlib for a loader that sends nothing.
+	/// </summary>
+	public class RecoveryTests : IClassFixture<RecoveryTests.Scene>
+	{
+		public sealed class Scene
+		{
+			public Scene()
+			{
+				UnityEngine.Debug.Output = TextWriter.Null;
+				Player.Boot.CreateScene("http://127.0.0.1:9/api", GameProcess.TempFolder("recovery"));
+				PlayerLoop.RunUntil(() => LocationEntityBase<BackGroundFrame>.getInstance() != null && LocationEntityBase<BackGroundFrame>.getInstance().isProgressFinish, 30);
+			}
+		}
+
+		/// <summary>Hands a reply to LoadJsonsNlib for one loader, as its transfer would.</summary>
+		sealed class Reply : LoadJsonsNlib
+		{
+			public bool Continued;
+
+			public Reply(ILoadStreamUser from)
+			{
+				setFromInfo(new ILoadStreamInfo { From = from, Dataformat = typeof(JsonData_OwnerProfile) });
+				wwwFactoryCache = new WWWFactory(from);
+				wwwResult = new WWW(Path.Combine(Application.streamingAssetsPath, "AssetBundle", "AssetBundleList_Common.xml"));
+			}
+
+			public void Receive<T>(int resultCode, string result = "1", int dataStatus = 0) where T : class
+			{
+				ExecuteAction<T>(_ => Continued = true, "[{\"result\":\"" + result + "\",\"result_code\":" + resultCode + ",\"data_status\":" + dataStatus + ",\"data\":\"\",\"session_key\":\"k\"}]");
+			}
+		}
+
+		static T Loader<T>() where T : MonoBehaviour
+		{
+			var loader = new GameObject(typeof(T).Name).AddComponent<T>();
+			loader.enabled = false;
+			return loader;
+		}
+
+		static Reply Receive(ILoadStreamUser loader, int resultCode)
+		{
+			BackGroundFrame.additive_state_list.Clear();
+			var reply = new Reply(loader);
+			reply.Receive<JsonData_OwnerProfile>(resultCode);
+			return reply;
+		}
+
+		[Theory]
+		[InlineData(0)]
+		[InlineData(40004)]
+		[InlineData(280001)]
+		public void SuccessAndSkipCodesGoOn(int code)
+		{
+			var loader = Loader<LoadJsons_OwnerProfile>();
+			Assert.True(Receive(loader, code).Continued);
+			Assert.Empty(loader.RecoverActions);
+		}
+
+		[Theory]
+		[InlineData(403, LoadRecoverActions.ActionType.toError)]
+		[InlineData(40001, LoadRecoverActions.ActionType.toTitle)]
+		[InlineData(40003, LoadRecoverActions.ActionType.toVersionUp)]
+		[InlineData(110002, LoadRecoverActions.ActionType.toError)]
+		public void ListedCodesStopWithTheirDialog(int code, LoadRecoverActions.ActionType action)
+		{
+			var loader = Loader<LoadJsons_OwnerProfile>();
+			Assert.False(Receive(loader, code).Continued);
+			Assert.Equal(new[] { action }, loader.RecoverActions);
+			Assert.True(DialogController.IsActiveDialog);
+			DialogController.setActive(false, false);
+		}
+
+		[Fact]
+		public void ALostSessionLogsInAgainOverTheScreen()
+		{
+			var loader = Loader<LoadJsons_OwnerProfile>();
+			Assert.False(Receive(loader, 10001).Continued);
+			Assert.Contains(LoadRecoverActions.ActionType.toLogin, loader.RecoverActions);
+			Assert.IsType<LLState_LoginCheck>(BackGroundFrame.additive_state_list.Single());
+		}
+
+		[Fact]
+		public void TheLoginItselfFailingAgainIsAnErrorNotAnotherLogin()
+		{
+			var loader = Loader<LoadJsons_LoginCheckparams>();
+			loader.RecoverActions.Add(LoadRecoverActions.ActionType.toLogin);
+			Receive(loader, 10001);
+			Assert.Contains(LoadRecoverActions.ActionType.toError, loader.RecoverActions);
+			Assert.Empty(BackGroundFrame.additive_state_list);
+			DialogController.setActive(false, false);
+		}
+
+		[Fact]
+		public void MaintenanceOpensItsScreenOverTheCurrentOne()
+		{
+			var loader = Loader<LoadJsons_OwnerProfile>();
+			Assert.False(Receive(loader, 11000).Continued);
+			Assert.Equal(new[] { LoadRecoverActions.ActionType.toMaintenance }, loader.RecoverActions);
+			Assert.IsType<LLState_ServerMaintenance>(BackGroundFrame.additive_state_list.Single());
+		}
+
+		[Fact]
+		public void AnUnknownCodeOrAFailedResultThrows()
+		{
+			var loader = Loader<LoadJsons_OwnerProfile>();
+			Assert.ThrowsAny<Exception>(() => Receive(loader, 99));
+			Assert.ThrowsAny<Exception>(() => new Reply(loader).Receive<JsonData_OwnerProfile>(0, "0"));
+		}
+
+		[Fact]
+		public void ADataStatusReachesTheLoaderAndGoesOn()
+		{
+			var loader = Loader<LoadJsons_GetEventLoginBonus>();
+			var reply = new Reply(loader);
+			reply.Receive<JsonData_GetEventLoginBonus>(0, "1", 110001);
+			Assert.True(reply.Continued);
+			Assert.Equal(110001, loader.data_status);
+		}
+	}
+}

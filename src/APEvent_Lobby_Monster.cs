@@ -48,6 +48,8 @@ internal class APEvent_Lobby_Monster : APEvent_Lobby_ChildBase
 	/// </summary>
 	private void Update()
 	{
+		// While one of the menu's screens is shown, that screen's state takes the key.
+		if (now_state != typeof(LLState_Lobby_Monster).ToString()) return;
 		if (!EscKeyController.pressEscKey)
 		{
 			if (Application.platform == RuntimePlatform.Android)

@@ -33,7 +33,8 @@ public class LLState_LoginCheck : LLState_Base<LoginCheck>
 				}
 				return;
 			}
-			loadOwnerProfile(() => UtilityAssetBundleLoading.UpdateAndReadyAtDefaultOrTutorial(toNextState));
+			// The download timing is LoginAtReload: the content bundles are all fetched here, at login.
+			loadOwnerProfile(() => UtilityAssetBundleLoading.ReloadAtDefaultOrTutorial(toNextState));
 		};
 	}
 

@@ -27,6 +27,10 @@ namespace Player
 			Application.persistentDataPath = Path.GetFullPath(dataFolder);
 			Application.streamingAssetsPath = Path.Combine(root, "StreamingAssets");
 			Resources.rootPath = Path.Combine(root, "Resources");
+			// The player's runtime serializes arrays of lists (the battle's resume save); .NET's generated XML serializers
+			// fail on them, its reflection-based mode does not.
+			var mode = typeof(System.Xml.Serialization.XmlSerializer).GetProperty("Mode", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+			mode.SetValue(null, Enum.Parse(mode.PropertyType, "ReflectionOnly"));
 
 			var setting = new GameObject("LoaderSetting").AddComponent<LoaderSetting>();
 			// The bundles here are the plain view format, not encrypted.

@@ -197,15 +197,17 @@ namespace Player
 				{
 					parts.Add("toggle=" + (toggle.value ? "on" : "off"));
 				}
-				AudioSource audio = go.GetComponent<AudioSource>();
-				if (audio != null && audio.isPlaying && audio.clip != null)
+				foreach (AudioSource audio in go.GetComponents<AudioSource>())
 				{
-					parts.Add("playing=" + audio.clip.name);
+					if (audio.isPlaying && audio.clip != null)
+					{
+						parts.Add("playing=" + audio.clip.name);
+					}
 				}
 				WebViewObject web = go.GetComponent<WebViewObject>();
-				if (web != null && web.Visible)
+				if (web != null && web.Url != null)
 				{
-					parts.Add("web=" + web.Url);
+					parts.Add((web.Visible ? "web=" : "web(hidden)=") + web.Url);
 				}
 				UISlider slider = go.GetComponent<UISlider>();
 				if (slider != null && !(slider is UIScrollBar))

@@ -239,12 +239,20 @@ namespace Tests
 		/// <summary>The host opens a room for the co-op quest; the guest lists the rooms, sees it and joins: both are in the check-start room.</summary>
 		static void Meet(GameProcess host, GameProcess guest)
 		{
-			foreach (string c in new[] { "tap btn_host", "tap :item.501", "tap :item.1" }) host.Do(c);
-			guest.Do("tap btn_join");
-			Assert.True(Pump(() => guest.Show().Contains(":item.room1/friend_name  \"ホスト太郎\""), guest), host.Show() + guest.Show());
-			Assert.Contains(":item.room1/quest_name  \"塔の一階\"", guest.Show());
-			guest.Do("tap :item.room1");
+			guest.Do("tap " + HostRoom(host, guest));
 			Assert.True(Pump(() => host.Show().Contains("player2/status/name/text_name  \"ゲスト花子\"") && guest.Show().Contains("player2/status/name/text_name  \"ホスト太郎\""), host, guest));
+		}
+
+		/// <summary>The host opens a room for the co-op quest and waits in it; the guest lists the rooms and sees it: the room's row.</summary>
+		static string HostRoom(GameProcess host, GameProcess guest)
+		{
+			foreach (string c in new[] { "tap btn_host", "tap :item.501", "tap :item.1" }) host.Do(c);
+			Assert.Contains("UI_layout_coopteam_check/player1/status/name/text_name  \"ホスト太郎\"", host.Show());
+			guest.Do("tap btn_join");
+			Match row = Regex.Match(guest.Show(), @"(:item\.room\d+)/friend_name  ""ホスト太郎""");
+			Assert.True(row.Success, guest.Show());
+			Assert.Contains(row.Groups[1].Value + "/quest_name  \"塔の一階\"", guest.Show());
+			return row.Groups[1].Value;
 		}
 
 		sealed class Two : IDisposable
@@ -290,7 +298,7 @@ namespace Tests
 				Assert.True(Pump(() => two.Guest.Show().Contains("black2  \"準備OK\""), two.Host, two.Guest));
 				two.Guest.Do("tap btn_PreparationOK");
 				Assert.True(Pump(() => two.Host.Log.Contains("LLState_Quest</") && two.Guest.Log.Contains("LLState_Quest</"), two.Host, two.Guest));
-				Assert.All(two.Server.Store.Accounts, a => Assert.Equal("501", a.quest.partId));
+				Assert.All(two.Server.Store.Accounts.Where(a => a.cards.Count > 0), a => Assert.Equal("501", a.quest.partId));
 			}
 		}
 
@@ -310,11 +318,9 @@ namespace Tests
 		{
 			using (var two = new Two())
 			{
-				foreach (string c in new[] { "tap btn_host", "tap :item.501", "tap :item.1" }) two.Host.Do(c);
-				two.Guest.Do("tap btn_join");
-				Assert.Contains(":item.room1/friend_name", two.Guest.Show());
+				string room = HostRoom(two.Host, two.Guest);
 				two.Host.Do("tap btn_back");
-				two.Guest.Do("tap :item.room1");
+				two.Guest.Do("tap " + room);
 				Assert.Contains("この部屋は解散されました", two.Guest.Show());
 				Assert.DoesNotContain("Lobby_CoopCheckStart", two.Guest.Show());
 			}

@@ -1,9 +1,100 @@
+using System.Linq;
+using GameServer;
 using Xunit;
 
 namespace Tests
 {
 	public class GachaTests
 	{
+		static string NameOf(GameProcess game, Card card)
+		{
+			return (string)MonsterMasters.Of(game.Server).Monster(card.mstId)["name"];
+		}
+
+		/// <summary>The gacha top at its friend-point page (the second page; the first is paid with stones).</summary>
+		static void OpenFriendPage(GameProcess game)
+		{
+			game.Do("tap footer_button_05");
+			game.Do("wait 3");
+			game.Do("tap btn_right");
+		}
+
+		[Fact]
+		public void SingleDrawSpendsPointsAndShowsTheCardNowInTheCardBox()
+		{
+			GameServer.Account account = null;
+			using (var game = GameProcess.StartInLobby(setup: a => { account = a; a.friendPoint = 1000; }))
+			{
+				int owned = account.cards.Count;
+				OpenFriendPage(game);
+				game.Do("tap friend_once_button");
+				Assert.Contains("200ポイントで1回引きます。（消費 200 / 所持 1000）", game.Show());
+				game.Do("tap yes");
+				game.Do("wait 5");
+
+				Assert.Equal(800, account.friendPoint);
+				Assert.Equal(owned + 1, account.cards.Count);
+				Assert.Contains("GetCard_Normal/words_base/text_name  \"" + NameOf(game, account.cards.Last()) + "\"", game.Show());
+			}
+		}
+
+		[Fact]
+		public void DrawWithTooFewPointsIsRefused()
+		{
+			GameServer.Account account = null;
+			using (var game = GameProcess.StartInLobby(setup: a => { account = a; a.friendPoint = 199; }))
+			{
+				int owned = account.cards.Count;
+				OpenFriendPage(game);
+				game.Do("tap friend_once_button");
+
+				Assert.Contains("フレンドポイントが足りません。", game.Show());
+				Assert.Equal(199, account.friendPoint);
+				Assert.Equal(owned, account.cards.Count);
+			}
+		}
+
+		[Fact]
+		public void ADuplicateDrawIsCombinedIntoTheCardOwned()
+		{
+			// Only rarity 4 (one monster) comes out of the single friend draw, and the account already owns that monster.
+			GachaApi.Gacha once = GachaApi.Gachas.Single(g => g.gachaId == 3);
+			int minRare = once.minRare, maxRare = once.maxRare;
+			once.minRare = once.maxRare = 4;
+			Server server = GameProcess.StartServer();
+			try
+			{
+				GameServer.Account account = null;
+				Card owned = null;
+				using (var game = GameProcess.StartInLobby(server, a =>
+				{
+					account = a;
+					a.friendPoint = 200;
+					a.money = 100000;
+					owned = a.GiveCard(MonsterMasters.Of(server), "4");
+				}))
+				{
+					OpenFriendPage(game);
+					game.Do("tap friend_once_button");
+					game.Do("tap yes");
+					game.Do("wait 5");
+					game.Do("tap btn_ok");
+					game.Do("wait 5");
+
+					// The drawn copy went into the one owned: a single card of that monster is left, with experience.
+					Assert.Single(account.cards.Where(c => c.mstId == "4"));
+					Assert.Contains(owned, account.cards);
+					Assert.True(owned.exp > 0);
+				}
+			}
+			finally
+			{
+				once.minRare = minRare;
+				once.maxRare = maxRare;
+				server.Dispose();
+			}
+		}
+
 		static Gachasetting Setting(string priceType, int price, int dischargeNumber)
 		{
 			return new Gachasetting { gachaId = 1, PriceType = priceType, Price = price, cost = price, dischargeNumber = dischargeNumber };
@@ -30,6 +121,24 @@ namespace Tests
 			// Stones: the whole price against free and paid stones together.
 			Assert.True(Blocked(Setting("Stone", 5, 1), 0, 4));
 			Assert.False(Blocked(Setting("Stone", 5, 1), 0, 5));
+		}
+
+		[Fact]
+		public void DrawDialogFollowsTheGachaId()
+		{
+			// Gacha 4 (friend points, 10 draws at 200): 1000 points cover 5 of them. Gacha 1 (stones, 5): 3 stones send to the shop.
+			using (var game = GameProcess.StartInLobby(setup: a => { a.friendPoint = 1000; a.paidPoint = 3; a.freePoint = 0; }))
+			{
+				OpenFriendPage(game);
+				Assert.Contains("friend_10_button/Label  \"1000ポイントで5回\"", game.Show());
+				game.Do("tap friend_10_button");
+				Assert.Contains("5回分 1000ポイントで引きます。（1回 200 / 所持 1000）", game.Show());
+				game.Do("tap no");
+
+				game.Do("tap btn_left");
+				game.Do("tap pay_button");
+				Assert.Contains("ジェムが足りません。ショップでジェムを購入しますか？", game.Show());
+			}
 		}
 	}
 }

@@ -80,6 +80,18 @@ namespace Tests
 			return Do("show");
 		}
 
+		/// <summary>Runs the game a second at a time until the screen shows the text (at most the given game seconds).</summary>
+		public string WaitFor(string text, int seconds = 30)
+		{
+			string screen = Show();
+			for (int i = 0; i < seconds && !screen.Contains(text); i++)
+			{
+				Do("wait 1");
+				screen = Show();
+			}
+			return screen;
+		}
+
 		/// <summary>The game's log so far (Debug.Log lines; "> next_state　...LLState_X" marks each screen change).</summary>
 		public string Log
 		{
@@ -107,10 +119,14 @@ namespace Tests
 			GameServer.Account account = FinishedAccount(game.Server);
 			setup?.Invoke(account);
 			game.TakeOver(account);
-			foreach (string command in new[] { "tap Title/Button", "tap btn_yes", "tap yes", "tap submit", "wait 5", "tap submit", "tap btn_close", "wait 3" })
+			foreach (string command in new[] { "tap Title/Button", "tap btn_yes", "tap yes", "tap submit" })
 			{
 				game.Do(command);
 			}
+			game.WaitFor("popup_window/submit");
+			game.Do("tap submit");
+			game.Do("tap btn_close");
+			game.Do("wait 3");
 			return game;
 		}
 

@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -76,6 +78,69 @@ namespace Tests
 				Assert.Contains("> next_state　...LLState_Quest", game.Log);
 				Assert.DoesNotContain("VSequence_UI", game.Show());
 			}
+		}
+
+		const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+		/// <summary>A result window that has not woken (its children are not there), with the score thresholds the server sent.</summary>
+		static QuestResultDialogController Result(params int[] rankbias)
+		{
+			PlayerLoop.Reset();
+			var go = new GameObject("QuestResultDialogController");
+			go.SetActive(false);
+			var result = go.AddComponent<QuestResultDialogController>();
+			typeof(QuestResultDialogController).GetField("mrankbias", Any).SetValue(result, rankbias);
+			return result;
+		}
+
+		static object Call(object target, string method, params object[] args)
+		{
+			return target.GetType().GetMethod(method, Any).Invoke(target, args);
+		}
+
+		[Fact]
+		public void ResultRankTakesTheStrictestThresholdReached()
+		{
+			// score5 (S) .. score1 (D), as EndQuest's play rank sends them and SetUpParam stores them.
+			QuestResultDialogController result = Result(17000, 13000, 9000, 5000, 1000);
+			Assert.Equal(0, Call(result, "GetRank", 17000));
+			Assert.Equal(1, Call(result, "GetRank", 14000));
+			Assert.Equal(3, Call(result, "GetRank", 5000));
+			// Below C everything is D, even under the lowest threshold; "no record" (-1) is rank 5.
+			Assert.Equal(4, Call(result, "GetRank", 1200));
+			Assert.Equal(4, Call(result, "GetRank", 10));
+			Assert.Equal(5, Call(result, "GetRank", -1));
+
+			var big = new GameObject("rank_big").AddComponent<UISprite>();
+			typeof(QuestResultDialogController).GetField("mRank_big", Any).SetValue(result, big.gameObject);
+			typeof(QuestResultDialogController).GetField("mTotalResult", Any).SetValue(result, 9500);
+			Call(result, "AppearPlayRank");
+			Assert.Equal("rank_big_B", big.spriteName);
+		}
+
+		[Fact]
+		public void ResultCountsTheGrantedCoinsUpOverASecond()
+		{
+			QuestResultDialogController result = Result(0, 0, 0, 0, 0);
+			new GameObject("LoaderSetting").AddComponent<LoaderSetting>();
+			new GameObject("AudioManager2").AddComponent<AudioManager2>();
+			var label = new GameObject("num_coin").AddComponent<UILabel>();
+			typeof(QuestResultDialogController).GetField("mGetCoinLabel", Any).SetValue(result, label);
+			typeof(QuestResultDialogController).GetField("mGetCoin", Any).SetValue(result, 500);
+
+			Call(result, "UpdateCoin");
+			Assert.Equal("0", label.text);
+			for (int frame = 1; frame < 15; frame++)
+			{
+				Call(result, "UpdateCoin");
+			}
+			int half = int.Parse(label.text);
+			Assert.InRange(half, 200, 300);
+			for (int frame = 15; frame < 40; frame++)
+			{
+				Call(result, "UpdateCoin");
+			}
+			Assert.Equal("500", label.text);
 		}
 	}
 }

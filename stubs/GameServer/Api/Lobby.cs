@@ -18,9 +18,10 @@ namespace GameServer
 
 		public static readonly Banner[] Banners =
 		{
-			new Banner { Image = "banner_gacha", Atlas = "BannerAtlas", Bundle = "BannerIcon", State = "LLState_Lobby_Gasha", Type = 1 },
-			new Banner { Image = "banner_event", Atlas = "BannerAtlas", Bundle = "BannerIcon", State = "LLState_EventPage05", Type = 1 },
-			new Banner { Image = "banner_ranking", Atlas = "BannerAtlas", Bundle = "BannerIcon", State = "LLState_Lobby_Ranking", Type = 1 },
+			new Banner { Image = "banner_gacha", Atlas = "BannerAtlas", Bundle = "UI_LobbyCmn", State = "LLState_Lobby_Gasha", Type = 1 },
+			new Banner { Image = "banner_event", Atlas = "BannerAtlas", Bundle = "UI_LobbyCmn", State = "LLState_EventPage05", Type = 1 },
+			new Banner { Image = "banner_notice", Atlas = "BannerAtlas", Bundle = "UI_LobbyCmn", State = "LLState_EventPage00", Type = 1 },
+			new Banner { Image = "banner_ranking", Atlas = "BannerAtlas", Bundle = "UI_LobbyCmn", State = "LLState_Lobby_Ranking", Type = 1 },
 		};
 
 		[Api("GetBannerInfoData")]

@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The battle: a quest won with typed aims up to its result; then the rules the battle computes itself.</summary>
+	public class BattleTests
+	{
+		/// <summary>Screen points of the team's medals and the enemies on the field, as the screen shows them.</summary>
+		static Dictionary<string, (int x, int y)> OnField(string screen, string what)
+		{
+			return Regex.Matches(screen, @"/(" + what + @"\d+)(/medal_00)?  \(tap\) at (-?\d+),(-?\d+)")
+				.ToDictionary(m => m.Groups[1].Value, m => (int.Parse(m.Groups[3].Value), int.Parse(m.Groups[4].Value)));
+		}
+
+		static long Side((int x, int y) a, (int x, int y) b, (int x, int y) p)
+		{
+			return (long)(b.x - a.x) * (p.y - a.y) - (long)(b.y - a.y) * (p.x - a.x);
+		}
+
+		static double Gap((int x, int y) a, (int x, int y) b, (int x, int y) p)
+		{
+			double dx = b.x - a.x, dy = b.y - a.y;
+			double t = Math.Max(0, Math.Min(1, ((p.x - a.x) * dx + (p.y - a.y) * dy) / (dx * dx + dy * dy)));
+			return Math.Sqrt(Math.Pow(a.x + t * dx - p.x, 2) + Math.Pow(a.y + t * dy - p.y, 2));
+		}
+
+		/// <summary>
+		/// The aim a player would draw: from one medal round two others and back, enclosing an enemy, with no
+		/// other medal under the finger on the way. Null when no three medals enclose one.
+		/// </summary>
+		static string Aim(string screen)
+		{
+			var team = OnField(screen, "Player");
+			foreach (var enemy in OnField(screen, "Enemy").Values)
+			{
+				foreach (var a in team)
+					foreach (var b in team)
+						foreach (var c in team)
+						{
+							var corners = new[] { a.Value, b.Value, c.Value, a.Value };
+							if (a.Key == b.Key || b.Key == c.Key || a.Key == c.Key) continue;
+							long s1 = Side(a.Value, b.Value, enemy), s2 = Side(b.Value, c.Value, enemy), s3 = Side(c.Value, a.Value, enemy);
+							if (!(s1 > 0 && s2 > 0 && s3 > 0 || s1 < 0 && s2 < 0 && s3 < 0)) continue;
+							if (team.Where(o => o.Key != a.Key && o.Key != b.Key && o.Key != c.Key)
+								.Any(o => Enumerable.Range(0, 3).Any(i => Gap(corners[i], corners[i + 1], o.Value) < 70))) continue;
+							return string.Format("drag {0}/medal_00 {1} {2} {3} {4} {5} {6}", a.Key,
+								b.Value.x - a.Value.x, b.Value.y - a.Value.y, c.Value.x - b.Value.x, c.Value.y - b.Value.y, a.Value.x - c.Value.x, a.Value.y - c.Value.y);
+						}
+			}
+			return null;
+		}
+
+		[Fact]
+		public void QuestWonWithTypedAimsReachesItsResult()
+		{
+			using (var game = GameProcess.StartInLobby())
+			{
+				GameProcess.FinishedAccount(game.Server);
+				foreach (string command in new[] { "tap footer_button_03", "wait 2", "tap spot_01/spot", "tap :item.001", "tap :item.000", "tap btn_ok", "wait 4", "tap touch_area", "tap touch_area", "tap touch_area", "wait 8" })
+				{
+					game.Do(command);
+				}
+				GameServer.Account player = game.Server.Store.Accounts.Single(a => a.quest != null);
+				int money = player.money;
+
+				for (int turn = 0; turn < 20 && player.quest != null; turn++)
+				{
+					string aim = Aim(game.Show());
+					if (aim != null)
+					{
+						game.Do(aim);
+					}
+					game.Do("wait 5");
+				}
+
+				GameServer.QuestRecord record = player.Record("1", "1", "1", false);
+				Assert.Equal(1, record.clearCount);
+				Assert.True(record.highScore > 0);
+				Assert.Equal(money + 500, player.money);
+				Assert.Contains("QuestResultDialogController", game.Show());
+			}
+		}
+
+		const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+		/// <summary>A battle on an empty scene, as the quest scene's system holder carries it.</summary>
+		static BattleSystem Battle()
+		{
+			PlayerLoop.Reset();
+			return new GameObject("QuestSystem").AddComponent<BattleSystem>();
+		}
+
+		static AppCharacter Chr(string name, ChrDefine.eElement element, float attack = 100f, float x = 0f, float z = 0f)
+		{
+			var chr = new GameObject(name).AddComponent<AppCharacter>();
+			chr.mElement = element;
+			chr.mAttack = attack;
+			chr.mCriticalProbability = 0f;
+			chr.transform.position = new Vector3(x, 1f, z);
+			return chr;
+		}
+
+		static object Call(object target, string method, params object[] args)
+		{
+			return target.GetType().GetMethod(method, Any).Invoke(target, args);
+		}
+
+		[Fact]
+		public void TriangleBandIsGradedByItsPerimeter()
+		{
+			BattleSystem battle = Battle();
+			// Equilateral triangles of side 5, 6.9, 8.9, 11.2 and 12: perimeters 15, 20.7, 26.7, 33.6, 36.
+			Func<float, BattleSystem.eTryAreaRate> band = side => battle.GetTriangleScaleRate(
+				Vector3.zero, new Vector3(side, 0f, 0f), new Vector3(side / 2f, 0f, side * 0.8660254f));
+			Assert.Equal(BattleSystem.eTryAreaRate.MIN, band(5f));
+			Assert.Equal(BattleSystem.eTryAreaRate.MIN_PLUS, band(6.9f));
+			Assert.Equal(BattleSystem.eTryAreaRate.BASE, band(8.9f));
+			Assert.Equal(BattleSystem.eTryAreaRate.MAX_PLUS, band(11.2f));
+			Assert.Equal(BattleSystem.eTryAreaRate.MAX, band(12f));
+		}
+
+		[Fact]
+		public void ElementsRunSpiritOverSkillOverBodyOverSpirit()
+		{
+			Battle();
+			Assert.Equal(1.5f, Chr("a", ChrDefine.eElement.SPIRIT).GetElementDamageRate(ChrDefine.eElement.SKILL));
+			Assert.Equal(1.5f, Chr("b", ChrDefine.eElement.BODY).GetElementDamageRate(ChrDefine.eElement.SPIRIT));
+			Assert.Equal(0.8f, Chr("c", ChrDefine.eElement.SKILL).GetElementDamageRate(ChrDefine.eElement.SPIRIT));
+			Assert.Equal(1.0f, Chr("d", ChrDefine.eElement.BODY).GetElementDamageRate(ChrDefine.eElement.BODY));
+		}
+
+		[Fact]
+		public void TriangleDamageTakesBandElementComboCapAndCritical()
+		{
+			BattleSystem battle = Battle();
+			// Perimeter 24 (BASE: each ally's rate 1 + 0.2), 100 attack each.
+			AppCharacter a = Chr("a", ChrDefine.eElement.NONE, 100f, 0f, 0f), b = Chr("b", ChrDefine.eElement.NONE, 100f, 8f, 0f), c = Chr("c", ChrDefine.eElement.SPIRIT, 100f, 4f, 6.928203f);
+			AppCharacter enemy = Chr("enemy", ChrDefine.eElement.SKILL, 0f, 4f, 2f);
+			Func<int> damage = () => (int)Call(battle, "CalcAddDamageEnemy", a, b, c, enemy);
+
+			Assert.Equal(120 + 120 + 180, damage());
+			battle.ComboCount = 12;
+			Assert.Equal((int)(420 * 1.22f), damage());
+			battle.ComboCount = 45;
+			Assert.Equal((int)(420 * 1.4f), damage());
+			battle.ComboCount = 0;
+			c.mFlgCriticalForce = true;
+			Assert.Equal((int)(120 + 120 + 180 * 1.25f), damage());
+		}
+
+		[Fact]
+		public void ScoreLosesTurnsAndDamageTakenAndIsFlooredAtZero()
+		{
+			BattleSystem battle = Battle();
+			battle.gameObject.AddComponent<EnemyControlSystem>().mWaveMax = 1;
+			FieldInfo turns = typeof(BattleSystem).GetField("mPlTurnNum", Any), given = typeof(BattleSystem).GetField("mTotalGivenDmg", Any), taken = typeof(BattleSystem).GetField("mTotalRecevDmg", Any);
+
+			turns.SetValue(battle, 2);
+			given.SetValue(battle, 1000);
+			taken.SetValue(battle, 400);
+			Assert.ThrowsAny<Exception>(() => battle.ExecEndQuest());
+			Assert.Equal(13000 + 1250 - 300, battle.TotalResult);
+
+			turns.SetValue(battle, 9);
+			taken.SetValue(battle, 5000);
+			Assert.ThrowsAny<Exception>(() => battle.ExecEndQuest());
+			Assert.Equal(0, battle.TotalResult);
+		}
+
+		[Fact]
+		public void TurnOrderPreviewTicksEveryEnemyAfterEachPlayerTurn()
+		{
+			BattleSystem battle = Battle();
+			var team = new List<BattleSystem.ALIVE_PL_LIST>();
+			foreach (string name in new[] { "P1", "P2", "P3" })
+			{
+				team.Add(new BattleSystem.ALIVE_PL_LIST { Chr = Chr(name, ChrDefine.eElement.NONE) });
+			}
+			var enemies = new List<BattleSystem.ALIVE_EM_LIST>
+			{
+				new BattleSystem.ALIVE_EM_LIST { Chr = Chr("E1", ChrDefine.eElement.NONE), AtkCount = 2, AtkCountMax = 2 },
+				new BattleSystem.ALIVE_EM_LIST { Chr = Chr("E2", ChrDefine.eElement.NONE), AtkCount = 1, AtkCountMax = 3 },
+			};
+
+			Call(battle, "CreateAttackOrderList", team, enemies, 1);
+			var order = ((List<AppCharacter>)typeof(BattleSystem).GetField("mAttackOrderList", Any).GetValue(battle)).Select(c => c.name);
+			Assert.Equal(new[] { "P2", "E2", "P3", "E1", "P1", "P2" }, order);
+		}
+	}
+}

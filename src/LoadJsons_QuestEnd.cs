@@ -45,6 +45,7 @@ public class LoadJsons_QuestEnd : ILoadJsonUserNlib<JsonData_QuestEndDummy, Ques
         }
 
         APEvent_QuestMainMenu.Event_SaveGame_Store ();
+        base.OnLoad ();
     }
 
     public enum ResultCode : int

@@ -35,6 +35,8 @@ namespace Player
 			var setting = new GameObject("LoaderSetting").AddComponent<LoaderSetting>();
 			// The bundles here are the plain view format, not encrypted.
 			setting.setting_AssetBundleLoad.USING_ASSETBUNDLE_CREATEFROMTYPE = LoadAssetBundle.CreateFrom.NoEncrypt;
+			// Plain bundles are read from their files each time: no decrypted copies are kept in a cache.
+			setting.setting_AssetBundleLoad.KEEP_CACHEFILE = false;
 			// Save paths by name: string hashes here change with every process, so hashed paths would not be found after a restart.
 			setting.setting_AssetBundleLoad.USE_HASH_OF_FILEPATH = false;
 

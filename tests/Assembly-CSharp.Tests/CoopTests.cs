@@ -214,8 +214,8 @@ namespace Tests
 			return game;
 		}
 
-		/// <summary>The way from the lobby to the co-op top (APEvent_Lobby_Coop.Event_Select_Coop).</summary>
-		static readonly string[] EnterCoop = { "tap btn_coop" };
+		/// <summary>The way from the lobby to the co-op top: the quest map, then its co-op button (APEvent_Lobby_Coop.Event_Select_Coop).</summary>
+		static readonly string[] EnterCoop = { "tap footer_button_03", "wait 2", "tap btn_coop" };
 
 		/// <summary>Runs both Players' frames in real time (the room connection and its timeouts are real time) until the condition holds.</summary>
 		static bool Pump(Func<bool> condition, params GameProcess[] games)

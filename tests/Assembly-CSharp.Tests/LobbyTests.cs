@@ -76,7 +76,7 @@ namespace Tests
 				}
 				using (var game = new GameProcess(server, folder))
 				{
-					foreach (string command in new[] { "tap", "wait 3", "tap Title/Button", "wait 3" })
+					foreach (string command in new[] { "tap", "wait 3", "tap Title/Button", "wait 10" })
 					{
 						game.Do(command);
 					}

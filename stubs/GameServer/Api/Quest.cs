@@ -459,7 +459,8 @@ namespace GameServer
 			Account helper = r.Server.Store.ById(inst.helperId);
 			if (helper != null) a.friendPoint += HelperPoint;
 
-			return Reply.Ok(new Dictionary<string, object>
+			// What the quest lacks (a repeat-clear bonus, a helper) is left out: the client reads a JSON null as the text ":Missing".
+			var reply = new Dictionary<string, object>
 			{
 				{ "status", new Dictionary<string, object> {
 					{ "level", a.level }, { "exp", (int)a.exp }, { "nextExp", NextExp(r.Server, a.level) },
@@ -467,12 +468,12 @@ namespace GameServer
 					{ "money", money }, { "friendPoint", a.friendPoint } } },
 				{ "commonDropList", drops },
 				{ "firstClear", new Dictionary<string, object> { { "category", firstClear ? I(data, "firstClearCategory") : 0 }, { "itemId", 0 }, { "count", 0 } } },
-				{ "repeatClear", null },
 				{ "isLevelUp", a.level > before },
-				{ "helperList", helper == null ? null : FriendApi.PlayerRow(helper) },
 				{ "playRank", PlayRank(rec, thresholds, data, newRanks) },
 				{ "lastPart", false },
-			});
+			};
+			if (helper != null) reply["helperList"] = FriendApi.PlayerRow(helper);
+			return Reply.Ok(reply);
 		}
 
 		static Dictionary<string, object> DropRow(Card c)

@@ -31,7 +31,8 @@ public class LoaderAttatch
 			holder = new GameObject(":LoaderAttatch");
 			UnityEngine.Object.DontDestroyOnLoad(holder);
 		}
-		var go = new GameObject(key);
+		// ":" keeps the holder's objects apart from the screens of the same name (GameObject.Find("QuestMainMenu")).
+		var go = new GameObject(":" + key);
 		go.transform.parent = holder.transform;
 		loader = go.AddComponent<TXmlUser>();
 		configs[key] = loader;

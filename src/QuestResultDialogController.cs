@@ -630,6 +630,8 @@ public class QuestResultDialogController : UIControllBase
 		case eStep.END:
 			mInstance.gameObject.SetActive(false);
 			mIsEnd = true;
+			// The lobby shows the level, experience, money and stamina the quest changed.
+			OwnerProfileManager.Reload();
 			// BGMのストップ
 			SystemBase<AudioManager2>.Instance.Stop(AudioManager2.eKind.BGM, 0.0f);
 			break;

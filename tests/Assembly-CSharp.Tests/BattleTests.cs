@@ -31,42 +31,59 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// The aim a player would draw: from one medal round two others and back, enclosing an enemy, with no
-		/// other medal under the finger on the way. Null when no three medals enclose one.
+		/// The aim a player would draw: from one medal round two others and back, with no other medal under the finger on the way,
+		/// enclosing an enemy as deep inside as it can; when no three medals enclose one, a triangle all the same (the miss sends
+		/// those medals out and others in). Null with no enemy on the field.
 		/// </summary>
 		static string Aim(string screen)
 		{
 			var team = OnField(screen, "Player");
-			foreach (var enemy in OnField(screen, "Enemy").Values)
-			{
-				foreach (var a in team)
-					foreach (var b in team)
-						foreach (var c in team)
+			var enemies = OnField(screen, "Enemy").Values.ToList();
+			string aim = null, miss = null;
+			double room = -1;
+			foreach (var a in team)
+				foreach (var b in team)
+					foreach (var c in team)
+					{
+						var corners = new[] { a.Value, b.Value, c.Value, a.Value };
+						if (a.Key == b.Key || b.Key == c.Key || a.Key == c.Key || Side(a.Value, b.Value, c.Value) == 0) continue;
+						if (team.Where(o => o.Key != a.Key && o.Key != b.Key && o.Key != c.Key)
+							.Any(o => Enumerable.Range(0, 3).Any(i => Gap(corners[i], corners[i + 1], o.Value) < 70))) continue;
+						string drag = string.Format("drag {0}/medal_00 {1} {2} {3} {4} {5} {6}", a.Key,
+							b.Value.x - a.Value.x, b.Value.y - a.Value.y, c.Value.x - b.Value.x, c.Value.y - b.Value.y, a.Value.x - c.Value.x, a.Value.y - c.Value.y);
+						miss = miss ?? drag;
+						foreach (var enemy in enemies)
 						{
-							var corners = new[] { a.Value, b.Value, c.Value, a.Value };
-							if (a.Key == b.Key || b.Key == c.Key || a.Key == c.Key) continue;
 							long s1 = Side(a.Value, b.Value, enemy), s2 = Side(b.Value, c.Value, enemy), s3 = Side(c.Value, a.Value, enemy);
-							if (!(s1 > 0 && s2 > 0 && s3 > 0 || s1 < 0 && s2 < 0 && s3 < 0)) continue;
-							if (team.Where(o => o.Key != a.Key && o.Key != b.Key && o.Key != c.Key)
-								.Any(o => Enumerable.Range(0, 3).Any(i => Gap(corners[i], corners[i + 1], o.Value) < 70))) continue;
-							return string.Format("drag {0}/medal_00 {1} {2} {3} {4} {5} {6}", a.Key,
-								b.Value.x - a.Value.x, b.Value.y - a.Value.y, c.Value.x - b.Value.x, c.Value.y - b.Value.y, a.Value.x - c.Value.x, a.Value.y - c.Value.y);
+							double inside = Enumerable.Range(0, 3).Min(i => Gap(corners[i], corners[i + 1], enemy));
+							if ((s1 > 0 && s2 > 0 && s3 > 0 || s1 < 0 && s2 < 0 && s3 < 0) && inside > room)
+							{
+								room = inside;
+								aim = drag;
+							}
 						}
-			}
-			return null;
+					}
+			return aim ?? (enemies.Count > 0 ? miss : null);
 		}
 
+		/// <summary>
+		/// Quest 1-1-1 won with typed aims: the result shows the score the battle computed (as the server recorded it), its rank, and
+		/// the money and experience the server granted (a level-up, a dropped card); then the lobby shows the new level and money.
+		/// The helper is a friend already, so no friend request is offered.
+		/// </summary>
 		[Fact]
 		public void QuestWonWithTypedAimsReachesItsResult()
 		{
 			using (var game = GameProcess.StartInLobby())
 			{
-				GameProcess.FinishedAccount(game.Server);
+				GameServer.Account player = game.Server.Store.Accounts.Single(a => a.tutorial_state), helper = GameProcess.FinishedAccount(game.Server);
+				player.friends.Add(helper.gameuser_id);
+				helper.friends.Add(player.gameuser_id);
 				foreach (string command in new[] { "tap footer_button_03", "wait 2", "tap spot_01/spot", "tap :item.001", "tap :item.000", "tap btn_ok", "wait 4", "tap touch_area", "tap touch_area", "tap touch_area", "wait 8" })
 				{
 					game.Do(command);
 				}
-				GameServer.Account player = game.Server.Store.Accounts.Single(a => a.quest != null);
+				Assert.NotNull(player.quest);
 				int money = player.money;
 
 				for (int turn = 0; turn < 20 && player.quest != null; turn++)
@@ -83,7 +100,24 @@ namespace Tests
 				Assert.Equal(1, record.clearCount);
 				Assert.True(record.highScore > 0);
 				Assert.Equal(money + 500, player.money);
-				Assert.Contains("QuestResultDialogController", game.Show());
+				Assert.Equal(2, player.level);
+
+				string screen = game.WaitFor("quest_levelup/window/level_base/num_level");
+				Assert.Contains("coin_base/num_coin  \"500\"", screen);
+				Assert.Contains("exp_base/num_exp  \"" + player.exp + "\"", screen);
+				Assert.Contains("num_level  \"[ffffff]1→[ff0000]2[-]\"", screen);
+				var seen = new System.Text.StringBuilder();
+				for (int tap = 0; tap < 15 && !screen.Contains("Lobby/UILayer/header"); tap++)
+				{
+					game.Do(screen.Contains("GetCard_Normal/btn_ok") ? "tap btn_ok" : screen.Contains("quest_levelup/window/ok_btn") ? "tap UI_layout_quest_levelup/window/ok_btn" : "tap QuestResultDialogController");
+					game.Do("wait 2");
+					seen.Append(screen = game.Show());
+				}
+				Assert.Contains("GetCard_Normal/words_base/text_name  \"ミドリ\"", seen.ToString());
+				Assert.Contains("text_score/num_score  \"" + record.highScore + "\"", seen.ToString());
+				Assert.Contains("rank_big  [rank_big_" + "DCBAS"[record.rank - 1] + "]", seen.ToString());
+				Assert.Contains("header/lv_text  \"2\"", screen = game.WaitFor("header/lv_text  \"2\"", 5));
+				Assert.Contains("header/point_text  \"" + player.money + "\"", screen);
 			}
 		}
 

@@ -268,14 +268,16 @@ namespace GameServer
 			return Reply.Ok(rows);
 		}
 
-		/// <summary>Other players offered as helpers, with their main team's leader.</summary>
+		/// <summary>Other players offered as helpers (friends first), with their main team's leader.</summary>
 		[Api("GetHelperList")]
 		static Reply GetHelperList(Request r)
 		{
 			var rows = new List<object>();
-			foreach (Account h in r.Server.Store.Accounts.Where(x => x.gameuser_id != r.Account.gameuser_id).Take(HelperCount))
+			foreach (Account h in r.Server.Store.Accounts.Where(x => x.gameuser_id != r.Account.gameuser_id).OrderByDescending(x => r.Account.friends.Contains(x.gameuser_id)).Take(HelperCount))
 			{
 				Dictionary<string, object> row = FriendApi.PlayerRow(h);
+				// The result's friend request reads a helper's empty sub-leader slot as inventoryId 0.
+				if (!row.ContainsKey("inventorySubLeader")) row["inventorySubLeader"] = new Dictionary<string, object> { { "inventoryId", 0 } };
 				row["point"] = HelperPoint;
 				row["type"] = r.Account.friends.Contains(h.gameuser_id) ? 2 : 1;
 				rows.Add(row);
@@ -437,7 +439,7 @@ namespace GameServer
 				JsonData reward = data != null && data.ContainsKey("RankReward") && data["RankReward"].Count >= rk ? data["RankReward"][rk - 1] : null;
 				switch (I(reward, "category"))
 				{
-					case 0: if (S(reward, "item_id") != null) drops.Add(DropRow(a.GiveCard(monsters, S(reward, "item_id")))); break;
+					case 0: if (S(reward, "item_id") != null) drops.Add(Drop(a, monsters, S(reward, "item_id"))); break;
 					case 2: a.freePoint += I(reward, "count"); break;
 					case 3: money += I(reward, "count"); break;
 					case 5: a.friendPoint += I(reward, "count"); break;
@@ -447,7 +449,7 @@ namespace GameServer
 			{
 				foreach (JsonData d in data["drop"])
 				{
-					drops.Add(DropRow(a.GiveCard(monsters, d.ToString())));
+					drops.Add(Drop(a, monsters, d.ToString()));
 				}
 			}
 			a.money += money;
@@ -465,7 +467,7 @@ namespace GameServer
 				{ "status", new Dictionary<string, object> {
 					{ "level", a.level }, { "exp", (int)a.exp }, { "nextExp", NextExp(r.Server, a.level) },
 					{ "stamina", a.stamina }, { "maxStamina", a.maxStamina }, { "MaxStamina", a.maxStamina },
-					{ "money", money }, { "friendPoint", a.friendPoint } } },
+					{ "money", money }, { "friendPoint", a.friendPoint }, { "MaxFriend", a.maxFriend } } },
 				{ "commonDropList", drops },
 				{ "firstClear", new Dictionary<string, object> { { "category", firstClear ? I(data, "firstClearCategory") : 0 }, { "itemId", 0 }, { "count", 0 } } },
 				{ "isLevelUp", a.level > before },
@@ -476,9 +478,11 @@ namespace GameServer
 			return Reply.Ok(reply);
 		}
 
-		static Dictionary<string, object> DropRow(Card c)
+		/// <summary>Gives a dropped card; newFlag when the player had no card of that monster before.</summary>
+		static Dictionary<string, object> Drop(Account a, MonsterMasters monsters, string mstId)
 		{
-			return new Dictionary<string, object> { { "inventoryId", c.inventoryId }, { "newFlag", true } };
+			bool isNew = !a.cards.Any(c => c.mstId == mstId);
+			return new Dictionary<string, object> { { "inventoryId", a.GiveCard(monsters, mstId).inventoryId }, { "newFlag", isNew } };
 		}
 
 		/// <summary>The last quest the player started (1-1-1 before any).</summary>

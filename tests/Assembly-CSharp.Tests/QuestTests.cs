@@ -35,6 +35,24 @@ namespace Tests
 		}
 
 		[Fact]
+		public void QuestModeScreenLeadsBackToTheMap()
+		{
+			using (var game = GameProcess.StartInLobby())
+			{
+				foreach (string command in new[] { "tap footer_button_03", "wait 2", "tap btn_coop", "wait 2", "tap CoopTop/Main/btn_back", "wait 2" })
+				{
+					game.Do(command);
+				}
+				Assert.Contains("Lobby_QuestMode/UI_layout_quest_mode/btn_quest", game.Show());
+
+				game.Do("tap btn_quest");
+				game.Do("wait 2");
+				Assert.Contains("UI_layout_quest_map/map_root/:Loader", game.Show());
+				Assert.DoesNotContain("[Exception]", game.Log);
+			}
+		}
+
+		[Fact]
 		public void QuestCostingMoreThanTheStaminaIsRefused()
 		{
 			using (var game = new GameProcess())

@@ -114,6 +114,8 @@ public class ActiveSkillController : SystemBase<ActiveSkillController>
 		}
 		SystemBase<AudioManager2>.Instance.ReqSE("se_skill_02", null);
 		battle.OrderMainStep = BattleSystem.eMSTEP.PL_ACTIVESKILL;
+		// The battle tutorial moves on once the skill is used.
+		battle.SetActiveSkillInputTutorial(1);
 		ActiveSkillPanelSetting();
 	}
 

@@ -65,9 +65,10 @@ public class LLState_LoginCheck : LLState_Base<LoginCheck>
 
 	private static void toNextState()
 	{
-		if (Account.IsTutorial) {
+		// Once the tutorial battle is over (step BATTLE_END), the rest of the tutorial runs in the lobby.
+		if (Account.IsTutorial && Account.getTutorial.Step < (int)Account.eTutorialStep.BATTLE_END) {
 			BackGroundFrame.next_state = new LLState_Tutorial();
-		} else if (ParameterUserProfile.OwnerProfile != null && ParameterUserProfile.isJumpToTitle()) {
+		} else if (!Account.IsTutorial && ParameterUserProfile.OwnerProfile != null && ParameterUserProfile.isJumpToTitle()) {
 			// A bonus (or a new day) is due: the bonus sheet goes on to the lobby.
 			BackGroundFrame.next_state = new LLState_LoginBonus();
 		} else {

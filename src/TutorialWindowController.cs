@@ -210,7 +210,8 @@ public class TutorialWindowController : SystemBase<TutorialWindowController>
 		isAnimOut = isOut;
 		stayOut = stay;
 		animTime = 0f;
-		isAnimEnd = false;
+		// A window already off has nothing to play out.
+		isAnimEnd = isOut && !gameObject.activeInHierarchy;
 	}
 
 	/// <summary>

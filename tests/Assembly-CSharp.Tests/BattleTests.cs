@@ -12,7 +12,7 @@ namespace Tests
 	public class BattleTests
 	{
 		/// <summary>Screen points of the team's medals and the enemies on the field, as the screen shows them.</summary>
-		static Dictionary<string, (int x, int y)> OnField(string screen, string what)
+		internal static Dictionary<string, (int x, int y)> OnField(string screen, string what)
 		{
 			return Regex.Matches(screen, @"/(" + what + @"\d+)(/medal_00)?  \(tap\) at (-?\d+),(-?\d+)")
 				.ToDictionary(m => m.Groups[1].Value, m => (int.Parse(m.Groups[3].Value), int.Parse(m.Groups[4].Value)));
@@ -35,7 +35,7 @@ namespace Tests
 		/// enclosing an enemy as deep inside as it can; when no three medals enclose one, a triangle all the same (the miss sends
 		/// those medals out and others in). Null with no enemy on the field.
 		/// </summary>
-		static string Aim(string screen)
+		internal static string Aim(string screen)
 		{
 			var team = OnField(screen, "Player");
 			var enemies = OnField(screen, "Enemy").Values.ToList();
@@ -118,6 +118,43 @@ namespace Tests
 				Assert.Contains("rank_big  [rank_big_" + "DCBAS"[record.rank - 1] + "]", seen.ToString());
 				Assert.Contains("header/lv_text  \"2\"", screen = game.WaitFor("header/lv_text  \"2\"", 5));
 				Assert.Contains("header/point_text  \"" + player.money + "\"", screen);
+			}
+		}
+
+		/// <summary>
+		/// Quest 1-2-1 lost: the lake's master strikes the whole team down after each aim, and the failed battle offers a continue.
+		/// The one gem continues (the server spends it, the team plays on); with no gem left the continue is refused with the
+		/// purchase offer; the player retires to the lobby, which shows the stamina the quest spent.
+		/// </summary>
+		[Fact]
+		public void QuestLostContinuesWithAGemThenRetiresToTheLobby()
+		{
+			using (var game = GameProcess.StartInLobby(null, a => { a.Record("1", "1", "1", true).clearCount = 1; a.Record("1", "1", "2", true).clearCount = 1; a.freePoint = 1; }))
+			{
+				GameServer.Account player = game.Server.Store.Accounts.Single(a => a.tutorial_state);
+				foreach (string command in new[] { "tap footer_button_03", "wait 2", "tap spot_02/spot", "tap :item.003", "tap :item.000", "tap btn_ok", "wait 8" })
+				{
+					game.Do(command);
+				}
+				Assert.Equal(12, player.stamina);
+				game.Do(Aim(game.Show()));
+				Assert.Contains("continue_window/jem_num  \"1\"", game.WaitFor("continue_window/continue_btn"));
+
+				game.Do("tap continue_btn");
+				Assert.Equal(0, player.freePoint);
+				Assert.Equal(1, player.quest.continues);
+				game.Do("wait 2");
+				game.Do(Aim(game.Show()));
+				Assert.Contains("continue_window/jem_num  \"0\"", game.WaitFor("continue_window/continue_btn"));
+
+				game.Do("tap continue_btn");
+				Assert.Contains("dialog_message_title  \"ジェム不足\"", game.Show());
+				Assert.Equal(1, player.quest.continues);
+				game.Do("tap no");
+				game.Do("tap retire_btn");
+				Assert.Contains("dialog_message_text  \"クエストをリタイアしますか？\"", game.Show());
+				game.Do("tap yes");
+				Assert.Contains("header/lp_num_text  \"12 / 20\"", game.WaitFor("Lobby/UILayer/header", 10));
 			}
 		}
 

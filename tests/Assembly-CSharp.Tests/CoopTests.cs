@@ -259,6 +259,7 @@ namespace Tests
 		{
 			public readonly Server Server = GameProcess.StartServer();
 			public readonly GameProcess Host, Guest;
+			bool hostGone;
 
 			public Two()
 			{
@@ -267,10 +268,17 @@ namespace Tests
 				Guest = CoopPlayer(Server, b);
 			}
 
+			/// <summary>The host's Player quits: its room connection goes with it.</summary>
+			public void HostQuits()
+			{
+				Host.Dispose();
+				hostGone = true;
+			}
+
 			public void Dispose()
 			{
 				Guest.Dispose();
-				Host.Dispose();
+				if (!hostGone) Host.Dispose();
 				Server.Dispose();
 			}
 		}
@@ -288,17 +296,44 @@ namespace Tests
 			}
 		}
 
+		/// <summary>Both meet in the room, tap ready, and the quest starts on both.</summary>
+		static void StartTogether(Two two)
+		{
+			Meet(two.Host, two.Guest);
+			two.Host.Do("tap btn_PreparationOK");
+			Assert.True(Pump(() => two.Guest.Show().Contains("black2  \"準備OK\""), two.Host, two.Guest));
+			two.Guest.Do("tap btn_PreparationOK");
+			Assert.True(Pump(() => two.Host.Log.Contains("LLState_Quest</") && two.Guest.Log.Contains("LLState_Quest</"), two.Host, two.Guest));
+		}
+
 		[Fact]
 		public void BothReadyStartsTheQuestOnBoth()
 		{
 			using (var two = new Two())
 			{
-				Meet(two.Host, two.Guest);
-				two.Host.Do("tap btn_PreparationOK");
-				Assert.True(Pump(() => two.Guest.Show().Contains("black2  \"準備OK\""), two.Host, two.Guest));
-				two.Guest.Do("tap btn_PreparationOK");
-				Assert.True(Pump(() => two.Host.Log.Contains("LLState_Quest</") && two.Guest.Log.Contains("LLState_Quest</"), two.Host, two.Guest));
+				StartTogether(two);
 				Assert.All(two.Server.Store.Accounts.Where(a => a.cards.Count > 0), a => Assert.Equal("501", a.quest.partId));
+			}
+		}
+
+		/// <summary>
+		/// The battle plays on in the check-start room (WSCoopBattle takes it over): when the host's Player goes away mid-battle,
+		/// the guest is told and plays on alone.
+		/// </summary>
+		[Fact]
+		public void APartnerGoneMidBattleLeavesTheOtherPlayingAlone()
+		{
+			using (var two = new Two())
+			{
+				StartTogether(two);
+				two.Guest.Do("wait 2");
+				Assert.DoesNotContain("シングルプレイ", two.Guest.Show());
+				two.HostQuits();
+				Assert.True(Pump(() => two.Guest.Show().Contains("dialog_message_text  \"協力相手との通信が切れました。ここからは一人で戦います。\""), two.Guest));
+				two.Guest.Do("tap submit");
+				string screen = two.Guest.Show();
+				Assert.DoesNotContain("シングルプレイ", screen);
+				Assert.Contains("/medal_00  (tap)", screen);
 			}
 		}
 

@@ -16,7 +16,7 @@ namespace GameServer
 		static readonly Random s_Random = new Random();
 
 		/// <summary>
-		/// One draw on offer. Its table is the monsters of the master whose rarity lies in
+		/// One draw on offer. Its table is the library's monsters of the master whose rarity lies in
 		/// minRare..maxRare; rarer ones come up less often.
 		/// </summary>
 		public sealed class Gacha
@@ -118,7 +118,8 @@ namespace GameServer
 			foreach (KeyValuePair<string, JsonData> row in MonsterMasters.Of(server).Table("Json/LoadJsons_MstMonster.txt"))
 			{
 				int rare = MonsterMasters.Int(row.Value, "chara_rare");
-				if (rare < gacha.minRare || rare > gacha.maxRare || !int.TryParse(row.Key, out int id))
+				// Only the library's characters are drawn (book 0: material cards and story-only characters).
+				if (rare < gacha.minRare || rare > gacha.maxRare || MonsterMasters.Str(row.Value, "chara_book_id") == "0" || !int.TryParse(row.Key, out int id))
 				{
 					continue;
 				}

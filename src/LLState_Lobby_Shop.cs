@@ -40,7 +40,8 @@ public class LLState_Lobby_Shop : LLState_Lobby_Base<Lobby_Shop>
 	}
 
 	public override void OnBackButton(){
-		if(isActive()){
+		// The purchase screens over the shop take the back key themselves.
+		if(isActive() && LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance<LLState_Purchase>() == null){
 			onBackKey = true;
 		}
 	}

@@ -3,9 +3,10 @@ using System;
 
 /// <summary>
 /// The purchase flow, added over the current screen: it loads the Purchase location and shows its
-/// screens over it, starting with the age check. changeState shows a screen of the flow (the
-/// history over the product list); any other type (the lobby moving on, the end points a caller
-/// names) closes the screens. Back leaves the flow: the caller's onClose runs, and the flow goes.
+/// screens over it, starting with the age check. changeState shows a screen of the flow in place
+/// of the current one (the history in place of the product list); any other type (the lobby moving
+/// on, the end points a caller names) closes the screens. Back leaves the flow: the caller's
+/// onClose runs, and the flow goes.
 /// </summary>
 public class LLState_Purchase : LLState_Base<Purchase>
 {
@@ -27,14 +28,6 @@ public class LLState_Purchase : LLState_Base<Purchase>
 
 	public void changeState(Type t)
 	{
-		if (t == typeof(LLState_PurchaseHistory))
-		{
-			if (LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance(t) == null)
-			{
-				BackGroundFrame.additive_state = new LLState_PurchaseHistory();
-			}
-			return;
-		}
 		if (screen != null && screen.GetType() == t)
 		{
 			return;
@@ -70,13 +63,12 @@ public class LLState_Purchase : LLState_Base<Purchase>
 	}
 
 	/// <summary>
-	/// Removes the current screen and the overlays (history, law), also when still waiting to be
-	/// added.
+	/// Removes the current screen and the law overlay, also when still waiting to be added.
 	/// </summary>
 	private void closeScreens()
 	{
 		var frame = LocationEntityBase<BackGroundFrame>.getInstance();
-		foreach (Type t in new Type[] { typeof(LLState_PurchaseHistory), typeof(LLState_PurchaseLaw) })
+		foreach (Type t in new Type[] { typeof(LLState_PurchaseLaw) })
 		{
 			var overlay = frame.getAdditionStateInstance(t);
 			if (overlay != null)

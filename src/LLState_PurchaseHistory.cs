@@ -1,5 +1,5 @@
 /// <summary>
-/// The purchase history, over the product list.
+/// The purchase history, in place of the product list.
 /// </summary>
 public class LLState_PurchaseHistory : LLState_PurchaseChild<PurchaseHistory>
 {

@@ -76,6 +76,35 @@ namespace Tests
 		}
 
 		[Fact]
+		public void PurchaseHistoryWithoutPurchasesSaysSoAndTheLawPagesOpenTheirUrl()
+		{
+			// No paid purchase here: the billing stand-in's test call lives in the Player's process.
+			using (var game = GameProcess.StartInLobby())
+			{
+				game.Do("tap footer_button_04");
+				game.Do("wait 3");
+				game.Do("tap pay_row");
+				Assert.Contains("shop_webview(Clone)/area  web=http://127.0.0.1/law.html", game.Show());
+				game.Do("tap btn_close_down");
+				game.Do("tap btn_purchase");
+				game.Do("wait 3");
+				game.Do("tap popup_btn_20over");
+				game.Do("wait 3");
+				game.Do("tap btn_history");
+				game.Do("wait 3");
+				string screen = game.Show();
+				Assert.Contains("購入履歴はありません。", screen);
+				Assert.DoesNotContain("item_0001", screen);
+				game.Do("tap submit");
+				game.Do("back");
+				game.Do("wait 3");
+				game.Do("tap btn_law");
+				game.Do("wait 3");
+				Assert.Contains("PurchaseLaw/purchase_law/area  web=http://127.0.0.1/law.html?time=", game.Show());
+			}
+		}
+
+		[Fact]
 		public void TakingAPresentMovesItIntoTheAccountAndOffTheList()
 		{
 			GameServer.Account account = null;

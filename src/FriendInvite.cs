@@ -88,8 +88,7 @@ public class FriendInvite : UIControllBase
 			SocialMail.linefeed,myId).Split(',');
 		string subject = msgs[0];
 		string body = msgs[1];
-		// The recipient is left empty so the player chooses whom to send the invite to.
-		SocialMail.Send (string.Empty, subject, body);
+		SocialMail.Send (subject, body, string.Empty);
 
 	}
 	#endregion
@@ -120,7 +119,7 @@ public class FriendInvite : UIControllBase
 			i++;
 
 		}
-
+		friendInviteStep = FriendInviteStep.View;
 	}
 
 	#region override
@@ -190,8 +189,7 @@ public class FriendInvite : UIControllBase
 			this.ljGetInviteTopData.onFinish = this.SetInviteTopData;
 			friendInviteStep = FriendInviteStep.WaitInviteTopData;
 			break;
-		// The step stays here for good. A new fetch only happens if the component is recreated or
-		// the step is reset.
+		// SetInviteTopData returns the step to View, so each showing of the page fetches anew.
 		case FriendInviteStep.WaitInviteTopData:
 			break;
 		}

@@ -56,7 +56,12 @@ public class LLState_Lobby_Ranking : LLState_Lobby_ChildBase<Lobby_Ranking> {
 		base.callActive ();
 	}
 
+	/// <summary>
+	/// The top stays shown under its pages, so it takes the key only while none of them is shown.
+	/// </summary>
 	public override void OnBackButton() {
-		onBackKey = true;
+		if(!Array.Exists(states, c => c.isActive())){
+			onBackKey = true;
+		}
 	}
 }

@@ -156,7 +156,7 @@ public class RankingReward : UIControllBase
 					// achieved. For example, total 5000 against a milestone of 5000 gives false.
 					if (rankingInfoTotalScore > rankingScoreReward.reward_total_score)
 					{
-						items[num].SetRankingScoreRewardItem(rankingScoreReward);
+						items[num].SetRankingScoreRewardItem(rankingScoreReward, true);
 					}
 					else
 					{

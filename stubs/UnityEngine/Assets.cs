@@ -422,6 +422,9 @@ namespace UnityEngine
 			Type t = comp.GetType();
 			PropertyInfo p = t.GetProperty(member, flags);
 			FieldInfo f = p == null || !p.CanWrite ? t.GetField(member, flags) : null;
+			// A script field that hides an engine property (a field "name") is what Unity serializes.
+			FieldInfo hiding = p != null ? t.GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
+			if (hiding != null && hiding.DeclaringType.IsSubclassOf(p.DeclaringType)) { f = hiding; p = null; }
 			if ((p == null || !p.CanWrite) && f == null)
 			{
 				throw new FormatException("View format: " + t.Name + " has no member " + member);

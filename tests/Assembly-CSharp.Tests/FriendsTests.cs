@@ -102,12 +102,7 @@ namespace Tests
 				GameServer.RankingApi.AddScore(bob, 500);
 				GameServer.RankingApi.AddScore(bob, 3000);
 
-				// The home banner that opens the event ranking.
-				for (int i = 0; i < 5 && !a.Show().Contains("[banner_ranking]"); i++)
-				{
-					a.Do("tap btn_banner_arrow_r");
-				}
-				a.Do("tap " + a.Show().Split('\n').First(l => l.Contains("[banner_ranking]")).Split(' ')[0]);
+				OpenRanking(a);
 				string top = a.Show();
 				Assert.Contains("Your_total_num  \"2000\"", top);
 				Assert.Contains("total_score_num  \"2\"", top);
@@ -125,6 +120,76 @@ namespace Tests
 				Assert.Matches("item_0000/name/Label_name  \"Bob\"[\\s\\S]*item_0000/score/Label_score_num  \"3500\"[\\s\\S]*item_0001/name/Label_name  \"Alice\"[\\s\\S]*item_0001/score/Label_score_num  \"2000\"", total);
 				a.Do("tap tab_high");
 				Assert.Matches("item_0000/name/Label_name  \"Bob\"[\\s\\S]*item_0000/score/Label_score_num  \"3000\"[\\s\\S]*item_0001/name/Label_name  \"Alice\"", a.Show());
+			}
+		}
+
+		/// <summary>The home banner that opens the event ranking.</summary>
+		static void OpenRanking(GameProcess game)
+		{
+			for (int i = 0; i < 5 && !game.Show().Contains("[banner_ranking]"); i++)
+			{
+				game.Do("tap btn_banner_arrow_r");
+			}
+			game.Do("tap " + game.Show().Split('\n').First(l => l.Contains("[banner_ranking]")).Split(' ')[0]);
+		}
+
+		[Fact]
+		public void InviterIdIsTakenOnceAndCountsOnTheInvitersPage()
+		{
+			using (GameServer.Server server = GameProcess.StartServer())
+			using (GameProcess a = GameProcess.StartInLobby(server))
+			using (GameProcess b = GameProcess.StartInLobby(server))
+			{
+				GameServer.Account alice = Named(server, 0, "Alice"), bob = Named(server, 1, "Bob");
+				string aliceId = int.Parse(alice.user_uid).ToString("D12");
+				a.Do("tap footer_button_07");
+				a.Do("tap btn_friend_invite");
+				string invite = a.Show();
+				Assert.Contains("Label_my_id_num  \"" + aliceId + "\"", invite);
+				Assert.Contains("Label_invite_num  \"0\"", invite);
+				a.Do("tap FriendInvite/btn_back");
+
+				b.Do("tap footer_button_07");
+				b.Do("tap btn_friend_input");
+				b.Do("type field_serial " + alice.user_uid);
+				b.Do("tap btn_ok");
+				Assert.Contains("招待してくれたプレイヤーのIDを入力しました。", b.Show());
+				b.Do("tap submit");
+				Assert.Equal(alice.user_uid, bob.invited_by);
+				Assert.Equal(1, server.Store.Accounts.Count(c => c.invited_by == alice.user_uid));
+
+				// Entered once: the page comes back locked, showing the inviter, with no send button.
+				b.Do("tap FriendInput/btn_back");
+				b.Do("tap btn_friend_input");
+				string locked = b.Show();
+				Assert.Contains("popup_window/Label  \"招待してくれたプレイヤーのIDは入力済みです。\"", locked);
+				Assert.Contains("field_serial/Label  \"" + aliceId + "\"", locked);
+				Assert.DoesNotContain("btn_ok", locked);
+
+				a.Do("tap btn_friend_invite");
+				Assert.Contains("Label_invite_num  \"1\"", a.Show());
+			}
+		}
+
+		[Fact]
+		public void RankingRewardsMarkTheScoreRewardsPassedAndListTheTiersOfEachBoard()
+		{
+			using (GameProcess game = GameProcess.StartInLobby())
+			{
+				GameServer.RankingApi.AddScore(game.Server.Store.Accounts.Single(a => a.tutorial_state), 3000);
+				OpenRanking(game);
+				game.Do("tap reward_btn");
+				string score = game.Show();
+				// Passed only when the total is above the reward's score: 3000 passes 1000, not 3000.
+				Assert.Contains("item_0000/score/icon_clear", score);
+				Assert.Contains("item_0001/score/Label_score_num  \"3000\"", score);
+				Assert.DoesNotContain("item_0001/score/icon_clear", score);
+
+				Func<string> tiers = () => string.Join(" ", game.Show().Split('\n').Where(l => l.Contains("/high/Label_item ")).Select(l => l.Split('"')[1]));
+				game.Do("tap tab_high");
+				Assert.Equal("1位 2位～", tiers());
+				game.Do("tap tab_ranking");
+				Assert.Equal("1位 2位～10位 11位～", tiers());
 			}
 		}
 

@@ -6,7 +6,7 @@ using UnityEngine;
 /// short hint in "Label_onepoint", and the guide picture of a step: the child of "picture" named
 /// after it. The window comes in and goes out with a short animation that callers wait on.
 /// The naming and lobby tutorials set the steps (mTextStep, mPicStep); the battle tutorial shows
-/// the text of the account's tutorial step (updateStep).
+/// the text of the battle's tutorial step (updateStep).
 /// </summary>
 public class TutorialWindowController : SystemBase<TutorialWindowController>
 {
@@ -61,7 +61,7 @@ public class TutorialWindowController : SystemBase<TutorialWindowController>
 	private Transform picture;
 	private UIPanel panel;
 
-	/// <summary>The steps whose text and picture show: mTextStep and mPicStep, or in the battle the account's step.</summary>
+	/// <summary>The steps whose text and picture show: mTextStep and mPicStep, or in the battle the battle's step.</summary>
 	private string textKey;
 	private string picKey;
 
@@ -130,11 +130,14 @@ public class TutorialWindowController : SystemBase<TutorialWindowController>
 	}
 
 	/// <summary>
-	/// The battle tutorial: shows the text of the account's current tutorial step.
+	/// The battle tutorial: shows the text of the battle's current tutorial step.
 	/// </summary>
 	public void updateStep()
 	{
-		textKey = ((Account.eTutorialStep)Account.getTutorial.Step).ToString();
+		if (labelText == null) {
+			InitSetting();
+		}
+		textKey = SystemBase<BattleSystem>.Instance.mTutorialStepBattle.ToString();
 		picKey = textKey;
 		draw();
 	}

@@ -158,6 +158,51 @@ namespace Tests
 			}
 		}
 
+		/// <summary>
+		/// The battle menu in quest 1-1-1: the team's twelve cards (the story character marked), the enemy tab; a retire
+		/// declined goes back to the menu and the battle takes aims again; a retire confirmed leads to the lobby.
+		/// </summary>
+		[Fact]
+		public void BattleMenuShowsTheTeamAndRetiresToTheLobby()
+		{
+			using (var game = GameProcess.StartInLobby())
+			{
+				foreach (string command in new[] { "tap footer_button_03", "wait 2", "tap spot_01/spot", "tap :item.001", "tap :item.000", "tap btn_ok", "wait 4", "tap touch_area", "tap touch_area", "tap touch_area" })
+				{
+					game.Do(command);
+				}
+				// The menu opens only while the battle waits for an aim.
+				Func<string> menu = () =>
+				{
+					string screen = game.Show();
+					for (int i = 0; i < 15 && !screen.Contains("UI_layout_HUD_menu/retire_btn"); i++)
+					{
+						game.Do("wait 1");
+						game.Do("tap menu_btn");
+						screen = game.Show();
+					}
+					return screen;
+				};
+				string shown = menu();
+				Assert.Equal(12, Regex.Matches(shown, @"grid/item_\d\d/chara/Label_name  ").Count);
+				Assert.Contains("chara/Label_usertype  \"ストーリー\"", shown);
+				game.Do("tap tab_enemy");
+				Assert.Contains("grid/item_00/enemy/Label_name_enemy  \"ハグレスライム\"", game.Show());
+
+				game.Do("tap retire_btn");
+				Assert.Contains("dialog_message_text  \"クエストをリタイアしますか？\"", game.Show());
+				game.Do("tap no");
+				game.Do("tap close_btn");
+				game.Do(Aim(game.Show()));
+				Assert.Contains("main step: プレイヤー攻撃 開始", game.Log);
+
+				menu();
+				game.Do("tap retire_btn");
+				game.Do("tap yes");
+				Assert.Contains("header/lp_num_text  \"15 / 20\"", game.WaitFor("Lobby/UILayer/header", 10));
+			}
+		}
+
 		const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
 		/// <summary>A battle on an empty scene, as the quest scene's system holder carries it.</summary>

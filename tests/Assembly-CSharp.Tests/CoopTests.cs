@@ -331,7 +331,7 @@ namespace Tests
 				two.HostQuits();
 				Assert.True(Pump(() => two.Guest.Show().Contains("dialog_message_text  \"協力相手との通信が切れました。ここからは一人で戦います。\""), two.Guest));
 				two.Guest.Do("tap submit");
-				string screen = two.Guest.Show();
+				string screen = two.Guest.WaitFor("/medal_00  (tap)", 10);
 				Assert.DoesNotContain("シングルプレイ", screen);
 				Assert.Contains("/medal_00  (tap)", screen);
 			}

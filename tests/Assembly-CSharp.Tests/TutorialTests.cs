@@ -30,13 +30,15 @@ namespace Tests
 
 		/// <summary>
 		/// A fresh account: naming, the tutorial draw (the card lands in the server's card box), the tutorial battle played
-		/// by its own guided taps and strokes (skill, fever), then the lobby, where the tutorial goes on.
+		/// by its own guided taps and strokes (skill, fever), then the lobby's tutorial (the present box: its present is
+		/// the first quest's clear), after which the server holds the tutorial as done and a restart logs into the lobby.
 		/// </summary>
 		[Fact]
 		public void NewAccountPlaysTheTutorialFromNamingThroughTheDrawAndBattleToTheLobby()
 		{
-			using (var game = new GameProcess())
+			using (GameServer.Server server = GameProcess.StartServer())
 			{
+				var game = new GameProcess(server);
 				foreach (string command in new[] { "tap", "wait 3", "tap Title/Button", "tap btn_yes", "tap yes", "tap submit", "wait 5",
 					"tap", "tap", "type field_name Hero", "tap btn_ok", "tap btn_ok2", "tap", "tap", "wait 2", "tap", "wait 1", "tap pay_button", "tap popup_btn_02_right", "wait 3" })
 				{
@@ -63,7 +65,30 @@ namespace Tests
 				}
 				Assert.Contains("Lobby_Home/LobbyHomeLayerNonCamera/Panel/UI_layout_home/name_text/title_Label  \"Hero\"", game.WaitFor("title_Label", 10));
 				Assert.EndsWith("LLState_Lobby", game.Log.Split('\n').Last(l => l.Contains("> next_state")).Replace("</color></b>", "").Trim());
-				Assert.Single(account.cards);
+				Assert.Single(account.presents);
+
+				foreach (string command in new[] { "tap", "tap", "tap btn_giftbox", "wait 2", "tap", "tap", "tap", "tap", "tap btn_receive", "tap",
+					"tap btn_back", "tap", "tap", "tap", "tap", "tap", "wait 2" })
+				{
+					game.Do(command);
+				}
+				Assert.True(account.tutorial_state);
+				Assert.Empty(account.presents);
+				Assert.Contains(account.cards, c => c.userInventoryId == 1);
+
+				game.Dispose();
+				using (var again = new GameProcess(server, game.DataFolder))
+				{
+					foreach (string command in new[] { "tap", "wait 3", "tap Title/Button" })
+					{
+						again.Do(command);
+					}
+					again.WaitFor("popup_window/submit");
+					again.Do("tap submit");
+					again.Do("tap btn_close");
+					Assert.EndsWith("LLState_Lobby", again.Log.Split('\n').Last(l => l.Contains("> next_state")).Replace("</color></b>", "").Trim());
+					Assert.DoesNotContain("LLState_Tutorial", again.Log);
+				}
 			}
 		}
 	}

@@ -403,14 +403,15 @@ namespace GameServer
 
 		/// <summary>
 		/// Ends the running quest (instance_id must match; 160002 otherwise): records the score and rank, gives the
-		/// quest's experience, money and drops (rows of RankReward for newly reached ranks too), and answers the
-		/// new status with the drops and the play rank.
+		/// quest's experience, money and drops (rows of RankReward for newly reached ranks too), puts the rows of
+		/// "present" in the present box on the first clear, and answers the new status with the drops and the play rank.
 		/// </summary>
 		[Api("EndQuest")]
 		static Reply EndQuest(Request r)
 		{
 			Account a = r.Account;
-			QuestInstance inst = a.quest;
+			// The tutorial quest (0-0-0) is played without StartQuest, so it ends with instance 0.
+			QuestInstance inst = a.quest ?? (r.Int("instance_id") == 0 && !a.tutorial_state ? new QuestInstance { mapId = "0", partId = "0", questId = "0" } : null);
 			if (inst == null || inst.instanceId != r.Int("instance_id"))
 			{
 				return Reply.Error(NoQuest);
@@ -450,6 +451,13 @@ namespace GameServer
 				foreach (JsonData d in data["drop"])
 				{
 					drops.Add(Drop(a, monsters, d.ToString()));
+				}
+			}
+			if (firstClear && data != null && data.ContainsKey("present"))
+			{
+				foreach (JsonData p in data["present"])
+				{
+					PresentApi.Give(a, I(p, "category"), I(p, "itemId"), I(p, "count"));
 				}
 			}
 			a.money += money;

@@ -105,8 +105,7 @@ public class SequenceHundleText: ISequenceHundle {
 						_w = _str.Substring (message_position,1);
 					}
 				}
-				// The post-increment shows text up to the old position and then moves past it.
-				_messagebox.text = message_instance.message.Substring ( 0 , message_position++ );
+				_messagebox.text = message_instance.message.Substring ( 0 , ++message_position );
 			}
 			// A touch during typing jumps to the full message and is then cleared, so a second
 			// touch is needed to finish.

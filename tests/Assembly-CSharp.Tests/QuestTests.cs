@@ -86,7 +86,8 @@ namespace Tests
 				ToTeam(game);
 				game.Do("tap btn_ok");
 				game.Do("wait 4");
-				Assert.Contains("ようこそ", game.Show());
+				// The line is typed out to its last character.
+				Assert.Contains("ここが最初の森です。\"", game.Show());
 
 				game.Do("tap touch_area");
 				Assert.Contains("森の奥でモンスターが", game.Show());

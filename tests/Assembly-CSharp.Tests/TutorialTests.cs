@@ -29,9 +29,10 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// A fresh account: naming, the tutorial draw (the card lands in the server's card box), the tutorial battle played
-		/// by its own guided taps and strokes (skill, fever), then the lobby's tutorial (the present box: its present is
-		/// the first quest's clear), after which the server holds the tutorial as done and a restart logs into the lobby.
+		/// A fresh account: naming, the tutorial draw (the card lands in the server's card box), the opening story, the tutorial
+		/// battle played by its own guided taps and strokes (skill, fever), the story after it, then the lobby's tutorial (the
+		/// present box: its present is the first quest's clear), after which the server holds the tutorial as done and a
+		/// restart logs into the lobby.
 		/// </summary>
 		[Fact]
 		public void NewAccountPlaysTheTutorialFromNamingThroughTheDrawAndBattleToTheLobby()
@@ -50,6 +51,9 @@ namespace Tests
 				{
 					game.Do(command);
 				}
+				Assert.Contains("はじめまして、Heroさん", game.Show());
+				game.Do("tap touch_area");
+				game.Do("tap touch_area");
 
 				string last = null, step;
 				for (int i = 0, same = 0; i < 200 && (step = Step(game)) != "BATTLE_END"; i++, last = step)
@@ -63,6 +67,9 @@ namespace Tests
 					game.Do(aim ?? "tap");
 					game.Do(step == "BATTLE_ACTIVESKILL_04" ? "tap use_btn" : "wait 1");
 				}
+				game.Do("wait 3");
+				game.Do("tap touch_area");
+				game.Do("tap touch_area");
 				Assert.Contains("Lobby_Home/LobbyHomeLayerNonCamera/Panel/UI_layout_home/name_text/title_Label  \"Hero\"", game.WaitFor("title_Label", 10));
 				Assert.EndsWith("LLState_Lobby", game.Log.Split('\n').Last(l => l.Contains("> next_state")).Replace("</color></b>", "").Trim());
 				Assert.Single(account.presents);

@@ -203,6 +203,35 @@ namespace Tests
 			}
 		}
 
+		/// <summary>The pause button in quest 1-1-1 shows the pause panel, and an aim drawn then is not played; after resuming it is.</summary>
+		[Fact]
+		public void PausedBattleTakesNoAimUntilResumed()
+		{
+			using (var game = GameProcess.StartInLobby())
+			{
+				foreach (string command in new[] { "tap footer_button_03", "wait 2", "tap spot_01/spot", "tap :item.001", "tap :item.000", "tap btn_ok", "wait 4", "tap touch_area", "tap touch_area", "tap touch_area" })
+				{
+					game.Do(command);
+				}
+				for (int i = 0; i < 15 && !game.Log.Contains("main step: ゲームプレイ 開始"); i++)
+				{
+					game.Do("wait 1");
+				}
+				string aim = Aim(game.Show());
+
+				game.Do("tap pause_btn");
+				Assert.Contains("PausePanelController/resume_btn", game.Show());
+				game.Do(aim);
+				game.Do("wait 3");
+				Assert.DoesNotContain("main step: プレイヤー攻撃 開始", game.Log);
+
+				game.Do("tap resume_btn");
+				Assert.DoesNotContain("PausePanelController", game.Show());
+				game.Do(aim);
+				Assert.Contains("main step: プレイヤー攻撃 開始", game.Log);
+			}
+		}
+
 		const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
 		/// <summary>A battle on an empty scene, as the quest scene's system holder carries it.</summary>

@@ -193,6 +193,21 @@ namespace Tests
 			}
 		}
 
+		/// <summary>The ranking top's back goes to the quest screen, which reopens the event quest list it was left for.</summary>
+		[Fact]
+		public void RankingTopGoesBackToTheEventQuestList()
+		{
+			using (GameProcess game = GameProcess.StartInLobby())
+			{
+				OpenRanking(game);
+				game.Do("back");
+				game.Do("wait 3");
+				Assert.Contains("Lobby_DungeonMenu/UI_layout_quest_event/btn_back", game.Show());
+				// The game's own queue logs what it catches as "Exception! ...", the engine as "[Exception]".
+				Assert.DoesNotMatch(@"\[Exception\]|Exception!", game.Log);
+			}
+		}
+
 		static object Call(object target, string method, params object[] args)
 		{
 			return target.GetType().GetMethod(method, Any).Invoke(target, args);

@@ -35,6 +35,7 @@ namespace Tests
 				Assert.Equal(800, account.friendPoint);
 				Assert.Equal(owned + 1, account.cards.Count);
 				Assert.Contains("GetCard_Normal/words_base/text_name  \"" + NameOf(game, account.cards.Last()) + "\"", game.Show());
+				Assert.DoesNotContain("[Exception]", game.Log);
 			}
 		}
 
@@ -85,6 +86,7 @@ namespace Tests
 					Assert.Single(account.cards.Where(c => c.mstId == "4"));
 					Assert.Contains(owned, account.cards);
 					Assert.True(owned.exp > 0);
+					Assert.DoesNotContain("[Exception]", game.Log);
 				}
 			}
 			finally

@@ -87,30 +87,6 @@ namespace Tests
 			}
 		}
 
-		/// <summary>The first-play tutorial from naming through the tutorial draw to the first quest's start.</summary>
-		[Fact]
-		public void NewAccountDrawsItsFirstCardThenStartsTheFirstQuest()
-		{
-			using (var game = new GameProcess())
-			{
-				Start(game);
-				foreach (string command in new[] { "tap", "tap", "type field_name Hero", "tap btn_ok", "tap btn_ok2", "tap", "tap", "wait 2", "tap", "wait 1", "tap pay_button", "tap popup_btn_02_right", "wait 3" })
-				{
-					game.Do(command);
-				}
-				GameServer.Account account = game.Server.Store.Accounts.Single();
-				Assert.Single(account.cards);
-				game.Do("tap btn_ok");
-				game.Do("wait 2");
-				Assert.Contains("新しい仲間が加わりました！", game.Show());
-				game.Do("tap");
-				game.Do("tap");
-				game.Do("wait 3");
-				Assert.EndsWith("LLState_Quest", LastState(game));
-				Assert.Equal(account.cards[0].userInventoryId, account.decks[0].ids[0]);
-			}
-		}
-
 		[Fact]
 		public void TakeoverRefusesAWrongCodeAndMovesWithTheRightOne()
 		{

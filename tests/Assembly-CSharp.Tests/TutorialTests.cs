@@ -47,11 +47,16 @@ namespace Tests
 				}
 				GameServer.Account account = game.Server.Store.Accounts.Single();
 				Assert.Single(account.cards);
-				foreach (string command in new[] { "tap btn_ok", "wait 2", "tap", "tap", "wait 3" })
+				game.Do("tap btn_ok");
+				game.Do("wait 2");
+				Assert.Contains("新しい仲間が加わりました！", game.Show());
+				foreach (string command in new[] { "tap", "tap", "wait 3" })
 				{
 					game.Do(command);
 				}
 				Assert.Contains("はじめまして、Heroさん", game.Show());
+				// The drawn card leads the first team.
+				Assert.Equal(account.cards[0].userInventoryId, account.decks[0].ids[0]);
 				game.Do("tap touch_area");
 				game.Do("tap touch_area");
 

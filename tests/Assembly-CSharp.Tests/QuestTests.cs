@@ -35,6 +35,28 @@ namespace Tests
 		}
 
 		[Fact]
+		public void EventQuestChosenFromTheEventListStartsWithItsStaminaSpent()
+		{
+			using (var game = GameProcess.StartInLobby())
+			{
+				GameProcess.FinishedAccount(game.Server);
+				foreach (string command in new[] { "tap footer_button_03", "wait 2", "tap btn_event", "wait 2" })
+				{
+					game.Do(command);
+				}
+				Assert.Contains(":item.101/quest_name  \"収穫祭イベント\"", game.Show());
+
+				foreach (string command in new[] { "tap :item.101", "wait 2", "tap :item.001", "tap :item.000", "tap btn_ok" })
+				{
+					game.Do(command);
+				}
+				GameServer.Account player = game.Server.Store.Accounts.Single(a => a.quest != null);
+				Assert.Equal(14, player.stamina);
+				Assert.Equal("1-101-1", player.quest.mapId + "-" + player.quest.partId + "-" + player.quest.questId);
+			}
+		}
+
+		[Fact]
 		public void QuestModeScreenLeadsBackToTheMap()
 		{
 			using (var game = GameProcess.StartInLobby())

@@ -184,8 +184,8 @@ public class MonsterLibraryListTopMenu : UIControllBase
             tab_item.SetActive(false);
         }
 
-        tab_chara = base.transform.FindChild("tab_chara") != null ?
-            base.transform.FindChild("tab_chara").gameObject : null;
+        tab_chara = base.transform.FindChild("tab_cher") != null ?
+            base.transform.FindChild("tab_cher").gameObject : null;
         if (tab_chara != null)
         {
             tab_chara.SetActive(false);

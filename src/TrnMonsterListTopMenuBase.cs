@@ -120,7 +120,7 @@ public class TrnMonsterListTopMenuBase : UIControllBase
 
 		Transform t = transform.Find("tab_item");
 		tab_item = t != null ? t.gameObject : null;
-		t = transform.Find("tab_chara");
+		t = transform.Find("tab_cher");
 		tab_chara = t != null ? t.gameObject : null;
 		UIButton expand = getWidgetContainer<UIButton>("UI_btn_03");
 		btn_03 = expand != null ? expand.gameObject : null;

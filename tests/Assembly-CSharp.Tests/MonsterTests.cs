@@ -60,7 +60,7 @@ namespace Tests
 					Regex.Matches(box, @"Card/card_base  \[(\w+)\]").Select(m => m.Groups[1].Value));
 				game.Do("tap tab_item");
 				Assert.Contains("Grid/0000/Card/card_base  [chara_0008]", game.Show());
-				game.Do("tap tab_chara");
+				game.Do("tap tab_cher");
 
 				game.Do("hold Grid/0006/Card 1");
 				string detail = game.Show();

@@ -694,23 +694,28 @@ class APEvent_Lobby_OtherNameModify : APEvent_Lobby_ChildBase
 			case 0:
 				index = 1;
 				break;
-			// Codes as LoadJsons_ChangeNickName.DataStatus names them (the server's codes).
-			case (int)LoadJsons_ChangeNickName.DataStatus.long_name:
+			// 日本語以外
+			case 121004:
 				index = 3;
 				break;
-			case (int)LoadJsons_ChangeNickName.DataStatus.name_empty:
+			// NG語
+			case 121001:
 				index = 4;
 				break;
-			case (int)LoadJsons_ChangeNickName.DataStatus.ng_name:
+			// 絵文字
+			case 121005:
 				index = 5;
 				break;
-			case (int)LoadJsons_ChangeNickName.DataStatus.no_changed:
+			//許可されていない文字
+			case 121002:
 				index = 6;
 				break;
-			case (int)LoadJsons_ChangeNickName.DataStatus.no_target:
+			// 最大文字数以上
+			case 121003:
 				index = 7;
 				break;
-			case (int)LoadJsons_ChangeNickName.DataStatus.ng_word:
+			// 名前変更が既に1回行われている場合
+			case 121006:
 				index = 8;
 				break;
 			// それ以外

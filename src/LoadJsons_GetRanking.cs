@@ -77,20 +77,20 @@ public class LoadJsons_GetRanking : ILoadJsonUserNlib<JsonData_Ranking, RankingB
 		switch (status) 
 		{
 			case (int)DataStatus.NO_RANKING_INFO:
-				// Lobby_Ranking must exist, because its transform locates the message text.
-				message = Messages.get(LocationEntityBase<Lobby_Ranking>.getInstance().transform, "Ranking.NoRankingInfo").Split(',');
+				// Lobby_Achievement must exist, because its transform locates the message text.
+				message = Messages.get(LocationEntityBase<Lobby_Achievement>.getInstance().transform, "Ranking.NoRankingInfo").Split(',');
 				break;
 
 			case (int)DataStatus.NO_RANKING_DETAIL_INFO:
-				message = Messages.get(LocationEntityBase<Lobby_Ranking>.getInstance().transform, "Ranking.NoRankingDetailInfo").Split(',');
+				message = Messages.get(LocationEntityBase<Lobby_Achievement>.getInstance().transform, "Ranking.NoRankingDetailInfo").Split(',');
 				break;
 
 			case (int)DataStatus.ALREADY_GET_RANKING_PRIZE:
-				message = Messages.get(LocationEntityBase<Lobby_Ranking>.getInstance().transform, "Ranking.AlreadyGetRankingPrise").Split(',');
+				message = Messages.get(LocationEntityBase<Lobby_Achievement>.getInstance().transform, "Ranking.AlreadyGetRankingPrise").Split(',');
 				break;
 
 			case (int)DataStatus.NO_RANKING_PRIZE_INFO:
-				message = Messages.get(LocationEntityBase<Lobby_Ranking>.getInstance().transform, "Ranking.NoRankingPrizeInfo").Split(',');
+				message = Messages.get(LocationEntityBase<Lobby_Achievement>.getInstance().transform, "Ranking.NoRankingPrizeInfo").Split(',');
 				break;
 		}
 

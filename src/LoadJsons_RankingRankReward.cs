@@ -16,12 +16,6 @@ public class LoadJsons_RankingRankReward : ILoadJsonUserDefault<RankingRankRewar
     public override string getApiName() { return base.getApiName(); }
 
     /// <summary>
-    /// The screens read rows by keys "1"..data_count, so a row without index is keyed by its
-    /// 1-based position.
-    /// </summary>
-    protected override void setParamExtension(ref ISetting val) { if (val.index == null) val.index = (data_count + 1).ToString(); }
-
-    /// <summary>
     /// Get the specified index.
     ///
     /// 指定したインデックスを取得

@@ -267,16 +267,16 @@ namespace Tests
 			}
 		}
 
-		/// <summary>The ranking top of the view, with the score rewards read as the game reads its master (rows keyed "1".."n").</summary>
+		/// <summary>The ranking top of the view, with the score rewards as the game reads its master (rows keyed by their index "1".."n").</summary>
 		static Ranking RankingTop(long totalScore)
 		{
 			PlayerLoop.Reset();
 			var rewards = new GameObject("rewards").AddComponent<LoadJsons_RankingScoreReward>();
 			rewards.setParams(new[]
 			{
-				new RankingScoreReward { reward_total_score = 1000, reward_category = 2 },
-				new RankingScoreReward { reward_total_score = 3000, reward_category = 3 },
-				new RankingScoreReward { reward_total_score = 10000, reward_category = 5 },
+				new RankingScoreReward { index = "1", reward_total_score = 1000, reward_category = 2 },
+				new RankingScoreReward { index = "2", reward_total_score = 3000, reward_category = 3 },
+				new RankingScoreReward { index = "3", reward_total_score = 10000, reward_category = 5 },
 			});
 			string root = Player.Boot.FindRoot();
 			AssetBundle bundle = AssetBundle.CreateFromFile(Path.Combine(root, "StreamingAssets", "AssetBundle", "Android", "UI_Ranking.unity3d"));

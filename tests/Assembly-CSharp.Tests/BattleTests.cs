@@ -67,6 +67,25 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// Runs the battle until it asks for an aim (its last step logged is the main step ゲームプレイ, with an enemy on the field;
+		/// enemies walk in at their own random pace) and returns the aim to draw; null when none is asked within the game seconds.
+		/// </summary>
+		internal static string NextAim(GameProcess game, int seconds = 30)
+		{
+			for (int i = 0; i < seconds; i++, game.Do("wait 1"))
+			{
+				string log = game.Log;
+				int last = log.LastIndexOf(" step: ", StringComparison.Ordinal);
+				string aim = last >= 0 && log.Substring(last).StartsWith(" step: ゲームプレイ", StringComparison.Ordinal) ? Aim(game.Show()) : null;
+				if (aim != null)
+				{
+					return aim;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
 		/// Quest 1-1-1 won with typed aims: the result shows the score the battle computed (as the server recorded it), its rank, and
 		/// the money and experience the server granted (a level-up, a dropped card); then the lobby shows the new level and money.
 		/// The helper is a friend already, so no friend request is offered.
@@ -132,19 +151,18 @@ namespace Tests
 			using (var game = GameProcess.StartInLobby(null, a => { a.Record("1", "1", "1", true).clearCount = 1; a.Record("1", "1", "2", true).clearCount = 1; a.freePoint = 1; }))
 			{
 				GameServer.Account player = game.Server.Store.Accounts.Single(a => a.tutorial_state);
-				foreach (string command in new[] { "tap footer_button_03", "wait 2", "tap spot_02/spot", "tap :item.003", "tap :item.000", "tap btn_ok", "wait 8" })
+				foreach (string command in new[] { "tap footer_button_03", "wait 2", "tap spot_02/spot", "tap :item.003", "tap :item.000", "tap btn_ok" })
 				{
 					game.Do(command);
 				}
+				game.Do(NextAim(game));
 				Assert.Equal(12, player.stamina);
-				game.Do(Aim(game.Show()));
 				Assert.Contains("continue_window/jem_num  \"1\"", game.WaitFor("continue_window/continue_btn"));
 
 				game.Do("tap continue_btn");
 				Assert.Equal(0, player.freePoint);
 				Assert.Equal(1, player.quest.continues);
-				game.Do("wait 2");
-				game.Do(Aim(game.Show()));
+				game.Do(NextAim(game));
 				Assert.Contains("continue_window/jem_num  \"0\"", game.WaitFor("continue_window/continue_btn"));
 
 				game.Do("tap continue_btn");
@@ -193,7 +211,7 @@ namespace Tests
 				Assert.Contains("dialog_message_text  \"クエストをリタイアしますか？\"", game.Show());
 				game.Do("tap no");
 				game.Do("tap close_btn");
-				game.Do(Aim(game.Show()));
+				game.Do(NextAim(game));
 				Assert.Contains("main step: プレイヤー攻撃 開始", game.Log);
 
 				menu();
@@ -213,11 +231,7 @@ namespace Tests
 				{
 					game.Do(command);
 				}
-				for (int i = 0; i < 15 && !game.Log.Contains("main step: ゲームプレイ 開始"); i++)
-				{
-					game.Do("wait 1");
-				}
-				string aim = Aim(game.Show());
+				string aim = NextAim(game);
 
 				game.Do("tap pause_btn");
 				Assert.Contains("PausePanelController/resume_btn", game.Show());

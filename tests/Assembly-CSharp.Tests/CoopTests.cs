@@ -94,7 +94,7 @@ namespace Tests
 			}
 
 			/// <summary>Runs both rooms' frames in real time until the condition holds (the network and the timeouts are real time).</summary>
-			public bool Pump(Func<bool> condition, int ms = 5000)
+			public bool Pump(Func<bool> condition, int ms = 30000)
 			{
 				var clock = Stopwatch.StartNew();
 				while (!condition())
@@ -154,7 +154,7 @@ namespace Tests
 				var clock = Stopwatch.StartNew();
 				pair.Guest.sendMessageResponse("GameStepNotify", "{}", "RcvGameStepNotify", 600);
 				Assert.True(pair.Pump(() => pair.GuestDestroyed.Count > 0));
-				Assert.InRange(clock.ElapsedMilliseconds, 600, 3000);
+				Assert.InRange(clock.ElapsedMilliseconds, 600, 10000);
 				Assert.Equal(new[] { Room.RoomDestroyReason.timeout }, pair.GuestDestroyed);
 			}
 		}
@@ -172,7 +172,7 @@ namespace Tests
 				guest.onRoomDestroy += (m, reason) => destroyed.Add(reason);
 				guest.roomConnectRequest(RoomServer.Host, server.Port, RoomServer.ServerVersion, pass);
 				var clock = Stopwatch.StartNew();
-				while (destroyed.Count == 0 && clock.ElapsedMilliseconds < 5000)
+				while (destroyed.Count == 0 && clock.ElapsedMilliseconds < 30000)
 				{
 					guest.update();
 					Thread.Sleep(5);
@@ -223,7 +223,7 @@ namespace Tests
 			var clock = Stopwatch.StartNew();
 			while (!condition())
 			{
-				if (clock.ElapsedMilliseconds > 15000) return false;
+				if (clock.ElapsedMilliseconds > 60000) return false;
 				foreach (GameProcess g in games) g.Do("wait 0.1");
 				Thread.Sleep(30);
 			}

@@ -4,8 +4,9 @@ using System.Linq;
 
 /// <summary>
 /// The lobby: loads the Lobby location (header, footer, information panel) and hosts the lobby
-/// screens as additive states of the background frame. Home opens with the lobby; the other
-/// screens are loaded the first time they are chosen and are then shown and hidden.
+/// screens as additive states of the background frame. Home opens with the lobby, or the quest map
+/// that a quest's reservation leads back to; the other screens are loaded the first time they are
+/// chosen and are then shown and hidden.
 /// </summary>
 public class LLState_Lobby : LLState_Base<Lobby>
 {
@@ -13,7 +14,7 @@ public class LLState_Lobby : LLState_Base<Lobby>
 		new LLState_Lobby_Home(true),
 		new LLState_Lobby_Monster(),
 		new LLState_Lobby_QuestMode(),
-		new LLState_Lobby_Dungeon(),
+		new LLState_Lobby_Dungeon(APEvent_Lobby_Dungeon.reserve_quest),
 		new LLState_Lobby_Coop(),
 		new LLState_Lobby_Shop(),
 		new LLState_Lobby_Gasha(),
@@ -29,11 +30,12 @@ public class LLState_Lobby : LLState_Base<Lobby>
 	public override void Execute()
 	{
 		base.Execute();
-		// The screen marked at construction (Home) is the one the lobby starts on. It is added once
-		// the Lobby layer has loaded, since Home binds its labels to the header's profile.
+		// The screen marked last at construction is the one the lobby starts on: Home, or the quest
+		// map while a quest start's reservation waits to be replayed there. It is opened once the
+		// Lobby layer has loaded, since the screens bind their labels to the header's profile.
 		APEvent_Lobby_ChildBase.now_state = currentChildState.ToString();
 		var lobby = location_hundler;
-		QueboxCollection.createQueboxAndAddQue("LLState_Lobby.Home." + GetHashCode(), () => lobby.isProgressFinish, () => BackGroundFrame.additive_state = states[0]);
+		QueboxCollection.createQueboxAndAddQue("LLState_Lobby.Start." + GetHashCode(), () => lobby.isProgressFinish, () => APEvent_Lobby_ChildBase.changeState(currentChildState));
 	}
 
 	public override ILocationLoaderOnState[] subStateArray()

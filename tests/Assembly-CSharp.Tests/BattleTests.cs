@@ -69,7 +69,8 @@ namespace Tests
 		/// <summary>
 		/// Quest 1-1-1 won with typed aims: the result shows the score the battle computed (as the server recorded it), its rank, and
 		/// the money and experience the server granted (a level-up, a dropped card); then the lobby shows the new level and money.
-		/// The helper is a friend already, so no friend request is offered.
+		/// The helper is a friend already, so no friend request is offered. The lobby comes back at the quest list, and its footer
+		/// opens each screen.
 		/// </summary>
 		[Fact]
 		public void QuestWonWithTypedAimsReachesItsResult()
@@ -118,6 +119,12 @@ namespace Tests
 				Assert.Contains("rank_big  [rank_big_" + "DCBAS"[record.rank - 1] + "]", seen.ToString());
 				Assert.Contains("header/lv_text  \"2\"", screen = game.WaitFor("header/lv_text  \"2\"", 5));
 				Assert.Contains("header/point_text  \"" + player.money + "\"", screen);
+				// The quest start's reservation brings the lobby back to the spot's quest list, the next quest now open.
+				screen = game.WaitFor(":item.002/quest_name", 10);
+				Assert.Contains("footer_button_03  toggle=on", screen);
+				Assert.Contains(":item.001/state_clear  [icon_clear]", screen);
+				Assert.Contains(":item.002/quest_name  \"森の奥\"", screen);
+				LobbyTests.FooterOpensEachScreen(game);
 			}
 		}
 
@@ -160,7 +167,8 @@ namespace Tests
 
 		/// <summary>
 		/// The battle menu in quest 1-1-1: the team's twelve cards (the story character marked), the enemy tab; a retire
-		/// declined goes back to the menu and the battle takes aims again; a retire confirmed leads to the lobby.
+		/// declined goes back to the menu and the battle takes aims again; a retire confirmed leads to the lobby, back at the
+		/// quest list, whose footer opens each screen.
 		/// </summary>
 		[Fact]
 		public void BattleMenuShowsTheTeamAndRetiresToTheLobby()
@@ -199,7 +207,12 @@ namespace Tests
 				menu();
 				game.Do("tap retire_btn");
 				game.Do("tap yes");
-				Assert.Contains("header/lp_num_text  \"15 / 20\"", game.WaitFor("Lobby/UILayer/header", 10));
+				// The quest start's reservation brings the lobby back to the quest list of the spot it was chosen from.
+				string lobby = game.WaitFor("Lobby_DungeonSubMenu/UI_layout_quest_sub/title", 10);
+				Assert.Contains("header/lp_num_text  \"15 / 20\"", lobby);
+				Assert.Contains("footer_button_03  toggle=on", lobby);
+				Assert.Contains("Lobby_DungeonSubMenu/UI_layout_quest_sub/title  \"はじまりの森\"", lobby);
+				LobbyTests.FooterOpensEachScreen(game);
 			}
 		}
 

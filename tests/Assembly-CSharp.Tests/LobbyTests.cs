@@ -32,22 +32,29 @@ namespace Tests
 			}
 		}
 
+		/// <summary>Each footer button opens its screen, and Home's brings Home back.</summary>
+		internal static void FooterOpensEachScreen(GameProcess game)
+		{
+			string[] states = { "Monster", "Dungeon", "Shop", "Gasha", "Friend", "Other" };
+			for (int i = 0; i < states.Length; i++)
+			{
+				game.Do("tap footer_button_0" + (i + 2));
+				Assert.Contains("change state >> LLState_Lobby_" + states[i], game.Log);
+				string screen = game.Show();
+				Assert.Contains("footer_button_0" + (i + 2) + "  toggle=on", screen);
+				Assert.Contains("\nLobby_" + states[i] + "/", screen);
+				Assert.DoesNotContain("Lobby_Home/", screen);
+				game.Do("tap footer_button_01");
+				Assert.Contains("Lobby_Home/LobbyHomeLayerNonCamera", game.Show());
+			}
+		}
+
 		[Fact]
 		public void FooterOpensEachScreenAndTheBackKeyReturnsHome()
 		{
 			using (var game = GameProcess.StartInLobby())
 			{
-				string[] states = { "Monster", "Dungeon", "Shop", "Gasha", "Friend", "Other" };
-				for (int i = 0; i < states.Length; i++)
-				{
-					game.Do("tap footer_button_0" + (i + 2));
-					Assert.Contains("change state >> LLState_Lobby_" + states[i], game.Log);
-					string screen = game.Show();
-					Assert.Contains("footer_button_0" + (i + 2) + "  toggle=on", screen);
-					Assert.DoesNotContain("Lobby_Home/", screen);
-					game.Do("tap footer_button_01");
-					Assert.Contains("Lobby_Home/LobbyHomeLayerNonCamera", game.Show());
-				}
+				FooterOpensEachScreen(game);
 				game.Do("tap btn_other");
 				Assert.Contains("Lobby_Other/UI_layout_other/title", game.Show());
 				game.Do("back");

@@ -332,6 +332,7 @@ internal class APEvent_Lobby : APEvent_Lobby_ChildBase
 		// The result dialog opens only in the API callback, so it appears after the recovery
 		// request completes; message entry 2 labels its submit button.
 		callAPI<LoadJsons_RecoveryEnergy>(()=>{
+			OwnerProfileManager.Reload();
 			Dictionary<DialogController.selector, DialogController.Customize> custom = new Dictionary<DialogController.selector, DialogController.Customize>();
 			custom.Add(DialogController.selector.submit, new DialogController.Customize() { text = message[2], action = () => DialogController.setActive(false, false) });
 			

@@ -1055,8 +1055,6 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 	{
 		if( mGameStepTime > 3.0f ){
 			SystemBase<AudioManager2>.Instance.StopAll();
-			// The lobby shows the stamina the quest spent.
-			OwnerProfileManager.Reload();
             BackGroundFrame.next_state = new LLState_Lobby();
             OrderGameStep = eGSTEP.END;
 		}

@@ -132,8 +132,6 @@ public class ContinueDialogController : DialogController
 					text = tmp[2],
 					action = () => {
 						SystemBase<AudioManager2>.Instance.StopAll();
-						// The lobby shows the stamina the quest spent.
-						OwnerProfileManager.Reload();
 						BackGroundFrame.next_state = new LLState_Lobby();
 						// Retiring stops all audio, queues the lobby state and then ends the
 						// battle.

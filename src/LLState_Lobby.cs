@@ -30,6 +30,9 @@ public class LLState_Lobby : LLState_Base<Lobby>
 	public override void Execute()
 	{
 		base.Execute();
+		// The header shows the profile as the server holds it after whatever led here (a quest won
+		// or retired, the login bonus).
+		OwnerProfileManager.Reload();
 		// The screen marked last at construction is the one the lobby starts on: Home, or the quest
 		// map while a quest start's reservation waits to be replayed there. It is opened once the
 		// Lobby layer has loaded, since the screens bind their labels to the header's profile.

@@ -630,8 +630,6 @@ public class QuestResultDialogController : UIControllBase
 		case eStep.END:
 			mInstance.gameObject.SetActive(false);
 			mIsEnd = true;
-			// The lobby shows the level, experience, money and stamina the quest changed.
-			OwnerProfileManager.Reload();
 			// BGMのストップ
 			SystemBase<AudioManager2>.Instance.Stop(AudioManager2.eKind.BGM, 0.0f);
 			break;

@@ -143,7 +143,10 @@ namespace Tests
 
 				Assert.Equal(account.maxStamina, account.stamina);
 				Assert.Equal(0, account.paidPoint);
-				Assert.Contains("スタミナを回復しました。", game.Show());
+				string screen = game.Show();
+				Assert.Contains("スタミナを回復しました。", screen);
+				// The header shows the stamina the server now holds.
+				Assert.Contains("header/lp_num_text  \"20 / 20\"", screen);
 			}
 		}
 	}

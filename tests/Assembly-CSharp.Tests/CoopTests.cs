@@ -207,7 +207,12 @@ namespace Tests
 			game.Do("tap");
 			game.Do("wait 3");
 			game.TakeOver(account);
-			foreach (string command in new[] { "tap Title/Button", "tap btn_yes", "tap yes", "tap submit", "wait 5", "tap submit", "tap btn_close", "wait 3" }.Concat(EnterCoop))
+			foreach (string command in new[] { "tap Title/Button", "tap btn_yes", "tap yes", "tap submit" })
+			{
+				game.Do(command);
+			}
+			game.ToLobby();
+			foreach (string command in EnterCoop)
 			{
 				game.Do(command);
 			}

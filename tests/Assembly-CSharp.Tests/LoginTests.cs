@@ -30,10 +30,13 @@ namespace Tests
 				Assert.EndsWith("LLState_Lobby", LastState(game));
 				var account = game.Server.Store.Accounts.Single(a => a.tutorial_state);
 				Assert.Equal(1, account.login_stamp);
-				Assert.Equal(1000, account.money);
+				Assert.Equal(1, account.event_login_stamp);
+				// The day's coins and the login event's.
+				Assert.Equal(1500, account.money);
 			}
 		}
 
+		/// <summary>A login on the next day: the daily sheet's next stamp and the login event's, then the lobby.</summary>
 		[Fact]
 		public void RestartLogsStraightInWithTheNextDaysBonus()
 		{
@@ -51,9 +54,12 @@ namespace Tests
 					game.Do("tap Title/Button");
 					Assert.Contains("2日目のボーナス", game.WaitFor("2日目のボーナス"));
 					game.Do("tap submit");
+					Assert.Contains("dialog_message_text  \"ボーナス Friend points x50 を受け取りました。\"", game.Show());
+					game.Do("tap submit");
 					game.Do("tap btn_close");
 					Assert.EndsWith("LLState_Lobby", LastState(game));
 					Assert.DoesNotContain("LLState_CreateAccount", game.Log);
+					Assert.Equal(2, server.Store.Accounts.Single(a => a.tutorial_state).event_login_stamp);
 				}
 			}
 			finally

@@ -77,17 +77,9 @@ namespace Tests
 		[Fact]
 		public void QuestCostingMoreThanTheStaminaIsRefused()
 		{
-			using (var game = new GameProcess())
+			GameServer.Account player = null;
+			using (var game = GameProcess.StartInLobby(setup: a => { player = a; a.stamina = 3; }))
 			{
-				game.Do("tap");
-				game.Do("wait 3");
-				GameServer.Account player = GameProcess.FinishedAccount(game.Server);
-				player.stamina = 3;
-				game.TakeOver(player);
-				foreach (string command in new[] { "tap Title/Button", "tap btn_yes", "tap yes", "tap submit", "wait 5", "tap submit", "tap btn_close", "wait 3" })
-				{
-					game.Do(command);
-				}
 				game.Do("tap footer_button_03");
 				game.Do("wait 2");
 				game.Do("tap spot_01/spot");

@@ -95,9 +95,7 @@ namespace Tests
 					{
 						again.Do(command);
 					}
-					again.WaitFor("popup_window/submit");
-					again.Do("tap submit");
-					again.Do("tap btn_close");
+					again.ToLobby();
 					Assert.EndsWith("LLState_Lobby", again.Log.Split('\n').Last(l => l.Contains("> next_state")).Replace("</color></b>", "").Trim());
 					Assert.DoesNotContain("LLState_Tutorial", again.Log);
 				}

@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the account calls (login, account creation and fix, profile, nickname, game start,
-// the end of a takeover, login bonuses, tutorial state, play logs) and the profile state of an account. (The transfer code is issued
+// the end of a takeover, the daily login bonus and the login event's, tutorial state, play logs) and the profile state of an account. (The transfer code is issued
 // by StartTakeover in Other.cs.)
 using System;
 using System.Collections.Generic;
@@ -33,6 +33,9 @@ namespace GameServer
 		public int login_stamp;
 		/// <summary>When the next daily bonus is due (UTC, TimeFormat); a new account's first is due from the start of its day.</summary>
 		public string login_bonus_next;
+		/// <summary>Stamps received on the login event's sheet so far, and when its next is due (UTC, TimeFormat; null: due now).</summary>
+		public int event_login_stamp;
+		public string event_login_bonus_next;
 
 		/// <summary>The play logs the game uploaded (ClientLogNotification), oldest first.</summary>
 		public List<string> client_logs = new List<string>();
@@ -47,6 +50,20 @@ namespace GameServer
 		public int itemId;
 		public string name;
 		public int amount;
+	}
+
+	/// <summary>A login event: while it runs (its period, UTC), each day's login stamps the next square of its sheet.</summary>
+	public sealed class LoginCampaign
+	{
+		public string name;
+		public DateTime startDate;
+		public DateTime endDate;
+		public StampPrize[] sheet;
+
+		public bool Runs(DateTime now)
+		{
+			return startDate <= now && now <= endDate;
+		}
 	}
 
 	public static class AccountApi
@@ -64,6 +81,17 @@ namespace GameServer
 			new StampPrize { stamp = 3, category = 3, name = "Coin x3000", amount = 3000 },
 			new StampPrize { stamp = 4, category = 5, name = "Friend points x200", amount = 200 },
 			new StampPrize { stamp = 5, category = 1, name = "Ball x1", amount = 1 },
+		};
+
+		public static readonly LoginCampaign LoginEvent = new LoginCampaign
+		{
+			name = "Harvest login event", startDate = new DateTime(2020, 1, 1), endDate = new DateTime(2099, 12, 31),
+			sheet = new[]
+			{
+				new StampPrize { stamp = 1, category = 3, name = "Coin x500", amount = 500 },
+				new StampPrize { stamp = 2, category = 5, name = "Friend points x50", amount = 50 },
+				new StampPrize { stamp = 3, category = 1, name = "Ball x1", amount = 1 },
+			},
 		};
 
 		public static Func<DateTime> Now = () => DateTime.UtcNow;
@@ -178,7 +206,7 @@ namespace GameServer
 				{ "nowDataTime", new Dictionary<string, object> { { "date", Format(now) }, { "timezone_type", 3 }, { "timezone", "UTC" } } },
 				{ "StartDateTime", Format(DayStart(now)) },
 				{ "NormalNextLoginBonusDate", TryParse(a.login_bonus_next, out next) ? Format(next) : Format(default(DateTime)) },
-				{ "EventNextLoginBonusDate", Format(default(DateTime)) },
+				{ "EventNextLoginBonusDate", !LoginEvent.Runs(now) ? Format(default(DateTime)) : TryParse(a.event_login_bonus_next, out next) ? Format(next) : Format(DayStart(now)) },
 			});
 		}
 
@@ -287,28 +315,45 @@ namespace GameServer
 			{
 				return Reply.Error(110002);
 			}
-			int last = DailySheet.Max(c => c.stamp);
-			int stamp = a.login_stamp % last + 1;
-			a.login_stamp = stamp;
-			foreach (StampPrize prize in DailySheet.Where(c => c.stamp == stamp))
-			{
-				Give(a, prize);
-			}
 			a.login_bonus_next = Format(DayStart(now).AddDays(1));
-			return Reply.Ok(new Dictionary<string, object>
-			{
-				{ "now_stamp_number", stamp },
-				{ "next_stamp_number", stamp % last + 1 },
-				{ "bonus_prize_list", DailySheet.Select(c => new Dictionary<string, object>
-					{ { "stamp", c.stamp }, { "category", c.category }, { "itemId", c.itemId }, { "name", c.name } }).ToArray() },
-			});
+			return Reply.Ok(Stamp(a, DailySheet, ref a.login_stamp));
 		}
 
-		/// <summary>The stand-in runs no login event: the reply holds no sheet.</summary>
+		/// <summary>
+		/// Today's login event bonus, as the daily one: while the event runs and today's is due, stamps the next square of
+		/// its sheet, gives its prizes and answers the sheet; otherwise the reply holds no sheet.
+		/// </summary>
 		[Api("GetEventLoginBonus")]
 		static Reply GetEventLoginBonus(Request r)
 		{
-			return Reply.Ok();
+			Account a = r.Account;
+			DateTime now = Now();
+			DateTime due;
+			if (!LoginEvent.Runs(now) || TryParse(a.event_login_bonus_next, out due) && now <= due)
+			{
+				return Reply.Ok();
+			}
+			a.event_login_bonus_next = Format(DayStart(now).AddDays(1));
+			return Reply.Ok(Stamp(a, LoginEvent.sheet, ref a.event_login_stamp));
+		}
+
+		/// <summary>Stamps the square after the last one stamped (starting over after the sheet's last), gives its prizes and answers the sheet.</summary>
+		static Dictionary<string, object> Stamp(Account a, StampPrize[] sheet, ref int stamped)
+		{
+			int last = sheet.Max(c => c.stamp);
+			int stamp = stamped % last + 1;
+			stamped = stamp;
+			foreach (StampPrize prize in sheet.Where(c => c.stamp == stamp))
+			{
+				Give(a, prize);
+			}
+			return new Dictionary<string, object>
+			{
+				{ "now_stamp_number", stamp },
+				{ "next_stamp_number", stamp % last + 1 },
+				{ "bonus_prize_list", sheet.Select(c => new Dictionary<string, object>
+					{ { "stamp", c.stamp }, { "category", c.category }, { "itemId", c.itemId }, { "name", c.name } }).ToArray() },
+			};
 		}
 
 		static void Give(Account a, StampPrize prize)

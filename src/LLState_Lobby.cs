@@ -38,7 +38,15 @@ public class LLState_Lobby : LLState_Base<Lobby>
 		// Lobby layer has loaded, since the screens bind their labels to the header's profile.
 		APEvent_Lobby_ChildBase.now_state = currentChildState.ToString();
 		var lobby = location_hundler;
-		QueboxCollection.createQueboxAndAddQue("LLState_Lobby.Start." + GetHashCode(), () => lobby.isProgressFinish, () => APEvent_Lobby_ChildBase.changeState(currentChildState));
+		QueboxCollection.createQueboxAndAddQue("LLState_Lobby.Start." + GetHashCode(), () => lobby.isProgressFinish, () => {
+			APEvent_Lobby_ChildBase.changeState(currentChildState);
+			// The login notice shows over it once after a login (the login bonus clears the flag);
+			// during the tutorial its end opens the notice instead.
+			if (!Account.IsTutorial && !BackGroundFrame.checkViewNotice()) {
+				BackGroundFrame.additive_state = new LLState_LoginNotice(null);
+				BackGroundFrame.setViewNotice(true);
+			}
+		});
 	}
 
 	public override ILocationLoaderOnState[] subStateArray()

@@ -49,7 +49,8 @@ public class UIUtil_WebView : MonoBehaviour
 
 	void ViewSelectScreen (VALVORIASendMessageTelegram args)
 	{
-		this.url = UIUtil_WebView.GetURL(args.Parameter);
+		// The parameter is the notice space; its page is on the game's server.
+		this.url = UIUtil_WebView.GetURL(args.Parameter + "," + LoaderSetting_Method.urltarget_instance.Api + webview_string);
 
 		UIWidget w = gameObject.GetComponent<UIWidget> ();
 		if (w != null) {

@@ -1,5 +1,6 @@
 // Stand-in for the game's server: one POST endpoint "{Api}/index.php", form-encoded, whose field "api" names the call.
 // Every reply is the envelope {result, result_code, data_status, data (the JSON text of the rows), session_key, session_id, session_id2}.
+// The same address answers GET index.php?api=WebView&space_id=N with the notice page the game's web view shows.
 // The calls live in Api/*.cs as methods marked [Api("Name")]; each acts on the accounts in Store.
 using System;
 using System.Collections.Generic;
@@ -202,6 +203,13 @@ namespace GameServer
 			{
 				bytes = Encoding.UTF8.GetBytes(Handle(ParseForm(body)));
 				ctx.Response.ContentType = "application/json; charset=utf-8";
+			}
+			else if (ctx.Request.HttpMethod == "GET" && ctx.Request.Url.AbsolutePath.EndsWith("/index.php") && ctx.Request.QueryString["api"] == "WebView")
+			{
+				int space;
+				int.TryParse(ctx.Request.QueryString["space_id"], out space);
+				bytes = Encoding.UTF8.GetBytes(LobbyApi.NoticePage(space, AccountApi.Now()));
+				ctx.Response.ContentType = "text/html; charset=utf-8";
 			}
 			else
 			{

@@ -108,8 +108,8 @@ namespace Tests
 		/// <summary>
 		/// A Player whose account has finished the tutorial, at the lobby (LLState_Lobby): the server makes such an account
 		/// through its own calls, the Player takes it over from the title (the game's takeover), then starts: title, terms,
-		/// sound, login, the day's login bonus and the login event's (received and closed), the lobby. setup may change the
-		/// account before the Player first sees it.
+		/// sound, login, the day's login bonus and the login event's (received and closed), the lobby and its login notice
+		/// (closed). setup may change the account before the Player first sees it.
 		/// </summary>
 		public static GameProcess StartInLobby(Server server = null, Action<GameServer.Account> setup = null)
 		{
@@ -127,14 +127,17 @@ namespace Tests
 			return game;
 		}
 
-		/// <summary>From a login on a new day: the day's login bonus and the login event's (received and closed), the lobby.</summary>
+		public const string LoginNoticeClose = "LoginNotice/UI_layout_login_notice/btn_close";
+
+		/// <summary>From a login on a new day: the day's login bonus and the login event's (received and closed), the lobby and its login notice (closed).</summary>
 		public void ToLobby()
 		{
 			WaitFor("popup_window/submit");
 			Do("tap submit");
 			Do("tap submit");
 			Do("tap btn_close");
-			Do("wait 3");
+			WaitFor(LoginNoticeClose);
+			Do("tap " + LoginNoticeClose);
 		}
 
 		/// <summary>An account made through the server's own calls, its tutorial done and a transfer code issued.</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net.Http;
 using GameServer;
 using Xunit;
 
@@ -36,9 +37,12 @@ namespace Tests
 			}
 		}
 
-		/// <summary>A login on the next day: the daily sheet's next stamp and the login event's, then the lobby.</summary>
+		/// <summary>
+		/// A login on the next day: the daily sheet's next stamp and the login event's, then the lobby with the login notice
+		/// (the server's notice page in the web view); once it is closed, Home's back key offers the way back to the title.
+		/// </summary>
 		[Fact]
-		public void RestartLogsStraightInWithTheNextDaysBonus()
+		public void RestartLogsStraightInWithTheNextDaysBonusAndTheLoginNotice()
 		{
 			Server server = GameProcess.StartServer();
 			GameProcess first = GameProcess.StartInLobby(server);
@@ -60,6 +64,17 @@ namespace Tests
 					Assert.EndsWith("LLState_Lobby", LastState(game));
 					Assert.DoesNotContain("LLState_CreateAccount", game.Log);
 					Assert.Equal(2, server.Store.Accounts.Single(a => a.tutorial_state).event_login_stamp);
+
+					string url = server.ApiUrl + "/index.php?api=WebView&space_id=1";
+					Assert.Contains("LoginNotice/UI_layout_login_notice/webview  web=" + url, game.WaitFor(GameProcess.LoginNoticeClose));
+					using (var http = new HttpClient())
+					{
+						Assert.Contains("ログインイベント開催中", http.GetStringAsync(url).Result);
+					}
+					game.Do("tap " + GameProcess.LoginNoticeClose);
+					Assert.DoesNotContain("LoginNotice/", game.Show());
+					game.Do("back");
+					Assert.Contains("dialog_message_title  \"タイトルへ戻る\"", game.Show());
 				}
 			}
 			finally

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net.Http;
 using GameServer;
 using Xunit;
 
@@ -30,12 +31,18 @@ namespace Tests
 				Assert.EndsWith("LLState_Lobby", LastState(game));
 				var account = game.Server.Store.Accounts.Single(a => a.tutorial_state);
 				Assert.Equal(1, account.login_stamp);
-				Assert.Equal(1000, account.money);
+				Assert.Equal(1, account.event_login_stamp);
+				// The day's coins and the login event's.
+				Assert.Equal(1500, account.money);
 			}
 		}
 
+		/// <summary>
+		/// A login on the next day: the daily sheet's next stamp and the login event's, then the lobby with the login notice
+		/// (the server's notice page in the web view); once it is closed, Home's back key offers the way back to the title.
+		/// </summary>
 		[Fact]
-		public void RestartLogsStraightInWithTheNextDaysBonus()
+		public void RestartLogsStraightInWithTheNextDaysBonusAndTheLoginNotice()
 		{
 			Server server = GameProcess.StartServer();
 			GameProcess first = GameProcess.StartInLobby(server);
@@ -51,9 +58,23 @@ namespace Tests
 					game.Do("tap Title/Button");
 					Assert.Contains("2日目のボーナス", game.WaitFor("2日目のボーナス"));
 					game.Do("tap submit");
+					Assert.Contains("dialog_message_text  \"ボーナス Friend points x50 を受け取りました。\"", game.Show());
+					game.Do("tap submit");
 					game.Do("tap btn_close");
 					Assert.EndsWith("LLState_Lobby", LastState(game));
 					Assert.DoesNotContain("LLState_CreateAccount", game.Log);
+					Assert.Equal(2, server.Store.Accounts.Single(a => a.tutorial_state).event_login_stamp);
+
+					string url = server.ApiUrl + "/index.php?api=WebView&space_id=1";
+					Assert.Contains("LoginNotice/UI_layout_login_notice/webview  web=" + url, game.WaitFor(GameProcess.LoginNoticeClose));
+					using (var http = new HttpClient())
+					{
+						Assert.Contains("ログインイベント開催中", http.GetStringAsync(url).Result);
+					}
+					game.Do("tap " + GameProcess.LoginNoticeClose);
+					Assert.DoesNotContain("LoginNotice/", game.Show());
+					game.Do("back");
+					Assert.Contains("dialog_message_title  \"タイトルへ戻る\"", game.Show());
 				}
 			}
 			finally

@@ -24,6 +24,15 @@ public class LoadJsons_LoginCheckparams : ILoadJsonUserNlib<JsonData_LoginCheckp
 	}
 
 	/// <summary>
+	/// The login goes ahead of the queued calls: a call that failed for want of it (a lost session, a
+	/// takeover tried again) stays at the head of the queue until the login is done.
+	/// </summary>
+	public override bool isFastLoad()
+	{
+		return true;
+	}
+
+	/// <summary>
 	/// The login itself needs no session, only an account saved on this device.
 	/// </summary>
 	protected override bool accessCheck()

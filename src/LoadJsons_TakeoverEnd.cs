@@ -29,8 +29,8 @@ public class LoadJsons_TakeoverEnd : ILoadJsonUserNlib<JsonData_TakeoverEnd,Take
     public NlibAccountPostParameter nlibAccountPostParameter = new NlibAccountPostParameter();
 
     /// <summary>
-    /// Static, so every instance shares it. The last reported status decides the next OnLoad of any
-    /// loader.
+    /// Static, so every instance shares it. A failed try sets it back to success once its error is
+    /// handled, so the next try is decided by its own reply.
     /// </summary>
     public static int data_status;
 
@@ -87,6 +87,7 @@ public class LoadJsons_TakeoverEnd : ILoadJsonUserNlib<JsonData_TakeoverEnd,Take
         if(data_status != (int)DataStatus.success || response_container.result_code != 0){
             isError = true;
             OnErrorDelegete();
+            data_status = (int)DataStatus.success;
             return;
         }
 

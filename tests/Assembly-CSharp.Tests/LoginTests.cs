@@ -87,31 +87,44 @@ namespace Tests
 			}
 		}
 
+		/// <summary>On the takeover screen: types the ID and code, submits and agrees, waits for the answer and closes it.</summary>
+		static void TryTakeover(GameProcess game, GameServer.Account account, string code, string answer)
+		{
+			foreach (string command in new[] { "type field_id " + account.user_uid, "type field_code " + code, "tap btn_submit", "tap yes" })
+			{
+				game.Do(command);
+			}
+			Assert.Contains(answer, game.WaitFor(answer));
+			game.Do("tap submit");
+		}
+
+		/// <summary>
+		/// A wrong code, the screen closed and opened again, a wrong code once more and the right one on that same screen:
+		/// the account moves to this device and the start logs into it.
+		/// </summary>
 		[Fact]
 		public void TakeoverRefusesAWrongCodeAndMovesWithTheRightOne()
 		{
-			using (var server = GameProcess.StartServer())
+			const string refused = "IDまたは引き継ぎコードが正しくありません。";
+			using (var game = new GameProcess())
 			{
-				GameServer.Account account = GameProcess.FinishedAccount(server);
-				using (var game = new GameProcess(server))
-				{
-					game.Do("tap");
-					game.Do("wait 3");
-					foreach (string command in new[] { "tap Title/button_takeover", "type field_id " + account.user_uid, "type field_code WRONG999", "tap btn_submit", "tap yes", "wait 3" })
-					{
-						game.Do(command);
-					}
-					Assert.Contains("IDまたは引き継ぎコードが正しくありません。", game.Show());
-				}
+				GameServer.Account account = GameProcess.FinishedAccount(game.Server);
 				string app = account.app_id;
-				using (var game = new GameProcess(server))
+				game.Do("tap");
+				game.Do("wait 3");
+				game.Do("tap Title/button_takeover");
+				TryTakeover(game, account, "WRONG999", refused);
+				game.Do("tap btn_back");
+				game.Do("tap Title/button_takeover");
+				TryTakeover(game, account, "WRONG999", refused);
+				TryTakeover(game, account, account.takeoverCode, "データの引き継ぎが完了しました。");
+				Assert.NotEqual(app, account.app_id);
+				foreach (string command in new[] { "tap Title/Button", "tap btn_yes", "tap yes", "tap submit" })
 				{
-					game.Do("tap");
-					game.Do("wait 3");
-					game.TakeOver(account);
-					Assert.NotEqual(app, account.app_id);
-					Assert.False(string.IsNullOrEmpty(account.session_key));
+					game.Do(command);
 				}
+				Assert.Contains("1日目のボーナス", game.WaitFor("1日目のボーナス"));
+				Assert.Equal(1, account.login_stamp);
 			}
 		}
 

@@ -231,6 +231,7 @@ public abstract class ILoadJsonUserNlib<T, Ttarget> : ILoadJsonUserDefault<T> wh
 	public override void setLoadingDialog ()
 	{
 		if ( isLoadingDialogView () ) {
+			LocationEntityBase<BackGroundFrame>.RemoveLocation ( networking );
 			networking = createNetworking ();
 			BackGroundFrame.additive_state = networking;
 		}
@@ -276,8 +277,8 @@ public abstract class ILoadJsonUserNlib<T, Ttarget> : ILoadJsonUserDefault<T> wh
 
 	public override void setLoaded ( bool bl )
 	{
-		// The network loading state is removed here only on success. After a failure it stays
-		// until OnDestroy.
+		// The network loading state is removed here on success. After a failure its own check
+		// (LoadingOfNetwork.LateAccess) or the next load removes it.
 		if ( bl ) 
 
 			LocationEntityBase<BackGroundFrame>.RemoveLocation ( networking );

@@ -73,8 +73,8 @@ public class ErrorLocation : LocationDefault<ErrorLocation> {
     }
 }
 /// <summary>
-/// Network-wait overlay. It is removed once the loader reports loaded; otherwise it runs
-/// result_action once to show a retry or wait dialog.
+/// Network-wait overlay. It is removed once the loader's call is done, has failed or is gone;
+/// otherwise it runs result_action once to show a retry or wait dialog.
 /// </summary>
 public class LoadingOfNetwork : LocationDefault<LoadingOfNetwork> {
 	public string   fromTypeString;
@@ -147,8 +147,9 @@ public class LoadingOfNetwork : LocationDefault<LoadingOfNetwork> {
 
 	private bool result_action_called = false;
 	private void LateAccess() {
-		// A null fromtype counts as finished, so the overlay is removed at once.
-		if ((loader != null && loader.isLoaded()) || fromtype == null) {
+		// A call that is done, has failed (its recovery shows instead) or is gone, or a null
+		// fromtype, counts as finished, so the overlay is removed at once.
+		if (loader == null || loader.isLoaded() || loader.error != null || fromtype == null) {
             LocationEntityBase<BackGroundFrame>.RemoveLocation(this.state);
             LocationEntityBase<LoadingOfNetwork>.ClearLocation();
 		} else if (!result_action_called) {

@@ -39,10 +39,11 @@ namespace Tests
 			ReadUntilReady();
 		}
 
-		public static Server StartServer()
+		/// <summary>The server stand-in on a free port, or started again on its folder and port after a stop (Dispose).</summary>
+		public static Server StartServer(string folder = null, int port = 0)
 		{
-			var server = new Server(TempFolder("server"), Path.Combine(Player.Boot.FindRoot(), "StreamingAssets"));
-			server.Start(0);
+			var server = new Server(folder ?? TempFolder("server"), Path.Combine(Player.Boot.FindRoot(), "StreamingAssets"));
+			server.Start(port);
 			return server;
 		}
 

@@ -141,6 +141,7 @@ namespace Tests
 					string screen = game.Show();
 					Assert.Contains("ServerMaintenance/ServerMaintenance/btn_close", screen);
 					Assert.Contains("メンテナンス", screen);
+					Assert.DoesNotContain("popup_window", screen);
 				}
 			}
 		}

@@ -9,7 +9,8 @@ namespace Tests
 {
 	/// <summary>
 	/// The recovery table (LoadRecoverActions2/LoadJsonsNlib_ErrorCode.cs) as the reply handler applies it: the game boots in
-	/// this process up to its background frame, and replies are handed to LoadJsonsNlib for a loader that sends nothing.
+	/// this process up to its background frame, and replies are handed to LoadJsonsNlib for a loader that sends nothing. A retried
+	/// call is carried through from the Player with the server stand-in.
 	/// </summary>
 	public class RecoveryTests : IClassFixture<RecoveryTests.Scene>
 	{
@@ -81,6 +82,15 @@ namespace Tests
 			DialogController.setActive(false, false);
 		}
 
+		/// <summary>From the lobby, the Other menu's ID issue up to its confirmation (yes sends the call).</summary>
+		static void OpenIdIssue(GameProcess game)
+		{
+			foreach (string command in new[] { "tap footer_button_07", "tap btn_id", "tap btn_issue" })
+			{
+				game.Do(command);
+			}
+		}
+
 		[Fact]
 		public void ALostSessionLogsInAgainOverTheScreen()
 		{
@@ -88,6 +98,33 @@ namespace Tests
 			Assert.False(Receive(loader, 10001).Continued);
 			Assert.Contains(LoadRecoverActions.ActionType.toLogin, loader.RecoverActions);
 			Assert.IsType<LLState_LoginCheck>(BackGroundFrame.additive_state_list.Single());
+		}
+
+		/// <summary>The server stopped when the call is sent: the error's リトライ, once the server is back, ends the call with no dialog left.</summary>
+		[Fact]
+		public void ARetriedCallEndsWithNoDialogLeft()
+		{
+			string folder = GameProcess.TempFolder("server");
+			GameServer.Server server = GameProcess.StartServer(folder);
+			try
+			{
+				using (var game = GameProcess.StartInLobby(server))
+				{
+					OpenIdIssue(game);
+					server.Dispose();
+					game.Do("tap yes");
+					Assert.Contains("通信に失敗しました。", game.WaitFor("通信に失敗しました。"));
+					server = GameProcess.StartServer(folder, server.Port);
+					game.Do("tap yes");
+					string screen = game.WaitFor("ふれあいID発行完了");
+					Assert.Contains("Label_password  \"" + server.Store.Accounts.Single(a => a.tutorial_state).takeoverCode + "\"", screen);
+					Assert.DoesNotContain("popup_window", screen);
+				}
+			}
+			finally
+			{
+				server.Dispose();
+			}
 		}
 
 		[Fact]

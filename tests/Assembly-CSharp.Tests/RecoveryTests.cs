@@ -9,8 +9,8 @@ namespace Tests
 {
 	/// <summary>
 	/// The recovery table (LoadRecoverActions2/LoadJsonsNlib_ErrorCode.cs) as the reply handler applies it: the game boots in
-	/// this process up to its background frame, and replies are handed to LoadJsonsNlib for a loader that sends nothing. A retried
-	/// call is carried through from the Player with the server stand-in.
+	/// this process up to its background frame, and replies are handed to LoadJsonsNlib for a loader that sends nothing. A lost
+	/// session and a retried call are carried through from the Player with the server stand-in.
 	/// </summary>
 	public class RecoveryTests : IClassFixture<RecoveryTests.Scene>
 	{
@@ -91,13 +91,23 @@ namespace Tests
 			}
 		}
 
+		/// <summary>The session dropped on the server (the account logged in elsewhere): the call answered 10001 logs in again over the screen and goes on.</summary>
 		[Fact]
-		public void ALostSessionLogsInAgainOverTheScreen()
+		public void ALostSessionLogsInAgainAndTheCallGoesOn()
 		{
-			var loader = Loader<LoadJsons_OwnerProfile>();
-			Assert.False(Receive(loader, 10001).Continued);
-			Assert.Contains(LoadRecoverActions.ActionType.toLogin, loader.RecoverActions);
-			Assert.IsType<LLState_LoginCheck>(BackGroundFrame.additive_state_list.Single());
+			GameServer.Account account = null;
+			using (var game = GameProcess.StartInLobby(setup: a => account = a))
+			{
+				OpenIdIssue(game);
+				game.Server.Handle(new System.Collections.Generic.Dictionary<string, string> { { "api", "Login" }, { "gameuser_id", account.gameuser_id }, { "password", account.password } });
+				string dropped = account.session_key;
+				game.Do("tap yes");
+				string screen = game.WaitFor("ふれあいID発行完了");
+				Assert.Contains("additive_state　add...LLState_LoginCheck", game.Log);
+				Assert.NotEqual(dropped, account.session_key);
+				Assert.Contains("Label_password  \"" + account.takeoverCode + "\"", screen);
+				Assert.DoesNotContain("popup_window", screen);
+			}
 		}
 
 		/// <summary>The server stopped when the call is sent: the error's リトライ, once the server is back, ends the call with no dialog left.</summary>

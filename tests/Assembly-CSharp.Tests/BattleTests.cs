@@ -254,7 +254,11 @@ namespace Tests
 
 				game.Do("tap resume_btn");
 				Assert.DoesNotContain("PausePanelController", game.Show());
-				game.Do(aim);
+				// The enemies walk on once resumed, so the aim is drawn where they stand now; one that misses brings other medals in.
+				for (int i = 0; i < 3 && !game.Log.Contains("main step: プレイヤー攻撃 開始"); i++)
+				{
+					game.Do(NextAim(game));
+				}
 				Assert.Contains("main step: プレイヤー攻撃 開始", game.Log);
 			}
 		}

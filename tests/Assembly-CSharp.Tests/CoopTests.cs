@@ -331,7 +331,7 @@ namespace Tests
 			using (var two = new Two())
 			{
 				StartTogether(two);
-				two.Guest.Do("wait 2");
+				Assert.True(Pump(() => two.Guest.Show().Contains("/medal_00  (tap)"), two.Host, two.Guest));
 				Assert.DoesNotContain("シングルプレイ", two.Guest.Show());
 				two.HostQuits();
 				Assert.True(Pump(() => two.Guest.Show().Contains("dialog_message_text  \"協力相手との通信が切れました。ここからは一人で戦います。\""), two.Guest));

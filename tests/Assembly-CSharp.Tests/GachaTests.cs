@@ -97,6 +97,52 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void MultiDrawListsItsCardsCombinesTheDuplicatesAndOkReturnsToTheGacha()
+		{
+			// Only rarity 4 (one monster) comes out of the friend multi draw: 600 points buy three of it.
+			GachaApi.Gacha more = GachaApi.Gachas.Single(g => g.gachaId == 4);
+			int minRare = more.minRare, maxRare = more.maxRare;
+			more.minRare = more.maxRare = 4;
+			Server server = GameProcess.StartServer();
+			try
+			{
+				GameServer.Account account = null;
+				using (var game = GameProcess.StartInLobby(server, a => { account = a; a.friendPoint = 600; a.money = 100000; }))
+				{
+					OpenFriendPage(game);
+					game.Do("tap friend_10_button");
+					game.Do("tap yes");
+					// The first copy is new: its close-up comes before the list.
+					game.WaitFor("GetCard_Normal/btn_ok");
+					game.Do("tap btn_ok");
+					string list = game.WaitFor("gacha_result_list(Clone)/btn_ok");
+					for (int i = 0; i < 3; i++)
+					{
+						Assert.Contains("gacha_result_list(Clone)/scroll_view/grid/card_0" + i + "/card_base  [chara_0004]", list);
+					}
+					Assert.DoesNotContain("grid/card_03", list);
+					Assert.Equal(0, account.friendPoint);
+
+					// OK combines the two later copies into the first; on the combine's result a first OK skips its count-up, the second goes back to the gacha.
+					game.Do("tap btn_ok");
+					Assert.Contains("UI_layout_strengthening_card(Clone)/name  \"" + NameOf(game, account.cards[0]) + "\"", game.WaitFor("/ok_btn"));
+					game.Do("tap ok_btn");
+					game.Do("tap ok_btn");
+					Assert.Contains("Lobby_Gasha/gacha_top/page/tab_friend/friend_10_button", game.WaitFor("Lobby_Gasha/gacha_top"));
+					Card kept = account.cards.Single(c => c.mstId == "4");
+					Assert.True(kept.exp > 0);
+					Assert.DoesNotContain("[Exception]", game.Log);
+				}
+			}
+			finally
+			{
+				more.minRare = minRare;
+				more.maxRare = maxRare;
+				server.Dispose();
+			}
+		}
+
 		static Gachasetting Setting(string priceType, int price, int dischargeNumber)
 		{
 			return new Gachasetting { gachaId = 1, PriceType = priceType, Price = price, cost = price, dischargeNumber = dischargeNumber };

@@ -1,9 +1,7 @@
-using System;
-
 /// <summary>
 /// An achievement reward of a quest (bronze, silver or gold), shown on the reward screen.
+/// Not serialized: a row part's data starts empty and is taken from its row (APEvent_Lobby_DungeonRemu_*.getdata).
 /// </summary>
-[Serializable]
 public class QuestRemuneAchivement : QuestInfo
 {
 	public string name { get; set; }

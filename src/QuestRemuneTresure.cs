@@ -1,9 +1,7 @@
-using System;
-
 /// <summary>
 /// A treasure a quest can drop, with the box grades it comes in.
+/// Not serialized: a row part's data starts empty and is taken from its row (APEvent_Lobby_DungeonRemu_*.getdata).
 /// </summary>
-[Serializable]
 public class QuestRemuneTresure : QuestInfo
 {
 	public string name { get; set; }

@@ -76,7 +76,7 @@ namespace Tests
 		{
 			using (var game = GameProcess.StartInLobby())
 			{
-				GameServer.Account player = game.Server.Store.Accounts.Single(a => a.tutorial_state), helper = GameProcess.FinishedAccount(game.Server);
+				GameServer.Account player = game.Server.Store.Accounts.Single(a => a.tutorial_state), helper = GameProcess.Helper(game.Server);
 				player.friends.Add(helper.gameuser_id);
 				helper.friends.Add(player.gameuser_id);
 				foreach (string command in new[] { "tap footer_button_03", "wait 2", "tap spot_01/spot", "tap :item.001", "tap :item.000", "tap btn_ok", "wait 4", "tap touch_area", "tap touch_area", "tap touch_area", "wait 8" })
@@ -132,6 +132,7 @@ namespace Tests
 			using (var game = GameProcess.StartInLobby(null, a => { a.Record("1", "1", "1", true).clearCount = 1; a.Record("1", "1", "2", true).clearCount = 1; a.freePoint = 1; }))
 			{
 				GameServer.Account player = game.Server.Store.Accounts.Single(a => a.tutorial_state);
+				GameProcess.Helper(game.Server);
 				foreach (string command in new[] { "tap footer_button_03", "wait 2", "tap spot_02/spot", "tap :item.003", "tap :item.000", "tap btn_ok", "wait 8" })
 				{
 					game.Do(command);
@@ -167,6 +168,7 @@ namespace Tests
 		{
 			using (var game = GameProcess.StartInLobby())
 			{
+				GameProcess.Helper(game.Server);
 				foreach (string command in new[] { "tap footer_button_03", "wait 2", "tap spot_01/spot", "tap :item.001", "tap :item.000", "tap btn_ok", "wait 4", "tap touch_area", "tap touch_area", "tap touch_area" })
 				{
 					game.Do(command);
@@ -209,6 +211,7 @@ namespace Tests
 		{
 			using (var game = GameProcess.StartInLobby())
 			{
+				GameProcess.Helper(game.Server);
 				foreach (string command in new[] { "tap footer_button_03", "wait 2", "tap spot_01/spot", "tap :item.001", "tap :item.000", "tap btn_ok", "wait 4", "tap touch_area", "tap touch_area", "tap touch_area" })
 				{
 					game.Do(command);

@@ -140,6 +140,18 @@ namespace Tests
 			return server.Store.ById((string)made["gameuser_id"]);
 		}
 
+		/// <summary>
+		/// Another player the quests offer as a helper: a finished account whose main team is led by the card of the
+		/// tutorial's free draw, as the tutorial leaves it (the server offers no player without a team leader).
+		/// </summary>
+		public static GameServer.Account Helper(Server server)
+		{
+			GameServer.Account helper = FinishedAccount(server);
+			Call(server, "api", "GachaMain", "session_key", helper.session_key, "gacha_id", "5");
+			Call(server, "api", "SetDeckData", "session_key", helper.session_key, "deck_id", "1", "user_inventory_ids", helper.cards[0].userInventoryId.ToString());
+			return helper;
+		}
+
 		static LitJson.JsonData Call(Server server, params string[] fields)
 		{
 			var form = new Dictionary<string, string>();

@@ -22,7 +22,7 @@ namespace Tests
 		{
 			using (var game = GameProcess.StartInLobby())
 			{
-				GameProcess.FinishedAccount(game.Server);
+				GameServer.Account helper = GameProcess.Helper(game.Server);
 				ToTeam(game);
 				Assert.Contains("UI_layout_quest_team/btn_ok", game.Show());
 
@@ -30,7 +30,7 @@ namespace Tests
 				GameServer.Account player = game.Server.Store.Accounts.Single(a => a.quest != null);
 				Assert.Equal(15, player.stamina);
 				Assert.Equal("1-1-1", player.quest.mapId + "-" + player.quest.partId + "-" + player.quest.questId);
-				Assert.Equal(game.Server.Store.Accounts.First(a => a != player).gameuser_id, player.quest.helperId);
+				Assert.Equal(helper.gameuser_id, player.quest.helperId);
 			}
 		}
 
@@ -39,7 +39,7 @@ namespace Tests
 		{
 			using (var game = GameProcess.StartInLobby())
 			{
-				GameProcess.FinishedAccount(game.Server);
+				GameProcess.Helper(game.Server);
 				foreach (string command in new[] { "tap footer_button_03", "wait 2", "tap btn_event", "wait 2" })
 				{
 					game.Do(command);
@@ -104,7 +104,7 @@ namespace Tests
 		{
 			using (var game = GameProcess.StartInLobby())
 			{
-				GameProcess.FinishedAccount(game.Server);
+				GameProcess.Helper(game.Server);
 				ToTeam(game);
 				game.Do("tap btn_ok");
 				game.Do("wait 4");

@@ -268,12 +268,12 @@ namespace GameServer
 			return Reply.Ok(rows);
 		}
 
-		/// <summary>Other players offered as helpers (friends first), with their main team's leader.</summary>
+		/// <summary>Other players whose main team has a leader, offered as helpers (friends first), with that leader.</summary>
 		[Api("GetHelperList")]
 		static Reply GetHelperList(Request r)
 		{
 			var rows = new List<object>();
-			foreach (Account h in r.Server.Store.Accounts.Where(x => x.gameuser_id != r.Account.gameuser_id).OrderByDescending(x => r.Account.friends.Contains(x.gameuser_id)).Take(HelperCount))
+			foreach (Account h in r.Server.Store.Accounts.Where(x => x.gameuser_id != r.Account.gameuser_id && FriendApi.LeaderMstId(x, 0) != 0).OrderByDescending(x => r.Account.friends.Contains(x.gameuser_id)).Take(HelperCount))
 			{
 				Dictionary<string, object> row = FriendApi.PlayerRow(h);
 				// The result's friend request reads a helper's empty sub-leader slot as inventoryId 0.

@@ -819,6 +819,14 @@ class APEvent_Lobby_OtherSerial : APEvent_Lobby_ChildBase
 				GameObject serialbox = UI_layout_other_serialcode.transform.Find("scroll_view/grid/" + i.ToString()).gameObject;
 				serialbox.SetActive(true);
 			}
+			// The history's rows (getSerialHistory) go.
+			foreach (Transform row in UI_layout_other_serialcode.transform.Find("scroll_view/grid"))
+			{
+				if (row.name.StartsWith("history"))
+				{
+					GameObject.Destroy(row.gameObject);
+				}
+			}
 
 			GameObject title_name = UI_layout_other_serialcode.transform.Find("title/title_name").gameObject;
 			title_name.GetComponent<UILabel>().text = "シリアルコード";
@@ -906,6 +914,17 @@ class APEvent_Lobby_OtherSerial : APEvent_Lobby_ChildBase
 	//===================================================================================
 	private void getSerialHistory(Dictionary<string, LobbyOtherSerialHistory> dic)
 	{
+		// One row per code entered, made from the list's item as the campaigns are: the code and the date it was entered.
+		GameObject item = UI_layout_other_serialcode.transform.Find("scroll_view/grid/item").gameObject;
+		int i = 0;
+		foreach (LobbyOtherSerialHistory history in dic.Values)
+		{
+			GameObject row = FactoryPrefab.Create(item, "history" + (++i));
+			row.transform.Find("btn").gameObject.SetActive(false);
+			row.transform.Find("Label_name").GetComponent<UILabel>().text = history.code;
+			row.transform.Find("Label_limit").GetComponent<UILabel>().text = VALVORIAOtherSerial.ChangeFormat(history.createDate);
+		}
+		UI_layout_other_serialcode.GetComponentInChildren<UIGrid>().repositionNow = true;
 	}
 
 

@@ -132,6 +132,34 @@ namespace Tests
 		}
 
 		[Fact]
+		public void SerialHistoryListsTheCodesUsedWithTheirDatesAndBackRestoresTheCodes()
+		{
+			using (var game = GameProcess.StartInLobby(setup: a =>
+			{
+				a.serialUses.Add(new GameServer.SerialUse { cpId = 1, code = "WELCOME0001", createDate = "2026-04-01 09:30:00" });
+				a.serialUses.Add(new GameServer.SerialUse { cpId = 2, code = "PAST0001", createDate = "2020-12-24 18:05:00" });
+			}))
+			{
+				OpenOther(game, "btn_serial");
+				game.Do("tap btn_list");
+				string history = game.WaitFor("grid/history2/Label_limit");
+				Assert.Contains("UI_layout_other_serialcode/title/title_name  \"シリアル入力履歴\"", history);
+				Assert.Contains("scroll_view/grid/history1/Label_name  \"WELCOME0001\"", history);
+				Assert.Contains("scroll_view/grid/history1/Label_limit  \"2026/4/1 09:30\"", history);
+				Assert.Contains("scroll_view/grid/history2/Label_name  \"PAST0001\"", history);
+				Assert.Contains("scroll_view/grid/history2/Label_limit  \"2020/12/24 18:05\"", history);
+				Assert.DoesNotContain("grid/history3", history);
+				Assert.DoesNotContain("grid/1/Label_name", history);
+
+				game.Do("tap btn_back");
+				string codes = game.Show();
+				Assert.Contains("UI_layout_other_serialcode/title/title_name  \"シリアルコード\"", codes);
+				Assert.Contains("scroll_view/grid/1/Label_name  \"Welcome campaign\"", codes);
+				Assert.DoesNotContain("grid/history", codes);
+			}
+		}
+
+		[Fact]
 		public void IdIssueShowsTheIssuedIdAndCode()
 		{
 			GameServer.Account account = null;

@@ -46,6 +46,7 @@ namespace Player
 
 			new GameObject("OnBoot").AddComponent<OnBoot>();
 			new GameObject("Logger").AddComponent<Logger>();
+			new GameObject("LocalPush").AddComponent<LocalPush>();
 			new GameObject("AudioManager2").AddComponent<AudioManager2>();
 			new GameObject("IconResManager").AddComponent<IconResManager>();
 			new GameObject("CardResManager").AddComponent<CardResManager>();

@@ -62,7 +62,7 @@ namespace Player
 							break;
 						case "back": Commands.Back(); break;
 						case "wait": Commands.Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
-						case "quit": return 0;
+						case "quit": PlayerLoop.Quit(); return 0;
 						default: Console.WriteLine("unknown command: " + words[0]); break;
 					}
 				}
@@ -77,9 +77,11 @@ namespace Player
 				Console.WriteLine("ok");
 				if (Application.QuitRequested)
 				{
+					PlayerLoop.Quit();
 					return 0;
 				}
 			}
+			PlayerLoop.Quit();
 			return 0;
 		}
 	}

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's player loop: Awake/OnEnable/Start/Update/LateUpdate/OnDisable/OnDestroy, coroutines, Invoke, end-of-frame destroys and time.
+// Stand-in for the Unity engine's player loop: Awake/OnEnable/Start/Update/LateUpdate/OnDisable/OnDestroy, coroutines, Invoke, end-of-frame destroys and time;
+// OnApplicationPause/OnApplicationQuit when the player goes away (Quit).
 // The host (the Player, or a test) calls PlayerLoop.Step() once a frame.
 using System;
 using System.Collections;
@@ -170,6 +171,25 @@ namespace UnityEngine
 				Step();
 			}
 			return true;
+		}
+
+		/// <summary>
+		/// The player going away, as Unity tells the game: OnApplicationPause(true), then OnApplicationQuit, to every live
+		/// component that has them.
+		/// </summary>
+		public static void Quit()
+		{
+			foreach (KeyValuePair<string, object> message in new[] { new KeyValuePair<string, object>("OnApplicationPause", true), new KeyValuePair<string, object>("OnApplicationQuit", null) })
+			{
+				foreach (MonoBehaviour mb in s_Behaviours.Where(b => !b.m_Destroyed).ToArray())
+				{
+					MethodInfo m = Messenger.FindMethod(mb.GetType(), message.Key, message.Value);
+					if (m != null)
+					{
+						Messenger.Invoke(m, mb, m.GetParameters().Length == 0 ? null : new[] { message.Value });
+					}
+				}
+			}
 		}
 
 		/// <summary>Queues work from another thread to run at the start of the next frame.</summary>

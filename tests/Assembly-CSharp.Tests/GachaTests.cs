@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using GameServer;
 using Xunit;
@@ -55,15 +56,30 @@ namespace Tests
 			}
 		}
 
+		/// <summary>Runs a test on a server of its own whose gacha gives only rarity 4 (one monster), as long as the test runs.</summary>
+		static void WithOnlyRarity4(int gachaId, Action<Server> test)
+		{
+			GachaApi.Gacha gacha = GachaApi.Gachas.Single(g => g.gachaId == gachaId);
+			int minRare = gacha.minRare, maxRare = gacha.maxRare;
+			gacha.minRare = gacha.maxRare = 4;
+			Server server = GameProcess.StartServer();
+			try
+			{
+				test(server);
+			}
+			finally
+			{
+				gacha.minRare = minRare;
+				gacha.maxRare = maxRare;
+				server.Dispose();
+			}
+		}
+
 		[Fact]
 		public void ADuplicateDrawIsCombinedIntoTheCardOwned()
 		{
 			// Only rarity 4 (one monster) comes out of the single friend draw, and the account already owns that monster.
-			GachaApi.Gacha once = GachaApi.Gachas.Single(g => g.gachaId == 3);
-			int minRare = once.minRare, maxRare = once.maxRare;
-			once.minRare = once.maxRare = 4;
-			Server server = GameProcess.StartServer();
-			try
+			WithOnlyRarity4(3, server =>
 			{
 				GameServer.Account account = null;
 				Card owned = null;
@@ -88,24 +104,14 @@ namespace Tests
 					Assert.True(owned.exp > 0);
 					Assert.DoesNotContain("[Exception]", game.Log);
 				}
-			}
-			finally
-			{
-				once.minRare = minRare;
-				once.maxRare = maxRare;
-				server.Dispose();
-			}
+			});
 		}
 
 		[Fact]
 		public void MultiDrawListsItsCardsCombinesTheDuplicatesAndOkReturnsToTheGacha()
 		{
 			// Only rarity 4 (one monster) comes out of the friend multi draw: 600 points buy three of it.
-			GachaApi.Gacha more = GachaApi.Gachas.Single(g => g.gachaId == 4);
-			int minRare = more.minRare, maxRare = more.maxRare;
-			more.minRare = more.maxRare = 4;
-			Server server = GameProcess.StartServer();
-			try
+			WithOnlyRarity4(4, server =>
 			{
 				GameServer.Account account = null;
 				using (var game = GameProcess.StartInLobby(server, a => { account = a; a.friendPoint = 600; a.money = 100000; }))
@@ -134,13 +140,7 @@ namespace Tests
 					Assert.True(kept.exp > 0);
 					Assert.DoesNotContain("[Exception]", game.Log);
 				}
-			}
-			finally
-			{
-				more.minRare = minRare;
-				more.maxRare = maxRare;
-				server.Dispose();
-			}
+			});
 		}
 
 		static Gachasetting Setting(string priceType, int price, int dischargeNumber)

@@ -9,7 +9,7 @@ namespace Tests
 	/// </summary>
 	public class LobbyTests
 	{
-		static void OpenOther(GameProcess game, string page)
+		internal static void OpenOther(GameProcess game, string page)
 		{
 			game.Do("tap footer_button_07");
 			game.Do("tap " + page);

@@ -85,10 +85,8 @@ namespace Tests
 		/// <summary>From the lobby, the Other menu's ID issue up to its confirmation (yes sends the call).</summary>
 		static void OpenIdIssue(GameProcess game)
 		{
-			foreach (string command in new[] { "tap footer_button_07", "tap btn_id", "tap btn_issue" })
-			{
-				game.Do(command);
-			}
+			LobbyTests.OpenOther(game, "btn_id");
+			game.Do("tap btn_issue");
 		}
 
 		/// <summary>The session dropped on the server (the account logged in elsewhere): the call answered 10001 logs in again over the screen and goes on.</summary>

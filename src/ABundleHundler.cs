@@ -285,14 +285,14 @@ public class ABundleHundler
 		LoadAssetBundles_Containts gc = cache_holder;
 
 		// A yield inside lock compiles into the iterator; waiting is really done by the
-		// isLoadEntry flag: a later caller spins until the first one has set assetbundle.
+		// isLoadEntry flag: a later caller spins until the first one has finished.
 		lock (ABundleHundlerLocker)
 		{
 			while (true)
 			{
 				if (isLoadEntry)
 				{
-					while (assetbundle == null) yield return true;
+					while (isLoadEntry) yield return true;
 					gc = cache_holder;
 					Debug.Log("[isToLoadCoroutine] 重複待機 .while end @{0}: IsCacheChecked: {1}", name, gc.IsCacheChecked);
 					break;
@@ -388,6 +388,7 @@ public class ABundleHundler
 			};
 		}
 
+		isLoadEntry = false;
 		LoadBase.isLoading(false, loading);
 	}
 

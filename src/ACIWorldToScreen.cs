@@ -20,6 +20,7 @@ class ACIWorldToScreen : ActionCoroutineInprementBase<ACIWorldToScreen>
 	Camera mUICam;
 	Vector3 mCamOffset;
 	bool mVisible = true;
+	IEnumerator mOutRoutine;
 
 	protected override IEnumerator ActionOfWait()
 	{
@@ -61,6 +62,23 @@ class ACIWorldToScreen : ActionCoroutineInprementBase<ACIWorldToScreen>
 		mUICam = NGUITools.FindCameraForLayer(gameObject.layer);
 	}
 
+	void OnDisable()
+	{
+		if (mOutRoutine != null)
+		{
+			StopCoroutine(mOutRoutine);
+			mOutRoutine = null;
+		}
+	}
+
+	IEnumerator RunOut()
+	{
+		IEnumerator e = ActionOfOut();
+		while (e.MoveNext())
+			yield return e.Current;
+		mOutRoutine = null;
+	}
+
 	protected override IEnumerator ActionOfIn()
 	{
 		while (!isTrigger())
@@ -94,9 +112,9 @@ class ACIWorldToScreen : ActionCoroutineInprementBase<ACIWorldToScreen>
 				worldpos += look * mCamOffset;
 			}
 			Vector3 viewpos = target_camera.WorldToViewportPoint(worldpos);
-			// Any UI camera counts as visible, so widgets are hidden only when no UI camera was
+			// Widgets are visible only when the target is in view and a UI camera was
 			// found.
-			bool isVisible = (viewpos.z > 0f && viewpos.x > 0f && viewpos.x < 1f && viewpos.y > 0f && viewpos.y < 1f) || mUICam != null;
+			bool isVisible = (viewpos.z > 0f && viewpos.x > 0f && viewpos.x < 1f && viewpos.y > 0f && viewpos.y < 1f) && mUICam != null;
 			if (mVisible != isVisible)
 			{
 				mVisible = isVisible;
@@ -113,9 +131,10 @@ class ACIWorldToScreen : ActionCoroutineInprementBase<ACIWorldToScreen>
 				transform.position = viewpos + offsetposition;
 			}
 		}
-		else if (view)
+		else if (view && mOutRoutine == null)
 		{
-			StartCoroutine(ActionOfOut());
+			mOutRoutine = RunOut();
+			StartCoroutine(mOutRoutine);
 		}
 	}
 

@@ -57,7 +57,7 @@ class APEvent_Lobby_DungeonMenu : IAPEvent_Lobby_Dungeon
 			_owner.GetComponentInChildren<UILabel>().text = objectfromtoString.Invoke(_current_data.name).ToString();
 			break;
 		case objectType.type_toggle_button:
-			gameObject.GetComponentInChildren<UILabel>().text = APEvent_Lobby_Dungeon.current_categ.toggleLabel;
+			_owner.GetComponentInChildren<UILabel>().text = APEvent_Lobby_Dungeon.current_categ.toggleLabel;
 			break;
 		case objectType.time_text_long:
 			// A missing end date gives zero, which shows the red seconds-only display straight

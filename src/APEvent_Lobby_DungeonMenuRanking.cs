@@ -103,7 +103,7 @@ public class APEvent_Lobby_DungeonMenuRanking : IAPEvent_Lobby_Dungeon
                 obj.GetComponentInChildren<UILabel>().text = conv_text(data.name).ToString();
                 break;
             case objectType.type_toggle_button:	// メニュー表示切替ボタン、ラベル更新
-                this.gameObject.GetComponentInChildren<UILabel>().text = APEvent_Lobby_Dungeon.current_categ.toggleLabel;
+                obj.GetComponentInChildren<UILabel>().text = APEvent_Lobby_Dungeon.current_categ.toggleLabel;
                 break;
             case objectType.time_text_long:		// 残り時間（24時間以内で非表示）　長文時間
                 // Only the long-text object seeds the countdown; a null end date leaves it at

@@ -50,12 +50,11 @@ public class APEvent_Lobby_DungeonRemu_Treasure : IAPEvent_Remuneration
 
 	private bool checkGrade(grade grd)
 	{
-		// Split always returns at least one element, so this test never fails; an empty or
-		// non-numeric field makes int.Parse throw.
-		if(data.level.Split(',').Length > 0)
+		// A missing or empty level shows no grade; entries that are not numbers are skipped.
+		if(!string.IsNullOrEmpty(data.level))
 		{
 			// level is a comma list such as "1,3", which turns on bronze and gold.
-			return data.level.Split(',').Where((c)=>{return int.Parse(c) == (int)grd;}).Count() > 0;
+			return data.level.Split(',').Where((c)=>{int v; return int.TryParse(c, out v) && v == (int)grd;}).Count() > 0;
 		}
 		return false;
 	}

@@ -226,6 +226,7 @@ internal class APEvent_Lobby_DungeonTeamselect : IAPEvent_Lobby_Dungeon {
             // callback.
             QueboxCollection.Que.Add(new QueEntity_Default(ac), 0.2f, true);
         };
+        this.mIsQuestResultEnd = false;
         QueboxCollection.createQueboxAndAddQue("callQuestStart", () => loadJsons_QuestStart.isLoaded(), onCompleted);
     }
 }

@@ -156,12 +156,17 @@ class APEvent_Lobby_Gasha : APEvent_Lobby_ChildBase
         int result_code = ILoadJsonUserDefault<JsonData_GachaMain>.GetInstance().response_container.result_code;
 
         // A non-zero status or result code from the server stops here, with no result screen.
-        if (status != 0 || result_code != 0) return;
+        if (status != 0 || result_code != 0)
+        {
+            gobj_gachaTop.GetComponent<GachaTopMenu>().PushBackButtonDisabled = false;
+            return;
+        }
 
         GachaResultValue = val;
         // A response without a draw result leaves the current screen as it is.
         if (GachaResultValue.gachaResult == null)
         {
+            gobj_gachaTop.GetComponent<GachaTopMenu>().PushBackButtonDisabled = false;
             return;
         }
 

@@ -43,13 +43,18 @@ internal class APEvent_QuestCategList : IAPEvent_Lobby_Dungeon {
 			APEvent = this.GetType().ToString(),
 			UIButton_isEnabled = isEnabled().ToString()
 		}).Execute(this.gameObject);
+		IAPEvent_Lobby_Dungeon parent = this.transform.parent.GetComponent(this.GetType()) as IAPEvent_Lobby_Dungeon;
+		QuestCategList data = (this.currentdata ?? (parent != null ? parent.currentdata : null)) as QuestCategList;
+		if (data == null) {
+			return;
+		}
 		foreach (UILabel label in this.gameObject.GetComponentsInChildren<UILabel>()) {
 			if (label_type.Label_area.ToString() == label.name) {
 				// Label_area shows the list index, for example index 3 gives "第3章". Every other
 				// child label name must be a label_type member, or Enum.Parse throws.
-				label.text = string.Format(labels[(label_type)Enum.Parse(typeof(label_type), label.name)], currentdata.index);
+				label.text = string.Format(labels[(label_type)Enum.Parse(typeof(label_type), label.name)], data.index);
 			} else {
-				label.text = string.Format(labels[(label_type)Enum.Parse(typeof(label_type), label.name)], (this.currentdata as QuestCategList).name);
+				label.text = string.Format(labels[(label_type)Enum.Parse(typeof(label_type), label.name)], data.name);
 			}
 		}
 	}

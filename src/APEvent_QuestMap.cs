@@ -37,14 +37,15 @@ internal class APEvent_QuestMap : IAPEvent_Lobby_Dungeon {
 				return false;
 			}
 		};
+		QuestList shown = (this.currentdata ?? (this.transform.parent.GetComponent(this.GetType()) as IAPEvent_Lobby_Dungeon).currentdata) as QuestList;
 		new LPDNGUI().Ready(this.transform.parent, new UriElement {
 			APEvent = this.GetType().ToString(),
-			UILabel = (this.currentdata as QuestList).name,
+			UILabel = shown.name,
 			UIButton_isEnabled = isEnabled().ToString(),
 		}).Execute(this.gameObject);
 		Transform map = this.transform.parent;
 		if (isEnabled()) {
-			QuestList data = this.currentdata as QuestList;
+			QuestList data = shown;
 
 			// button label
 			UILabel label = map.GetComponentInChildren<UILabel>();

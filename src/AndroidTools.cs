@@ -11,6 +11,8 @@ public class AndroidTools
 	static AndroidTools ()
 	{
 		// Runs on first use of the class on any platform. The Java calls only work on Android.
+		if (Application.platform != RuntimePlatform.Android)
+			return;
 		unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
 		currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 	}
@@ -44,10 +46,8 @@ public class AndroidTools
 					Call<AndroidJavaObject>("getSystemService", "clipboard");
 			clipbd.Call("setText", stringText);
 
-			// Disposes the shared static handles. Later calls in this process then use disposed
-			// objects.
-			currentActivity.Dispose();
-			unityPlayer.Dispose();
+			// Disposes the clipboard service handle. The shared static handles stay usable.
+			clipbd.Dispose();
 		}
 		else
 		{

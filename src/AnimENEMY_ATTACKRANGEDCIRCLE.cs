@@ -440,7 +440,7 @@ public class AnimENEMY_ATTACKRANGEDCIRCLE : AnimBase
 			zposlist.Add(local.z);
 		}
 
-		Vector3 startpos = line.position;
+		Vector3 startpos = line.localPosition;
 		Vector3 prev = line.position;
 
 		int frame = 0;

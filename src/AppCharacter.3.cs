@@ -1008,7 +1008,7 @@ public partial class AppCharacter : MonoBehaviour
 		{
 			//トライアングル分だけ確認
 			//[ATTENTION 3人連続組も巻き込んでくる可能性]
-			for(int i=0;i<AttackChrList.Count;i+=3)
+			for(int i=0;i+2<AttackChrList.Count;i+=3)
 			{
 				int[] matchbox = new int[3];
 				matchbox[ 0 ] = 0;

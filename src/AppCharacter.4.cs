@@ -507,8 +507,8 @@ public partial class AppCharacter : MonoBehaviour
             while (true)
             {
                 int no = BattleSystem.GetRandRange(0, SystemBase<BattleSystem>.Instance.mvPlListEntryNo.Count);
-                // The same slot is never drawn twice in a row.
-                if (no == index)
+                // The same slot is not drawn twice in a row unless it is the only one left.
+                if (no == index && SystemBase<BattleSystem>.Instance.mvPlListEntryNo.Count > 1)
                     continue;
 
                 index = no;

@@ -36,7 +36,7 @@ public partial class AppCharacter : MonoBehaviour {
 		float x = (float)(mEnemyMoveParamF0 * Mathf.Cos(mDeg*Mathf.Deg2Rad));
 		mDeg	+= (mSpeedMax * mEnemyMoveSpdConf) * DeltaTime * mPuddleDeceleration;
 		Vector3 v = transform.position;
-		v.x += x;
+		v.x += (float)(mEnemyMoveParamF0 * Mathf.Cos(mDeg*Mathf.Deg2Rad)) - x;
 		transform.position = v;
 		return;
 	}
@@ -47,7 +47,7 @@ public partial class AppCharacter : MonoBehaviour {
 		float z = (float)(mEnemyMoveParamF0 * Mathf.Sin(mDeg*Mathf.Deg2Rad));
 		mDeg	+= (mSpeedMax * mEnemyMoveSpdConf) * DeltaTime * mPuddleDeceleration;
 		Vector3 v = transform.position;
-		v.z += z;
+		v.z += (float)(mEnemyMoveParamF0 * Mathf.Sin(mDeg*Mathf.Deg2Rad)) - z;
 		transform.position = v;
 		return;
 	}
@@ -85,13 +85,15 @@ public partial class AppCharacter : MonoBehaviour {
 									  (float)(mEnemyMoveParamF0 * Mathf.Sin(t+t)));
 		mDeg	+= (mSpeedMax * mEnemyMoveSpdConf) * DeltaTime * mPuddleDeceleration;
 		Vector3 dv	= vPos - mPrevPos;
-		// Unlike the spiral and zigzag, this has no first-frame guard, so the first step is taken
-		// from whatever mPrevPos held before.
-		Vector3 v = transform.position;
+		// As in the spiral and zigzag, the first frame only records the curve point.
+		if( cnt>0 ){
+			Vector3 v = transform.position;
 			v.x += dv.x;
 			v.z += dv.z;
-		transform.position = v;
+			transform.position = v;
+		}
 		mPrevPos	= vPos;
+		cnt++;
 	}
 	//--------------------------------------------------
 	//	四角
@@ -406,8 +408,9 @@ public partial class AppCharacter : MonoBehaviour {
 
 	// スキル適用「攻撃」
 	IEnumerator SkillDmg(List<AppCharacter> _chrlist)	{
-		// An empty target list ends the skill before the flag is cleared.
+		// An empty target list ends the skill at once, after the flag is cleared.
 		if( _chrlist.Count<=0 ){
+			SystemBase<BattleSystem>.Instance.IsMoveSkillAction = false;
 			yield break;
 		}
 		if( mSPSkill == ChrDefine.eSPSkill.NONE				||

@@ -522,11 +522,12 @@ public partial class AppCharacter : MonoBehaviour
 	{
 		CreateTeamSkillEffect(ChrDefine.eAttackType.HEAL);
 		int recovery = 0;
-		// This branch reads this character's mSPSkill, not the category passed in _skillinfo.
-		if (mSPSkill == ChrDefine.eSPSkill.HEAL_POINT) {		// 体力回復.[mSPSkillValue02:なし:なし]
+		// This branch reads the category passed in _skillinfo, not this character's mSPSkill.
+		ChrDefine.eSPSkill heal_ctg = (ChrDefine.eSPSkill)Enum.Parse(typeof(ChrDefine.eSPSkill), _skillinfo.team_skill_categoly);
+		if (heal_ctg == ChrDefine.eSPSkill.HEAL_POINT) {		// 体力回復.[mSPSkillValue02:なし:なし]
 			recovery = (int)mSPSkillValue02;
 		} else
-			if (mSPSkill == ChrDefine.eSPSkill.HEAL_CONF) {		// コンディションゲージ回復.[mSPSkillValue02:なし:なし]
+			if (heal_ctg == ChrDefine.eSPSkill.HEAL_CONF) {		// コンディションゲージ回復.[mSPSkillValue02:なし:なし]
 			// The amount is a percent of the player's maximum hit points, truncated toward zero.
 			// For example, a max of 1234 with a value of 15 gives (int)185.1 = 185.
 			recovery = (int)((float)SystemBase<BattleSystem>.Instance.mPlayerHitPointMax * 0.01f * mSPSkillValue02);

@@ -770,7 +770,7 @@ public partial class AppCharacter : MonoBehaviour {
 			}	
 		}
 		//	エロスコマンドを入力してきた場合にアニメーションが映ったら、行動を変更する
-		if ( mFlgEnemyEro )
+		else if ( mFlgEnemyEro )
 		{
 			AnimBase.eANIMNO eno = mCurrentAnim.getAnimNo();
 			if ( eno >= AnimBase.eANIMNO.ENEMY_ATTACKNONE && eno < AnimBase.eANIMNO.ENEMY_ATTACKMAX )

@@ -344,6 +344,7 @@ public class AssetBundleDLFromXML : MonoBehaviour {
             assetBundleListSetting.BUNDLE_MAJOR_VERSION = LoaderSetting_Method.urltarget_instance.BUNDLE_MAJOR_VERSION;
             assetBundleListSetting.BUNDLE_CACHE_KEY = LoaderSetting_Method.urltarget_instance.BUNDLE_CACHE_KEY;
             assetBundleListSetting.index = index;
+            assetBundleListSetting.saved = false;
             def = LocationDefault<BackGroundFrame>.getSaveInstance ().Read<AssetBundleListSetting> ();
             // Stored when no record exists, or when the stored major version is non-empty, in the
             // same category and different from the new one.

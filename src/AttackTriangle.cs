@@ -105,7 +105,7 @@ public class AttackTriangle : MonoBehaviour {
 
 	public void OnEnemy()
 	{
-		mSkill = true;
+		mEnemy = true;
 	}
 
 	public void OnItem()

@@ -286,6 +286,7 @@ public class AudioManager : SystemBase<AudioManager> {
 
     private IEnumerator StopAndPlayCoroutine(string audioname, bool isLoop = true, float fadetime = 0.0f)
     {
+        this.Stop(eKind.BGMIntro, fadetime);
         this.Stop(eKind.BGM, fadetime);
         // The wait counts frames, not seconds: with fadetime 60 it yields 61 times, one more than
         // the fade lasts.

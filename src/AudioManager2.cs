@@ -251,7 +251,7 @@ public class AudioManager2 : SystemBase<AudioManager2>
         }
 
         //もしObjectが登録してあるとそれを返す
-        if (GetAudioList (kind).mAudioList.Where (c => c.mCharacter != null && ((UnityEngine.Object)c.mCharacter).GetHashCode () == ((UnityEngine.Object)chara).GetHashCode ()).Count () > 0) 
+        if (chara != null && GetAudioList (kind).mAudioList.Where (c => c.mCharacter != null && ((UnityEngine.Object)c.mCharacter).GetHashCode () == ((UnityEngine.Object)chara).GetHashCode ()).Count () > 0) 
         {
             return GetAudioList (kind).mAudioList.First (c => c.mCharacter != null && ((UnityEngine.Object)c.mCharacter).GetHashCode () == ((UnityEngine.Object)chara).GetHashCode ());
         }

@@ -886,7 +886,7 @@ public class BattleMenuDialogController : DialogController
         // party and skill counts. This matches the rows that SetUpCharacter created.
         for (int i = 0; i < allitemnum; i++)
         {
-            GameObject ObjTarget = GameObject.Find("BattleMenuDialogController/UI_layout_HUD_menu/scroll View/grid/item_" + i.ToString("D2"));
+            GameObject ObjTarget = mInstance.transform.Find("UI_layout_HUD_menu/scroll View/grid/item_" + i.ToString("D2")).gameObject;
             GameObject objenemy = ObjTarget.transform.Find("enemy").gameObject;
 
             if (i >= numofenemy)
@@ -905,7 +905,7 @@ public class BattleMenuDialogController : DialogController
         for (int i = 0; i < numofskill; i++)
         {
             //表示していくオブジェクトを先にとる
-            GameObject ObjTarget = GameObject.Find("BattleMenuDialogController/UI_layout_HUD_menu/scroll View/grid/item_" + i.ToString("D2"));
+            GameObject ObjTarget = mInstance.transform.Find("UI_layout_HUD_menu/scroll View/grid/item_" + i.ToString("D2")).gameObject;
             GameObject objskill = ObjTarget.transform.Find("skill_list").gameObject;
 
             //まずは場所だけ切り替える

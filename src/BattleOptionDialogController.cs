@@ -152,9 +152,8 @@ public class BattleOptionDialogController : DialogController
 	
 	public static void CloseWindowNoSave()
 	{		
-		// This clears IsSkillDialogActive, not IsBattleOptionActive, so the option flag stays as
-		// it was.
-		BattleSystem.Instance.IsSkillDialogActive = false;
+		// This clears IsBattleOptionActive without saving the slider values.
+		BattleSystem.Instance.IsBattleOptionActive = false;
 		
 		setActive(false);
 	}

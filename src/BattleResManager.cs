@@ -135,6 +135,11 @@ public class BattleResManager : SystemBase<BattleResManager>
             if(EntryCntMax < assetNum) { EntryCntMax = assetNum; }
             EntryCnt = LoadNum;
             if(EntryCnt < 0) { EntryCnt = 0; }
+            if (enemyObj == null)
+            {
+                // The enemy prefab is looked up every frame until its bundle has loaded it.
+                enemyObj = SystemBase<BattleResManager>.Instance.GetLoadResource(enemyAsset, enemyAsset);
+            }
             if (enemyObj!=null)
             {
                 // Expects the enemy prefab to contain anim/l_move with a SpriteRenderer; a missing
@@ -146,11 +151,6 @@ public class BattleResManager : SystemBase<BattleResManager>
                 EnemyPar = (float)EntryCnt / (float)EntryCntMax;
                 Debug.Log("************************************************ Loading CHK {0}/{1}/{2}/",EntryCnt,EntryCntMax, EnemyPar);
                 LoaderSymbolController.setEnemyPar(EnemyPar);
-            }
-            else
-            {
-                // The enemy prefab is looked up every frame until its bundle has loaded it.
-                enemyObj = SystemBase<BattleResManager>.Instance.GetLoadResource(enemyAsset, enemyAsset);
             }
 
             foreach (KeyValuePair<string, Dictionary<string, ResourceInfo>> bundle in mResourceList)

@@ -287,9 +287,10 @@ public void HitEnemyLineAttack(AppCharacter _owner, List<AppCharacter> _chrlist)
 
     //座標が敵トライアングルの範囲にないとだめ
     bool FlgInTri = false;
-    // At least one enemy must lie inside the triangle. Unlike ReqEnemyNervous, this loop does not
-    // skip null or dead enemies.
+    // At least one enemy must lie inside the triangle. Unlike ReqEnemyNervous, this loop skips
+    // null enemies but not dead ones.
     foreach (AppCharacter chr in this.mEmEntryList) {
+      if (chr == null) continue;
       if (this.ChkCharaInTriangle(_chr0, _chr1, _chr2, chr)) {
         FlgInTri = true;
         break;

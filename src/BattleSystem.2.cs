@@ -139,7 +139,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 				list.RemoveAt(i);
 				continue;
 			}
-			if( caller.mCallBack == null )
+			if( caller.mOwner == null )
 			{
 				list.RemoveAt(i);
 				continue;
@@ -765,9 +765,6 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 		case 1:
 		{
 				Transform lWaveObj = GameObject.Find("Telop").transform.FindChild("Wave");
-				// lWaveObj is dereferenced here, before the null check below, so a missing Wave
-				// object throws before that check can run.
-				Transform lWaveNum = lWaveObj.transform.FindChild("anim_wave/wave_num_0_0");
 				if( !lWaveObj )
 				{
 					Debug.Log("anim_wave... null");
@@ -777,6 +774,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 					Debug.Break();
 					return;
 				}
+				Transform lWaveNum = lWaveObj.transform.FindChild("anim_wave/wave_num_0_0");
 				UILabel lWaveNumLabel = lWaveNum.gameObject.GetComponent<UILabel>();
 				if( lWaveNumLabel )
 				{

@@ -683,7 +683,10 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 
 			case eGSTEP.WAVE_CUTIN:
 		  	Debug.Log ("game step: ゲーム開始演出 開始");
-			VSInfoControl.Instance.reqGameStart();
+			if( VSInfoControl.Instance != null )
+			{
+				VSInfoControl.Instance.reqGameStart();
+			}
 			break;
 
 		  case eGSTEP.INIT:

@@ -322,8 +322,8 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 			mPlayerEntryCount = 0;
 			// Free slots are counted as the entry maximum minus the current entries, and that many
 			// characters are taken from the front of the deck. If the deck has fewer cards than
-			// free slots, the indexing at mPlListDeck[ii] goes past its end.
-			mPlayerEntryCountMax = mEntryMax - PlListEntry.Count;
+			// free slots, only the cards left in the deck are taken.
+			mPlayerEntryCountMax = Mathf.Min(mEntryMax - PlListEntry.Count, mPlListDeck.Count);
 
 			if(mPlayerEntryCountMax <= 0)
 			{

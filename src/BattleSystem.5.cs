@@ -236,6 +236,7 @@ public partial class BattleSystem : SystemBase<BattleSystem> {
 
         //▼▼▼▼▼▼ 敵の手前に移動 ▼▼▼▼▼▼
 		case 9:
+			if (mDmgCharListBefore.Count <= 0) { mMainStepSub = 10; break; }
 			// Nothing moves until all three stands have finished appearing; the step is tried
 			// again each frame.
 			if(!mPlAttackTeamList[mAttackNum].CheckStandAppearance() ) {break;}

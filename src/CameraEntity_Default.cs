@@ -32,7 +32,7 @@ public class CameraEntity_Default : ICameraEntity{
 	protected override void attachAnchorTransform(){
 		// The anchor is turned toward the target first, then the camera copies the anchor's pose.
 		anchor.transform.localRotation = lookRotation(target, anchor);
-		camera.transform.localPosition = anchor.transform.position;
+		camera.transform.position = anchor.transform.position;
 		camera.transform.localRotation = anchor.transform.localRotation;
 
 		base.attachAnchorTransform();

@@ -344,6 +344,7 @@ public class ChrDefine
         { eSPSkill.STATE_ATKUP_ALL_TRAP,		            ChrDefine.eSkillGenre.STATE	},
         { eSPSkill.STATE_ATKUP_ALL_HEAL,		            ChrDefine.eSkillGenre.STATE	},
         { eSPSkill.ABSOLUTE_CRITICAL,	                    ChrDefine.eSkillGenre.STATE	},
+        { eSPSkill.ABSOLUTE_CRITICAL_ALL,	                ChrDefine.eSkillGenre.STATE	},
         { eSPSkill.ABSOLUTE_CRITICAL_ALL_SPIRIT,	        ChrDefine.eSkillGenre.STATE	},
         { eSPSkill.ABSOLUTE_CRITICAL_ALL_SKILL,	            ChrDefine.eSkillGenre.STATE	},
         { eSPSkill.ABSOLUTE_CRITICAL_ALL_BODY,	            ChrDefine.eSkillGenre.STATE	},
@@ -571,9 +572,8 @@ public class ChrDefine
     // スキルのジャンルを取得
     public static ChrDefine.eSkillGenre GetSPSkillGenre(ChrDefine.eSPSkill skillType)
     {
-        // Throws KeyNotFoundException for NONE, DMG_WATER, CON_ALL_POISON and
-        // ABSOLUTE_CRITICAL_ALL, which have no genre row, even though ABSOLUTE_CRITICAL_ALL does
-        // have trigger and scope rows.
+        // Throws KeyNotFoundException for NONE, DMG_WATER and CON_ALL_POISON, which have no genre
+        // row.
         return mSPSkillGenreDict[skillType];
     }
 

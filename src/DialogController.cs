@@ -208,7 +208,8 @@ public class DialogController : MonoBehaviour
 			// Waits frame by frame until the background frame finishes its progress.
 			if(!LocationEntityBase<BackGroundFrame>.getInstance().isProgressFinish)
 				yield return true;
-			break;
+			else
+				break;
 		}
 		
 		Debug.Log("================================================= WaitForSeconds 1");

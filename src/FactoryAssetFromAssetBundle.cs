@@ -94,17 +94,20 @@ public class FactoryAssetFromAssetBundle<T> where T : class{
             AssetBundleDLFromXML.instance.hundle(name) != null ? AssetBundleDLFromXML.instance.hundle(name).isError : true;
 		if(AssetBundleDLFromXML.instance == null){
             Debug.LogError ("Missing asset! \n ...{0},  {1}", name, path);
+            isLoaded = true;
+            LoadBase.isLoadingHidden (false, this);
             yield break;
 		}
 
         // A load is started only when no other request for this package is pending; either way
         // this waits until the bundle appears.
         if (isMissing () && !isReserve ()) {
+            bool isLoadFinished = false;
             AssetBundleDLFromXML.LoadFromKeys (new []{ name }, () => {
-                // nop
+                isLoadFinished = true;
             }, showinfo);
-            // There is no timeout: a package that never arrives keeps this coroutine waiting.
-            while (isMissing ()) {
+            // Waits until the package arrives or its load has finished without it.
+            while (isMissing () && !isLoadFinished) {
                 yield return true;
             }
         }
@@ -127,11 +130,15 @@ public class FactoryAssetFromAssetBundle<T> where T : class{
                 }
                 if (table == null) {
                     Debug.LogError ("Missing asset table!\n ...{0}", name);
+                    isLoaded = true;
+                    LoadBase.isLoadingHidden (false, this);
                     yield break;
                 }
                 AssetBundleRequest request = table.LoadAsync (path, typeof(T));
                 if (request == null) {
                     Debug.LogWarning ("Missing asset request!\n ...{0},{1}", path, typeof(T));
+                    isLoaded = true;
+                    LoadBase.isLoadingHidden (false, this);
                     yield break;
                 }
                 var loop = new TryLoop().setMethod (

@@ -196,8 +196,10 @@ public class FactoryPrefabFromUriElement : FactoryPrefab
     /// 会話の進行に応じて吹き出し上のマークを変更。
     /// </summary>
     private void changeBalloonMark(UriElement element) {
-        // Find throws when no object has the element's name; a missing "balloon" child is skipped.
-        var bln = GameObject.Find(element.name).transform.FindChild("balloon");
+        // An element whose name matches no object is skipped; a missing "balloon" child is skipped.
+        var target = GameObject.Find(element.name);
+        if (target == null) { return; }
+        var bln = target.transform.FindChild("balloon");
         if (bln) {
             bln.gameObject.SetActive(true);
             AdvBalloonSettings showBalloon = bln.GetComponent<AdvBalloonSettings>();

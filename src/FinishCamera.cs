@@ -76,8 +76,8 @@ public class FinishCamera : CameraBase {
             return;
         }
         
-        // With either combatant missing, the camera stays where it is, but UpdateCameraVisible
-        // still runs and needs both characters.
+        // With either combatant missing, the camera stays where it is, and UpdateCameraVisible
+        // only shows the hidden characters again.
         if (this.CameraObj != null && this.AtkChr != null && this.AtkTargetChr != null) {
             if (this.mIsStandby) {
                 this.UpdateStandbyCam();
@@ -265,7 +265,7 @@ public class FinishCamera : CameraBase {
         }
         this.mChrList.Clear();
 
-        if (!gameObject.activeSelf) {
+        if (!gameObject.activeSelf || this.AtkChr == null || this.AtkTargetChr == null) {
             return;
         }
 

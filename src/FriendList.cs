@@ -268,6 +268,7 @@ public class FriendList : FriendListBase<FriendListItem>
                     this.getFriendList.friendNum = this.getFriendList.friendList.Count;
                 }
             }
+            this.removeIdList.Clear();
 
             this.SettingList();
         }

@@ -227,8 +227,9 @@ public class FriendListBase<T> : UIControllBase where T: FriendItemBase
 
     protected void ClearItemAll()
     {
-        // Destroys the objects but leaves the items list holding them.
+        // Destroys the objects and empties the items list.
         this.items.ForEach(obj => UnityEngine.GameObject.Destroy(obj.gameObject));
+        this.items.Clear();
     }
 
     protected virtual void SortList()

@@ -373,8 +373,7 @@ public class FriendNotice : FriendListBase<FriendNoticeItem>
 
 	protected override void ResettingList()
 	{
-		// removeIdList is never cleared here, so ids from earlier replies are searched again each
-		// time; a missing id is skipped.
+		// removeIdList is cleared once its ids have been applied; a missing id is skipped.
 		if(0 < removeIdList.Count)
 		{
 			foreach(var removeId in removeIdList)
@@ -399,11 +398,23 @@ public class FriendNotice : FriendListBase<FriendNoticeItem>
 			
 			//FriendListの再セット
 			SettingList();
+
+			removeIdList.Clear();
 		}
 	}
 	
 	void InitList ()
 	{
+		if(m_Card)
+		{
+			Destroy(m_Card.gameObject);
+		}
+		
+		if(m_Up)
+		{
+			Destroy(m_Up.gameObject);
+		}
+
 		m_Card						= Instantiate(prefabNormalCardDetail) as GameObject;
 		SetParent(m_Card, 			GameObject.Find(PARENT).transform);
 		normalCardDetail			= m_Card.AddComponent<NormalCardDetail>();

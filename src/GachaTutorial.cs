@@ -283,7 +283,7 @@ public class GachaTutorial : UIControllBase {
 	private void GachaResult(GachaMainResult val)
 	{
 		// The result is ignored unless both data_status and result_code are 0. The step then stays
-		// at GashaAPI, and the flow only goes on if GachaResult is called again.
+		// at GashaAPI until an error or warning sends it back to the menu.
 		if(ILoadJsonUserDefault<JsonData_GachaMain>.GetInstance().response_container.data_status != 0)
 			return;
 		if(ILoadJsonUserDefault<JsonData_GachaMain>.GetInstance().response_container.result_code != 0)
@@ -503,6 +503,16 @@ public class GachaTutorial : UIControllBase {
 					obj.gameObject.GetComponent<BoxCollider>().enabled = true;
 					AddEventTrigger(obj.gameObject , this , "OnButtonOnce" , "onClick");
 				}
+				step    = TutorialStep.Menu;
+			}
+			break;
+			
+		case TutorialStep.GashaAPI:
+			// 通信エラー時はガチャ１回ボタンから再度引けるように戻す
+			if(isApiError)
+			{
+				isApiError  = false;
+				tutorial.setTutorialFrame(2);
 				step    = TutorialStep.Menu;
 			}
 			break;

@@ -159,7 +159,7 @@ public class HeaderMenuControl : UIControllBase {
 		
 		//ターゲットキャラを対象キャラクターとして決める
 		SearchTarget();
-		if(mTarget == null)
+		if(mTarget == null || mTargetStatus == null)
 		{
 			mEnemyGaugeBase.gameObject.SetActive(false);
 			return;
@@ -282,9 +282,10 @@ public class HeaderMenuControl : UIControllBase {
 	//対象キャラ
 	private void SearchTarget()
 	{
-		// Reset each frame; with no live boss the gauge hides. mTargetStatus keeps its last value
-		// when the boss has no gauge.
+		// Reset each frame; with no live boss the gauge hides. mTargetStatus is cleared too,
+		// so a boss without a gauge also hides it.
 		mTarget = null;
+		mTargetStatus = null;
 		//ボスがいる場合はその相手をターゲットにする
 		foreach(AppCharacter chr in SystemBase<BattleSystem>.Instance.EmEntryList)
 		{

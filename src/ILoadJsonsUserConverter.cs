@@ -24,8 +24,8 @@ public class ILoadJsonsUserConverter
 	/// <param name="value">Value.</param>
 	public static float ParseFloat (string value)
 	{
-		// Uses the current culture, so a comma decimal separator can change the result.
-		return float.Parse (value);
+		// Uses the invariant culture, so a dot is always the decimal separator.
+		return float.Parse (value, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 

@@ -145,7 +145,7 @@ public class ISettingGetter<TloaderJson, T> : ILoadJsonsUserConverter
 			}
 			return result;
 		}
-		// An empty JSON value yields null, which jsonToArray then dereferences.
+		// An empty JSON value yields null, which jsonToArray turns into an empty array.
 		return null;
 	}
 	
@@ -157,6 +157,7 @@ public class ISettingGetter<TloaderJson, T> : ILoadJsonsUserConverter
 	/// <param name="keys">Keys.</param>
 	public static object[] jsonToArray (JsonData val, string[] keys)
 	{
-		return jsonToDictionary (val, keys).Values.ToArray ();
+		var dic = jsonToDictionary (val, keys);
+		return dic == null ? new object[0] : dic.Values.ToArray ();
 	}
 }

@@ -738,7 +738,7 @@ class APEvent_Lobby_OtherNameModify : APEvent_Lobby_ChildBase
 						// text, so the stored name is what the server accepted.
 						ChangeNickName changeNickNameAPI = LoadJsons_ChangeNickName.getChangeNickNameResult();
 						ParameterUserProfile.OwnerProfile.nickname = changeNickNameAPI.nickname;
-                        m_label.text = changeNickNameAPI.nickname;
+                        if (m_label != null) m_label.text = changeNickNameAPI.nickname;
                         TitleControl.UpDateUserProfile(ParameterUserProfile.OwnerProfile);
 					}
 					DialogController.setActive(false);

@@ -352,7 +352,9 @@ public class LPDNGUI : ILoadPrefabsDecorator
             if(label == null){
                 label = newpref.AddComponent<UILabel>();
             }
-            label.text = element.UILabel;
+            if(element.UILabel != null){
+                label.text = element.UILabel;
+            }
             if(element.UILabel_fontSize != null){
                 label.fontSize = int.Parse(element.UILabel_fontSize);
             }
@@ -365,7 +367,8 @@ public class LPDNGUI : ILoadPrefabsDecorator
 
         // Vector3.zero means "not set" here, so an explicit zero offset cannot be applied.
         if (element.UIAnchor != null || element.UIAnchor_relativeOffset != Vector3.zero
-		    || element.UIAnchorOffset != Vector3.zero || element.UIAnchor_RunOnlyOnce != null || element.UIAnchor_uiCamera != null) {
+		    || element.UIAnchorOffset != Vector3.zero || element.UIAnchor_RunOnlyOnce != null || element.UIAnchor_uiCamera != null
+		    || element.UIAnchor_PanelContainer != null) {
 			// Looks up the anchor on every call; only the first call can add one.
 			Func<UIAnchor> anchor = () => {
 

@@ -191,7 +191,10 @@ public class LoadAssetBundle : ILoadStreamingAssets
 					// The in-memory bundle is unloaded before the same content is reloaded through
 					// the cache.
 					dummyrequest.assetBundle.Unload(true);
-					loadtotempcheck	= LoadFromLocalCache(new WWWFactory(info.From), _seting);
+					var wwwFactoryTemp	= new WWWFactory(info.From);
+					(wwwFactoryTemp.from as ILoadAssetBundleUser).isDecryption = false;
+					loadtotempcheck	= new CreateRequestFromByte{ fromtype = usingCreateFromType, from = wwwFactoryTemp.from };
+					LoadFromLocalCache(loadtotempcheck, wwwFactoryTemp, _seting);
 					var loopcache	= new TryLoop(0).setMethod(()=>{return loadtotempcheck.isDone == false;});
 					while(loopcache.Next()){
 						yield return true;

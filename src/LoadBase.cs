@@ -105,6 +105,8 @@ public class LoadBase : MonoBehaviour
 
   public static void isLoading(bool bl, object call)
   {
+    LoadingStatus pending;
+    _isLoading.TryGetValue(call, out pending);
     var act = (Action)(()=>{
       if (bl)
       {
@@ -112,7 +114,11 @@ public class LoadBase : MonoBehaviour
       }
       else
       {
-        _isLoading.Remove(call);
+        LoadingStatus current;
+        if (_isLoading.TryGetValue(call, out current) && current == pending)
+        {
+          _isLoading.Remove(call);
+        }
       }
       // The change callback runs before the indicator is updated from the new state.
       if (_change_delegete != null){

@@ -141,16 +141,18 @@ public class LoadJsons_CreateAccount : ILoadJsonUserNlib<JsonData_CreateAccount,
             params_.gameuser_id = param.gameuser_id;
             params_.password = param.password;
             Account.SaveAccount (params_);
-            // An unfinished tutorial starts another skip loader and returns without OnConnected.
-            // Otherwise the tutorial is forced to its end.
-            if(param.tutorial_state == false){
+            // An unfinished tutorial starts a skip loader and returns without OnConnected, unless
+            // this loader is already a skip loader. A finished tutorial is forced to its end.
+            if(param.tutorial_state == false && free_create_account == false){
                 var loadJsons_CreateAccount = gameObject.AddComponent<LoadJsons_CreateAccount>();
                 loadJsons_CreateAccount.free_create_account = true;
                 postAction();
                 base.OnLoad ();
                 return;
             }
-            Account.ForceEndTutorial();
+            if(param.tutorial_state){
+                Account.ForceEndTutorial();
+            }
         }
 
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System;
+using System.Globalization;
 
 public class LoadJsons_MstDefines : ILoadJsonUserDefault<MstDefines>
 {
@@ -35,11 +36,11 @@ public class LoadJsons_MstDefines : ILoadJsonUserDefault<MstDefines>
     }
 
     /// <summary>
-    /// The float value is read with the current culture's number format.
+    /// The float value is read with the invariant culture's number format.
     /// </summary>
     private Dictionary<string, float> ParseDictionary_StrFloat(string str)
     {
-        return str.Split(DELIMITER_CONTENT).ToDictionary(c => c.Split(DELIMITER_KEYVALUE)[0].Trim(), c => float.Parse(c.Split(DELIMITER_KEYVALUE)[1].Trim()));
+        return str.Split(DELIMITER_CONTENT).ToDictionary(c => c.Split(DELIMITER_KEYVALUE)[0].Trim(), c => float.Parse(c.Split(DELIMITER_KEYVALUE)[1].Trim(), CultureInfo.InvariantCulture));
     }
 
     private Dictionary<string, string> ParseDictionary_StrStr(string str)

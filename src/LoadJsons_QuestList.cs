@@ -22,12 +22,11 @@ public class LoadJsons_QuestList : ILoadJsonUserDefault<QuestList> {
             return string.Format(file_format, base.getMyApiName()+"_Type", target_quest_data.categ.type);
         }
         else if (target_quest_data.categ.type == 4){
-        	// The null check on categ comes after categ.type has already been read, so the
-        	// fallback 2 is only reached when categ is not null. int.Parse throws on an empty or
-        	// non-numeric index.
-        	return string.Format(file_format, base.getMyApiName(), target_quest_data.categ != null ? int.Parse(target_quest_data.categ.index) : 2);
+        	// The null check on categ comes after categ.type has already been read, so only an
+        	// empty index reaches the fallback 2.
+        	return string.Format(file_format, base.getMyApiName(), target_quest_data.categ != null && !string.IsNullOrEmpty(target_quest_data.categ.index) ? int.Parse(target_quest_data.categ.index) : 2);
         }
-        return string.Format(file_format, base.getMyApiName(), target_quest_data.categ != null ? int.Parse(target_quest_data.categ.index) : 1);
+        return string.Format(file_format, base.getMyApiName(), target_quest_data.categ != null && !string.IsNullOrEmpty(target_quest_data.categ.index) ? int.Parse(target_quest_data.categ.index) : 1);
     }
 }
 

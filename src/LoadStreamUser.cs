@@ -129,6 +129,7 @@ public abstract class ILoadStreamUser : MonoBehaviour
 		catch(Exception e)
 		{
 			Debug.Log ("Exception! **************************\n{0}", e);
+			error = e;
 		}
 	}
 	public virtual void setLoadingDialog(){}
@@ -463,8 +464,14 @@ public class WWWFactory {
 					xmlurl = getUrl(streamtype, filename);
 				}
 
-				// Unlike the asset bundle case, an empty signed URL is not checked here before the
+				// As in the asset bundle case, an empty signed URL is checked here before the
 				// request is made.
+				if(string.IsNullOrEmpty(xmlurl))
+				{
+					Debug.LogWarning ("Missing xmlurl...\n{0}\n{1}",streamtype,filename);
+					wwwResponse = null;
+					yield break;
+				}
 				wwwResponse = new WWW(xmlurl);
 				break;
 			case LoaderSetting.pathType.www:

@@ -139,7 +139,7 @@ public class LoadUri
 	{
 		Transform p = t.parent;
 		// Swaps the leading "/Root" for locationroot so content can match any location root.
-		return "/data/content[@id='" + LoadUri.getUriName (p).Replace( "/" + LoadUri.getUriParent(p) , LoaderSetting.locationroot) + "']";
+		return "/data/content[@id='" + LoaderSetting.locationroot + LoadUri.getUriName (p).Substring( ("/" + LoadUri.getUriParent(p)).Length ) + "']";
 	}
 
 	/// <summary>

@@ -52,6 +52,7 @@ public class LobbyMainPanelController : DialogController {
 	}
 
     public void hidden() {
+        CallbackAction = delegate() {};
         if(LoadUri.getRootTransform(transform).gameObject.activeSelf)
             StartCoroutine(Play(Hidden()));
     }

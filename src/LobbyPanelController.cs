@@ -43,7 +43,7 @@ public class LobbyPanelController : DialogController {
 
     public void setActive(bool bl, System.Action callback = null) {
         lock (instance) {
-            CallbackAction = callback ?? delegate() {};
+            instance.CallbackAction = callback ?? delegate() {};
             if (instance == null || !instance.gameObject.activeSelf || !LoadUri.getRootTransform(instance.transform).gameObject.activeSelf) {
                 return;
             }
@@ -54,9 +54,10 @@ public class LobbyPanelController : DialogController {
     }
 
     protected override IEnumerator Play(NGUIUtil_TweenController.Setting setting, bool tomasking = false) {
-        // This replaces any callback stored by setActive. The lambda reads tween_target when it
+        // This wraps any callback stored by setActive and runs it afterwards. The lambda reads tween_target when it
         // runs, which is after the assignment below.
-        CallbackAction = () => LPDNGUI.UIPanelStatic(tween_target, true);
+        System.Action previous = CallbackAction;
+        CallbackAction = () => { LPDNGUI.UIPanelStatic(tween_target, true); if (previous != null) previous(); };
         tween_target = LoadUri.getRootTransform(setting.target.transform).gameObject;
         LPDNGUI.UIPanelStatic(tween_target, false);
 
@@ -68,8 +69,10 @@ public class LobbyPanelController : DialogController {
     GameObject tween_target { get; set; }
     System.Action CallbackAction { get; set; }
     void OnPlayCallBack() {
-        if(CallbackAction != null)
-            CallbackAction();
+        System.Action action = CallbackAction;
+        CallbackAction = null;
+        if(action != null)
+            action();
     }
 
 	/// <summary>

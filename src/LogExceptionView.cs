@@ -161,7 +161,7 @@ public class LogExceptionView  : SystemBase<LogExceptionView>
 		if(debuglog != null){
 			debuglog.PushLog(msg,false);
 		}
-		Debug.Log("********************************************* {0}", getFilePath());
+		System.Console.WriteLine("********************************************* {0}", getFilePath());
 		//ファイルに送る
 		serializer.createSaveData(getFilePath(),msg);
 	}

@@ -159,9 +159,9 @@ public class MonsterCardBox : MonsterMenuRoot
 
 		switch (step) {
 		case CardBoxStep.WaitPrefabLoad:
-			// The list is built only once the list, detail and enlarged-card prefabs have all
+			// The list is built only once the list, detail, enlarged-card and dialog prefabs have all
 			// loaded, because InitList instantiates all of them.
-			if (IsReadyListPrefab && IsReadyDetailPrefab && prefabCardUp) {
+			if (IsReadyListPrefab && IsReadyDetailPrefab && prefabCardUp && IsReadySortDialogPrefab && IsReadyFilterDialogPrefab) {
 				step = CardBoxStep.ListInit;
 			}
 			break;

@@ -483,9 +483,10 @@ public class MonsterEvolution : MonsterMenuRoot
 		updateTutorialStep();
 		switch(step){
 		case EvolutionStep.WaitPrefabLoad:
-			// All four groups must be loaded because InitList instantiates every one of them;
+			// Every group must be loaded because InitList instantiates every one of them;
 			// missing any would make Instantiate fail there.
-			if( IsReadyListPrefab && IsReadyDetailPrefab2 && IsReadyExecutionPregab && IsReadyResultPrefab ) {
+			if( IsReadyListPrefab && IsReadyDetailPrefab2 && IsReadyExecutionPregab && IsReadyResultPrefab &&
+				IsReadySortDialogPrefab && IsReadyFilterDialogPrefab ) {
 				step = EvolutionStep.ListInit;
 			}
 			break;

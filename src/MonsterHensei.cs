@@ -407,14 +407,14 @@ public class MonsterHensei : MonsterMenuRoot
         listDeck.Clear();
         listDeck.AddRange(dataList);
         if (ownerProfile != null) {
-            // FindIndex returns -1 when no deck has the profile's mainDeckId, and nowDeckIndex
-            // then takes that value too.
+            // FindIndex returns -1 when no deck has the profile's mainDeckId, and no page is then
+            // treated as the main deck.
             mainDeckIndex = listDeck.FindIndex(obj => obj.deckId == ownerProfile.mainDeckId);
         } else {
             mainDeckIndex = 0;
         }
-        // The screen always opens on the main deck's page.
-        nowDeckIndex = mainDeckIndex;
+        // The screen opens on the main deck's page, or on the first page when there is none.
+        nowDeckIndex = mainDeckIndex < 0 ? 0 : mainDeckIndex;
 
         // Indexes listDeck with no count check, so an empty deck list throws here.
         henseiMenu.SetAllCard(listDeck[nowDeckIndex].deckDataList);

@@ -96,7 +96,7 @@ public class MonsterLibrary : MonsterMenuRoot
         // the detail view.
         normalCardDetail.SetCardUpWindow(cardUpWindow);
 
-        // The sort and filter dialogs are built here even though WaitPrefabLoad does not check
+        // The sort and filter dialogs are built here after WaitPrefabLoad has confirmed
         // their prefabs.
         sortDialog = LibrarySortDialog.CreateDialog(prefabDialogWindow, prefabSortScroll, prefabSortButton, MonsterLibraryList.SortButtonText);
         filterDialog = LibraryFilterDialog.CreateDialog(prefabDialogWindow, prefabFilterScroll, prefabFilterToggle, MonsterLibraryList.FilterToggleText);
@@ -193,10 +193,9 @@ public class MonsterLibrary : MonsterMenuRoot
     {
         switch (step)
         {
-            // Only list and detail prefabs gate progress; the sort and filter prefabs are not
-            // checked.
+            // List, detail, sort and filter prefabs all gate progress.
             case LibraryStep.WaitPrefabLoad:
-                if (IsReadyListPrefab && IsReadyDetailPrefab)
+                if (IsReadyListPrefab && IsReadyDetailPrefab && IsReadySortDialogPrefab && IsReadyFilterDialogPrefab)
                 {
                     step = MonsterLibrary.LibraryStep.ListInit;
                 }

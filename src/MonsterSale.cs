@@ -130,8 +130,8 @@ public class MonsterSale : MonsterMenuRoot
 		ljSellInventory.inventory_ids.AddRange(inventory_ids);
 		CommunicationDialog();
 		isSellInventoryError = false;
-		// Moving to WaitSellInventory blocks further requests. The step only leaves this state
-		// through OnSellInventoryResult, which moves it to WaitGetInventoryList.
+		// Moving to WaitSellInventory blocks further requests. The step leaves this state through
+		// OnSellInventoryResult, which moves it to WaitGetInventoryList, or OnSellInventoryError.
 		step = SaleStep.WaitSellInventory;
 	}
 
@@ -354,6 +354,7 @@ public class MonsterSale : MonsterMenuRoot
 	void OnSellInventoryError()
 	{
 		isSellInventoryError = true;
+		step = SaleStep.Running;
 	}
 
 	void CommunicationDialog()

@@ -149,9 +149,9 @@ public class MonsterStrengtheningResult : UIControllBase
 		// combine
 		combine_mj = joins.Single((MonsterJoin c) => CheckUserInventoryId(c, result.base_id) );
 
-		// Both max levels come from the same current limitbreakCount, so they are equal and the
-		// level label shows no max change here.
-		old_maxLevel = UtilityGame.CalcMaxLv(combine_mj.mst.index, combine_mj.trn != null ? combine_mj.trn.limitbreakCount : 0);
+		// The old max level comes from the limitbreakCount before fusion and the new one from the
+		// current count, so the level label shows any max change here.
+		old_maxLevel = UtilityGame.CalcMaxLv(combine_mj.mst.index, combine_result.old_limitbreakCount);
 		new_maxLevel = UtilityGame.CalcMaxLv(combine_mj.mst.index, combine_mj.trn != null ? combine_mj.trn.limitbreakCount : 0);
 
 		SetStep(ResultStep.Init);

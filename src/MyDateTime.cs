@@ -66,7 +66,7 @@ public class MyDateTime {
 	/// <param name="time_zone">Time zone.</param>
 	public static DateTime GetJstTime ( DateTime date_time , string time_zone ) {
 		float timediff = 0f;
-		if (time_zone.Equals (E_JST_TIMEZONE_DIFF.UTC.ToString ())) {
+		if (E_JST_TIMEZONE_DIFF.UTC.ToString ().Equals (time_zone)) {
 			timediff = (int)E_JST_TIMEZONE_DIFF.UTC;
 		}
 

@@ -14,7 +14,7 @@ public class ParameterCameraSetting : MonoBehaviour
 		{
 			// A Parameter that is not a number makes float.Parse throw, and the camera size stays
 			// unchanged.
-			camera.orthographicSize = float.Parse(args.Parameter);
+			camera.orthographicSize = float.Parse(args.Parameter, System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 }

@@ -186,11 +186,11 @@ public class ParameterUserProfile : MonoBehaviour
         return (IsLoginBonus || IsEventLoginBonus || IsChangeDay);
     }
 
-    void OnApplicationPause()
+    void OnApplicationPause(bool pauseStatus)
     {
         // Only the first pause records the times; later calls change nothing while pause stays
         // true.
-        if (!pause)
+        if (pauseStatus && !pause)
         {
             pause = true;
 

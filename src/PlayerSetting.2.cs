@@ -106,7 +106,7 @@ public class PlayersettingGetter : ISettingGetter<PlayerSetting>
 	static public string		friendName	
 	{
 		get {
-			if(common.friendName != null)
+			if(common.friendName == null)
 			{
 				common.friendName = "Player11";
 			}

@@ -504,11 +504,11 @@ public class PresentBox : UIControllBase {
 			NGUITools.SetActive( cp, true );
 			item = cp.AddComponent<PresentListItem>();
 			items.Add(item);
-			refreshUIPanelStatic();
 		}
+		refreshUIPanelStatic();
 
-		// The template row is destroyed once the clones exist.
-		Destroy (itemOrigin);
+		// The template row is kept hidden so later reloads can clone it again.
+		NGUITools.SetActive( itemOrigin, false );
 	}
 
 	//ページ離脱時に削除

@@ -128,6 +128,16 @@ namespace Tests
 				string screen = game.Show();
 				Assert.DoesNotContain("フレンドポイント", screen);
 				Assert.Contains("Label_num  \"1/50\"", screen);
+
+				// Reopened with more presents than rows built before, the box clones its kept template row.
+				PresentApi.Give(account, PresentApi.Card, 4, 1);
+				PresentApi.Give(account, PresentApi.Card, 5, 1);
+				game.Do("back");
+				game.Do("tap btn_giftbox");
+				game.Do("wait 3");
+				screen = game.Show();
+				Assert.Contains("Label_num  \"3/50\"", screen);
+				Assert.Contains("item_0002/Label_name", screen);
 			}
 		}
 

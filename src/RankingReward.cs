@@ -152,9 +152,9 @@ public class RankingReward : UIControllBase
 				RankingScoreReward rankingScoreReward = LoadJsons_RankingScoreReward.Get(i.ToString());
 				if (rankingScoreReward != null)
 				{
-					// Strictly greater: a score equal to reward_total_score is shown as not
-					// achieved. For example, total 5000 against a milestone of 5000 gives false.
-					if (rankingInfoTotalScore > rankingScoreReward.reward_total_score)
+					// Greater or equal: a score equal to reward_total_score is shown as
+					// achieved. For example, total 5000 against a milestone of 5000 gives true.
+					if (rankingInfoTotalScore >= rankingScoreReward.reward_total_score)
 					{
 						items[num].SetRankingScoreRewardItem(rankingScoreReward, true);
 					}

@@ -180,10 +180,11 @@ namespace Tests
 				OpenRanking(game);
 				game.Do("tap reward_btn");
 				string score = game.Show();
-				// Passed only when the total is above the reward's score: 3000 passes 1000, not 3000.
+				// Passed once the total reaches the reward's score: 3000 passes 1000 and 3000, not 10000.
 				Assert.Contains("item_0000/score/icon_clear", score);
 				Assert.Contains("item_0001/score/Label_score_num  \"3000\"", score);
-				Assert.DoesNotContain("item_0001/score/icon_clear", score);
+				Assert.Contains("item_0001/score/icon_clear", score);
+				Assert.DoesNotContain("item_0002/score/icon_clear", score);
 
 				Func<string> tiers = () => string.Join(" ", game.Show().Split('\n').Where(l => l.Contains("/high/Label_item ")).Select(l => l.Split('"')[1]));
 				game.Do("tap tab_high");

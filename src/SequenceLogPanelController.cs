@@ -80,6 +80,7 @@ public class SequenceLogPanelController : DialogController
 	protected override IEnumerator Play(NGUIUtil_TweenController.Setting setting, bool bl = false) {
         // The callback turns the panel static again after the tween, and only on hide does it
         // deactivate the target.
+        var callerCallback = this.CallbackAction;
         this.CallbackAction = () =>
         {
             LPDNGUI.UIPanelStatic(this.tween_target, true);
@@ -87,6 +88,7 @@ public class SequenceLogPanelController : DialogController
             {
                 setting.target.SetActive(false);
             }
+            if (callerCallback != null) callerCallback();
         }; 
 			tween_target = LoadUri.getRootTransform(setting.target.transform).gameObject;
             // Widgets are made non-static for the length of the tween so that NGUI redraws them

@@ -12,14 +12,14 @@ public class SetPath : MonoBehaviour
 	public string path;
 
 	/// <summary>
-	/// The first object to register a path keeps it; later objects with the same path are ignored.
+	/// The first object to register a path keeps it while it exists; later objects with the same path are ignored.
 	/// </summary>
 	void Start ()
 	{
 		//ちょっと重めの処理だがゲームスタートだから
 		path = LoadUri.getUriName (transform);
-		if (!objects.ContainsKey (path)) {
-			objects.Add (path, gameObject);
+		if (!objects.ContainsKey (path) || objects [path] == null) {
+			objects [path] = gameObject;
 		}
 	}
 }

@@ -40,10 +40,8 @@ public class StageCtrl : MonoBehaviour
             case eAxisType.POSITIVE_Z:
             {
                 Matrix4x4 mat = transform.localToWorldMatrix;
-                // Row 2 of localToWorld gives the world Z components of each local axis, which
-                // matches the local forward only when the transform has no rotation mixed with
-                // non-uniform scale.
-                axis = mat.GetRow(2);
+                // Column 2 of localToWorld gives the local Z axis expressed in world space.
+                axis = mat.GetColumn(2);
                 axis.Normalize();
             }
             break;
@@ -51,7 +49,7 @@ public class StageCtrl : MonoBehaviour
             case eAxisType.NEGATIVE_Z:
             {
                 Matrix4x4 mat = transform.localToWorldMatrix;
-                axis = -mat.GetRow(2);
+                axis = -mat.GetColumn(2);
                 axis.Normalize();
             }
             break;
@@ -68,8 +66,8 @@ public class StageCtrl : MonoBehaviour
         }
         Matrix4x4 camMat = currentCamera.cameraToWorldMatrix;
         // Unity cameras look down their own negative Z in camera space, so forward is the negated
-        // third row.
-        Vector3 camFowardVec = -camMat.GetRow(2);
+        // third column.
+        Vector3 camFowardVec = -camMat.GetColumn(2);
         camFowardVec.Normalize();
 
         Plane plane = new Plane(axis, transform.position);

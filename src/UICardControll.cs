@@ -530,6 +530,11 @@ public class UICardControll : UIControllBase
     public void SetViewMode(ViewMode mode)
     {
         _viewmode = mode;
+        if (_monsterJoin == null && _mstMonster != null)
+        {
+            mstMonster = _mstMonster;
+            return;
+        }
         // Assigning the property to itself redraws the card in the new mode.
         monsterJoin = monsterJoin;
     }

@@ -63,10 +63,10 @@ public class UIUtil_WebView : MonoBehaviour
 			// Corner 0 is bottom-left and corner 2 is top-right, so the margins are each corner's
 			// distance from its screen edge.
 			Size.x = Mathf.Abs (screencorners [0].x);
-			Size.y = Mathf.Abs (screencorners [0].y);
+			Size.y = Mathf.Abs (Screen.height - screencorners [2].y);
 
 			Size.z = Mathf.Abs (Screen.width - screencorners [2].x);
-			Size.w = Mathf.Abs (Screen.height - screencorners [2].y);
+			Size.w = Mathf.Abs (screencorners [0].y);
 		}
 
 		hundle = gameObject.AddComponent<WebViewObject>();  
@@ -150,10 +150,10 @@ public class UIUtil_WebView : MonoBehaviour
 				screencorners[i] = cam.WorldToScreenPoint(corners[i]);
 			}
 			Size.x = Mathf.Abs(screencorners[0].x);
-			Size.y = Mathf.Abs(screencorners[0].y);
+			Size.y = Mathf.Abs(Screen.height - screencorners[2].y);
 			
 			Size.z = Mathf.Abs(Screen.width - screencorners[2].x);
-			Size.w = Mathf.Abs(Screen.height - screencorners[2].y);
+			Size.w = Mathf.Abs(screencorners[0].y);
 		}
 	}
 

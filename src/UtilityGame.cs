@@ -172,7 +172,7 @@ public class UtilityGame {
 		Dictionary<string, MstBuildUp> all = ISettingGetter<LitJson.JsonData, MstBuildUp>.GetAll();
 		// Scans level rows from 2 upward; the level is the last one whose cumulative exp does not
 		// exceed totalExp. A missing row or a 0 entry marks the end of the table for that rarity.
-		for( int i = 2 ; i < all.Count ; i++ ) {
+		for( int i = 2 ; i <= all.Count + 1 ; i++ ) {
 			if( !all.ContainsKey( i.ToString() ) ) {
 				return i - 1;
 			}
@@ -206,7 +206,7 @@ public class UtilityGame {
 		Dictionary<string, MstBuildUp> all = ISettingGetter<LitJson.JsonData, MstBuildUp>.GetAll();
 		// Same scan as CalcLvFromTotalExp, but returns exp earned past the start of the reached
 		// level, e.g. total 150 with level-2 start 100 and level-3 start 200 gives 50.
-		for( int i = 2 ; i < all.Count ; i++ ) {
+		for( int i = 2 ; i <= all.Count + 1 ; i++ ) {
 			if( !all.ContainsKey( i.ToString() ) ) {
 				return exp;
 			}
@@ -436,7 +436,7 @@ public class UtilityGame {
 	public static int CalcUserLvFromTotalExp( int totalExp ) {
 		Dictionary<string, MstUserLevel> all = ISettingGetter<LitJson.JsonData, MstUserLevel>.GetAll();
 		// Same scan as CalcLvFromTotalExp but over the user level table's user_exp column.
-		for( int i = 2 ; i < all.Count ; i++ ) {
+		for( int i = 2 ; i <= all.Count + 1 ; i++ ) {
 			if( !all.ContainsKey( i.ToString() ) ) {
 				return i - 1;
 			}

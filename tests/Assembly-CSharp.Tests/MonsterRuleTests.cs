@@ -72,9 +72,9 @@ namespace Tests
 			Assert.Equal(60, UtilityGame.CalcNowLvTotalExp(1, 3));
 			// Rare 1 ends at level 30 (its column is 0 past it).
 			Assert.Equal(30, UtilityGame.CalcLvFromTotalExp(1, 10000000));
-			// Rare 6 runs to the last table row: the scan falls off the table and answers 0.
-			Assert.Equal(0, UtilityGame.CalcLvFromTotalExp(6, 100000000));
-			Assert.Equal(0, UtilityGame.CalcExpFromTotalExp(6, 100000000));
+			// Rare 6 runs to the last table row (its column is 0 only at level 100), so it ends at level 99.
+			Assert.Equal(99, UtilityGame.CalcLvFromTotalExp(6, 100000000));
+			Assert.Equal(100000000 - 582120, UtilityGame.CalcExpFromTotalExp(6, 100000000));
 			// Missing rows: the level after the last, a level past the table.
 			Assert.Equal(0, UtilityGame.CalcNextLvExp(1, 100));
 			Assert.Equal(0, UtilityGame.CalcNowLvTotalExp(1, 500));

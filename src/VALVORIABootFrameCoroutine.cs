@@ -82,12 +82,12 @@ public class VALVORIABootFrameCoroutine_Copyright : VALVORIABootFrameCoroutine_B
 {
 	protected override IEnumerator play ()
 	{
-		current.SetActive(false);
-
 		// Throws when nothing was queued with setNext; the slot is cleared so a frame cannot run
-		// twice.
+		// twice. The next frame starts at once, as the windows the boot frame attaches to it
+		// next need it awake; the copyright stays up for its display time.
 		VALVORIABootFrameCoroutine_Base.next.Action();
 		VALVORIABootFrameCoroutine_Base.next = null;
-		yield break;
+		yield return new WaitForSeconds(dispTime);
+		current.SetActive(false);
 	}
 }

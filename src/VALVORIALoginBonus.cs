@@ -21,11 +21,11 @@ public class VALVORIALoginBonus : VALVORIADefault
 	{
 		System.Action actionRepos = (() => {
 			// 表示を全て非表示
-			var hideItem01 = parent_transform.GetComponentInChildren<UIGrid>().transform.Find("item01").gameObject;
-			var hideItem02 = parent_transform.GetComponentInChildren<UIGrid>().transform.Find("item02").gameObject;
-			var hideItem03 = parent_transform.GetComponentInChildren<UIGrid>().transform.Find("item03").gameObject;
-			var hideItem04 = parent_transform.GetComponentInChildren<UIGrid>().transform.Find("item04").gameObject;
-			var hideItem05 = parent_transform.GetComponentInChildren<UIGrid>().transform.Find("item05").gameObject;
+			var hideItem01 = FindChildObject(parent_transform.GetComponentInChildren<UIGrid>().transform, "item01");
+			var hideItem02 = FindChildObject(parent_transform.GetComponentInChildren<UIGrid>().transform, "item02");
+			var hideItem03 = FindChildObject(parent_transform.GetComponentInChildren<UIGrid>().transform, "item03");
+			var hideItem04 = FindChildObject(parent_transform.GetComponentInChildren<UIGrid>().transform, "item04");
+			var hideItem05 = FindChildObject(parent_transform.GetComponentInChildren<UIGrid>().transform, "item05");
 			if( hideItem01 != null ) { hideItem01.SetActive (false); }
 			if( hideItem02 != null ) { hideItem02.SetActive (false); }
 			if( hideItem03 != null ) { hideItem03.SetActive (false); }
@@ -146,6 +146,12 @@ public class VALVORIALoginBonus : VALVORIADefault
 		actionRepos();
 		// Hides the template after the clones are made.
 		obj.SetActive(false);
+	}
+
+	private GameObject FindChildObject(Transform parent, string name)
+	{
+		Transform child = parent.Find(name);
+		return child != null ? child.gameObject : null;
 	}
 
 	/// <summary>

@@ -386,6 +386,9 @@ public class WSConnect
 	public void disconnectCallback(string vsid)
 	{
 		wsLog("[WSConnect] disconnectCallback");
+		// Errors and messages still queued on the client are delivered before it is dropped.
+		receiveError();
+		receiveMessage();
 		//コールバック
 		if (onDisconnect != null)
 		{

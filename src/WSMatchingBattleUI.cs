@@ -155,7 +155,9 @@ public class WSMatchingBattleUI : SystemBase<WSMatchingBattleUI>
 				if(!RequestMsg){
 						return;
 				}
+				ChatState keep_state = chat_state;
 				MsgNo(Resp_Msg_Id,Resp_Chara_Id);
+				chat_state = keep_state;
 				RequestMsg = false;
 		}
 

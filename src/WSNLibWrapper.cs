@@ -153,7 +153,7 @@ public class WSNLibWrapper<TDriver, TParser>
 	//----------------------------------------------
 	//受信キューを全て取得しキューをフラッシュ
 	public Queue flushMessageQueue() {
-		lock(messageQueue) {
+		lock(messageQueue.SyncRoot) {
 			Queue result = new Queue(messageQueue.ToArray());
 			messageQueue.Clear();
 		
@@ -335,7 +335,7 @@ public class WSNLibWrapper<TDriver, TParser>
 			sendData.eventId = eventId;
 			sendData.body = message;
 			string data = serialize(sendData);
-			if(connectOption.sendPacketBuffer > 0) {
+			if(connectOption.sendPacketBuffer > 0 && type == TYPE_USER) {
 				lock(sendMessageBuffer) {
 					sendMessageBuffer.Add(data);
 					if(sendMessageBuffer.Count > connectOption.sendPacketBuffer){
@@ -501,6 +501,12 @@ public class WSNLibWrapper<TDriver, TParser>
 										null)
 								);
 							}
+						} else if(connectInfo != null) {
+							sendSystemMessage(serialize(new WSNLibSysSendEvent.Connect(
+									connectInfo.pass,
+									receivedMessageId,
+									connectInfo.c2sId
+							)), "connect");
 						} else {
 							sendSystemMessage(string.Empty, "connect");
 						}
@@ -534,6 +540,12 @@ public class WSNLibWrapper<TDriver, TParser>
 						);
 					}
 					retryConnectRequest();
+				} else if(connectInfo != null) {
+					sendSystemMessage(serialize(new WSNLibSysSendEvent.Connect(
+							connectInfo.pass,
+							receivedMessageId,
+							connectInfo.c2sId
+					)), "connect");
 				} else {
 					sendSystemMessage(string.Empty, "connect");
 				}
@@ -741,7 +753,7 @@ public class WSNLibWrapper<TDriver, TParser>
 		}
 		if(resendMessageId < connectOption.sendPacketBuffer) {
 			lock(sendMessageBuffer) {
-				int index = sendMessageBuffer.Count - resendMessageId - 1;
+				int index = sendMessageBuffer.Count - resendMessageId;
 				if(index <= 0) {
 					index = 0;
 				}

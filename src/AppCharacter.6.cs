@@ -235,9 +235,11 @@ public partial class AppCharacter : MonoBehaviour
 	//================================================================================
 	private IEnumerator SkillChangeCondition(List<AppCharacter> _chrlist )
 	{
-		// An empty target list returns at once without waiting or clearing IsMoveSkillAction, so
-		// the caller must handle the flag in that case.
-		if(_chrlist.Count <= 0) yield break;
+		// An empty target list ends the skill at once, after the flag is cleared.
+		if(_chrlist.Count <= 0) {
+			SystemBase<BattleSystem>.Instance.IsMoveSkillAction = false;
+			yield break;
+		}
 		//-------------------------------------------------------------------------------------
 		if (mSPSkill == ChrDefine.eSPSkill.CON_POISON ) {	// 毒.[mSPSkillValue02:mSPSkillKeepTurn]
 			foreach (AppCharacter chr in _chrlist) {

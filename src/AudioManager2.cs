@@ -395,6 +395,7 @@ public class AudioManager2 : SystemBase<AudioManager2>
 
     private IEnumerator StopAndPlayCoroutine(string audioname, bool isLoop = true, float fadetime = 0f, string intro = null, string bundle = null){
 
+        Stop(eKind.BGMIntro,fadetime);
         Stop(eKind.BGM,fadetime);
         
         while(fadetime >= 0f){

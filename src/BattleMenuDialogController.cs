@@ -726,7 +726,7 @@ public class BattleMenuDialogController : DialogController
 
         for (int i = 0; i < numofenemy; i++)
         {
-            GameObject ObjTarget = GameObject.Find("BattleMenuDialogController/UI_layout_HUD_menu/scroll View/grid/item_" + i.ToString("D2"));
+            GameObject ObjTarget = mInstance.transform.Find("UI_layout_HUD_menu/scroll View/grid/item_" + i.ToString("D2")).gameObject;
             GameObject objenemy = ObjTarget.transform.Find("enemy").gameObject;
 
             if(mMode == MODE.ENEMY)

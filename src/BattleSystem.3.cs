@@ -913,7 +913,8 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 	{
 		if (mGameStepTime > GAMESTART_CUTIN_TIME)
 		{
-            SystemBase<VSInfoControl>.Instance.endGameStart();
+            if (SystemBase<VSInfoControl>.Instance != null)
+                SystemBase<VSInfoControl>.Instance.endGameStart();
             OrderGameStep = eGSTEP.INIT;
 		}
 	}

@@ -596,9 +596,9 @@ public class MonsterHensei : MonsterMenuRoot
         switch (step)
         {
             case HenseiStep.WaitPrefabLoad:
-                // List, detail and menu prefabs must all be attached by message before the UI can
+                // List, detail, sort, filter and menu prefabs must all be attached by message before the UI can
                 // be built.
-                if (IsReadyListPrefab && IsReadyDetailPrefab && henseiMenu != null)
+                if (IsReadyListPrefab && IsReadyDetailPrefab && IsReadySortDialogPrefab && IsReadyFilterDialogPrefab && henseiMenu != null)
                 {
                     step = HenseiStep.ListInit;
                 }

@@ -473,7 +473,7 @@ public class MonsterSale : MonsterMenuRoot
 		case SaleStep.WaitPrefabLoad:
 			// List building waits until every prefab used by InitList has arrived through the
 			// Attach callbacks.
-			if(IsReadyListPrefab && IsReadyDetailPrefab && IsReadyExecutionPregab){
+			if(IsReadyListPrefab && IsReadyDetailPrefab && IsReadyExecutionPregab && IsReadySortDialogPrefab && IsReadyFilterDialogPrefab){
 				step = SaleStep.ListInit;
 			} 
 			break;

@@ -398,7 +398,7 @@ public class MonsterStrengthening : MonsterMenuRoot {
         execution3.SetView(false);
 
         // The sort and filter dialogs both use the shared dialog window prefab;
-        // IsReadySortDialogPrefab and IsReadyFilterDialogPrefab are not among the conditions
+        // IsReadySortDialogPrefab and IsReadyFilterDialogPrefab are among the conditions
         // checked before InitList runs.
         sortDialog = TrnMonsterSortDialog.CreateDialog(prefabDialogWindow, prefabSortScroll, prefabSortButton, TrnMonsterListBase.SortButtonText);
         filterDialog = TrnMonsterFilterDialog.CreateDialog(prefabDialogWindow, prefabFilterScroll, prefabFilterToggle, TrnMonsterListBase.FilterToggleText);
@@ -995,7 +995,7 @@ public class MonsterStrengthening : MonsterMenuRoot {
         switch (step)
         {
             case StrengtheningStep.WaitPrefabLoad:
-            if (IsReadyListPrefab && IsReadyDetailPrefab && IsReadyResultPrefab)
+            if (IsReadyListPrefab && IsReadyDetailPrefab && IsReadyResultPrefab && IsReadySortDialogPrefab && IsReadyFilterDialogPrefab)
             {
                 step = StrengtheningStep.ListInit;
             }

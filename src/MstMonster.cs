@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Loader for the character master table; the override only defers to the base class.
@@ -56,13 +57,12 @@ public class MstMonster : ISetting
             // The raw string is stored before parsing, so the getter returns it even if a parse
             // below throws.
             _chara_scale = value;
-            // The value must be three comma-separated numbers, x,y,z; float.Parse follows the
-            // current culture, so "1.5,1,1" is read as 1.5, 1 and 1 only where the decimal mark is
-            // a period.
+            // The value must be three comma-separated numbers, x,y,z, with a period as the decimal
+            // mark whatever the device's culture, e.g. "1.5,1,1".
             string[] spdata = _chara_scale.Split(',');
-            charaScale.x = float.Parse(spdata[0]);
-            charaScale.y = float.Parse(spdata[1]);
-            charaScale.z = float.Parse(spdata[2]);
+            charaScale.x = float.Parse(spdata[0], CultureInfo.InvariantCulture);
+            charaScale.y = float.Parse(spdata[1], CultureInfo.InvariantCulture);
+            charaScale.z = float.Parse(spdata[2], CultureInfo.InvariantCulture);
         }   
     }
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Reflection;
 using System.Diagnostics;
 using System;
+using System.Globalization;
 
 public class MyRefretion {
 	
@@ -93,7 +94,7 @@ public class MyRefretion {
 			} else if (p.PropertyType == typeof(Vector4)) { 
 				p.SetValue (element, convertVector4 (val), null);
 			} else if (p.PropertyType == typeof(float)) {
-				p.SetValue (element, float.Parse (val), null);
+				p.SetValue (element, float.Parse (val, CultureInfo.InvariantCulture), null);
 			} else if (p.PropertyType == typeof(int)) {
 				p.SetValue (element, int.Parse (val), null);
 			} else if (p.PropertyType == typeof(string)) {
@@ -116,23 +117,23 @@ public class MyRefretion {
 	public static Vector2 convertVector2(string str) {
 		getVectorString (ref str);
 		var ar = str.Split (',');
-		return new Vector2( float.Parse( ar[0] ), float.Parse( ar[1] ));
+		return new Vector2( float.Parse( ar[0], CultureInfo.InvariantCulture ), float.Parse( ar[1], CultureInfo.InvariantCulture ));
 	}
 	public static Vector3 convertVector3(string str) {
 		getVectorString (ref str);
 		var ar = str.Split (',');
-		return new Vector3( float.Parse( ar[0] ), float.Parse( ar[1] ), float.Parse( ar[2] ));
+		return new Vector3( float.Parse( ar[0], CultureInfo.InvariantCulture ), float.Parse( ar[1], CultureInfo.InvariantCulture ), float.Parse( ar[2], CultureInfo.InvariantCulture ));
 	}
 	public static Vector4 convertVector4(string str) {
 		getVectorString (ref str);
 		var ar = str.Split (',');
-		return new Vector4( float.Parse( ar[0] ), float.Parse( ar[1] ), float.Parse( ar[2] ), float.Parse( ar[3] ));
+		return new Vector4( float.Parse( ar[0], CultureInfo.InvariantCulture ), float.Parse( ar[1], CultureInfo.InvariantCulture ), float.Parse( ar[2], CultureInfo.InvariantCulture ), float.Parse( ar[3], CultureInfo.InvariantCulture ));
 	}
 
 	public static Color convertColor (string str) {
 		getVectorString (ref str);
 		var ar = str.Split (',');
-		return new Color( float.Parse( ar[0] ), float.Parse( ar[1] ), float.Parse( ar[2] ), float.Parse( ar[3] ));
+		return new Color( float.Parse( ar[0], CultureInfo.InvariantCulture ), float.Parse( ar[1], CultureInfo.InvariantCulture ), float.Parse( ar[2], CultureInfo.InvariantCulture ), float.Parse( ar[3], CultureInfo.InvariantCulture ));
 	}
 
 	public static iTween.EaseType convertiTweenEaseType (string str) {

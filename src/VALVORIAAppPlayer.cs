@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using static ChrDefine;
 using ActionsOfVALVORIA;
+using System.Globalization;
 
 /// <summary>
 /// Loader step for player characters: fills the element from player settings before instantiation,
@@ -245,10 +246,10 @@ public class VALVORIAAppPlayer : VALVORIAAppCharacter
 			// Category text must name an eSPSkill member, and each value field must parse as a
 			// number; otherwise this throws.
 			_chr.mSPSkill = (ChrDefine.eSPSkill)(int)Enum.Parse(typeof(ChrDefine.eSPSkill), skillData.sp_skill_categoly);
-			_chr.mSPSkillValue01 = float.Parse( skillData.sp_skill_value_1 );
-			_chr.mSPSkillValue02 = float.Parse( skillData.sp_skill_value_2 );
-			_chr.mSPSkillValue03 = float.Parse( skillData.sp_skill_value_3 );
-			_chr.mSPSkillValue04 = float.Parse( skillData.sp_skill_value_4 );
+			_chr.mSPSkillValue01 = float.Parse( skillData.sp_skill_value_1, CultureInfo.InvariantCulture );
+			_chr.mSPSkillValue02 = float.Parse( skillData.sp_skill_value_2, CultureInfo.InvariantCulture );
+			_chr.mSPSkillValue03 = float.Parse( skillData.sp_skill_value_3, CultureInfo.InvariantCulture );
+			_chr.mSPSkillValue04 = float.Parse( skillData.sp_skill_value_4, CultureInfo.InvariantCulture );
 			_chr.SPSkillKeepTurn = int.Parse( skillData.sp_skill_turn );
 		}
 	}
@@ -262,10 +263,10 @@ public class VALVORIAAppPlayer : VALVORIAAppCharacter
 			_chr.mPassiveSkillName = skillData.leader_skill_name;
 			_chr.mPassiveSkillText = skillData.leader_skill_explain;
 			_chr.mPassiveSkill = (ChrDefine.ePassiveSkill)(int)Enum.Parse(typeof(ChrDefine.ePassiveSkill), skillData.leader_skill_categoly);
-			_chr.mPassiveSkillValue01 = float.Parse( skillData.leader_skill_value_1 );
-			_chr.mPassiveSkillValue02 = float.Parse( skillData.leader_skill_value_2 );
-			_chr.mPassiveSkillValue03 = float.Parse( skillData.leader_skill_value_3 );
-			_chr.mPassiveSkillValue04 = float.Parse( skillData.leader_skill_value_4 );
+			_chr.mPassiveSkillValue01 = float.Parse( skillData.leader_skill_value_1, CultureInfo.InvariantCulture );
+			_chr.mPassiveSkillValue02 = float.Parse( skillData.leader_skill_value_2, CultureInfo.InvariantCulture );
+			_chr.mPassiveSkillValue03 = float.Parse( skillData.leader_skill_value_3, CultureInfo.InvariantCulture );
+			_chr.mPassiveSkillValue04 = float.Parse( skillData.leader_skill_value_4, CultureInfo.InvariantCulture );
 		}
 	}
 
@@ -279,9 +280,9 @@ public class VALVORIAAppPlayer : VALVORIAAppCharacter
 			_chr.mACSkillText = skillData.ac_skill_explain_text;
 			_chr.mACSkill = (ChrDefine.eSPSkill)(int)Enum.Parse(typeof(ChrDefine.eSPSkill), skillData.ac_skill_categoly);
 			_chr.mACSkillValue01 = int.Parse( skillData.ac_skill_value_1 );
-			_chr.mACSkillValue02 = float.Parse( skillData.ac_skill_value_2 );
-			_chr.mACSkillValue03 = float.Parse( skillData.ac_skill_value_3 );
-			_chr.mACSkillValue04 = float.Parse( skillData.ac_skill_value_4 );
+			_chr.mACSkillValue02 = float.Parse( skillData.ac_skill_value_2, CultureInfo.InvariantCulture );
+			_chr.mACSkillValue03 = float.Parse( skillData.ac_skill_value_3, CultureInfo.InvariantCulture );
+			_chr.mACSkillValue04 = float.Parse( skillData.ac_skill_value_4, CultureInfo.InvariantCulture );
 			_chr.mACSkillKeepTurn = int.Parse( skillData.ac_skill_turn );
 		}
 	}

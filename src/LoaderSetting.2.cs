@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using LitJson;
+using System.Globalization;
 
 //***********************************************
 //-----------------------------------------------
@@ -511,9 +512,9 @@ public class VALVORIAAppEnemy : VALVORIAAppCharacter
 			//-------------------------------------------	
 			AppChr.ChrAsset = data.assetbundle;
 			string[] s = data.scale.Split ( new char[]{ ','} );
-			// scale must hold at least three comma-separated floats. float.Parse uses the current
-			// culture, so a locale that uses a comma as the decimal mark would break this.
-			AppChr.mScale = new Vector3(float.Parse( s[0] ), float.Parse( s[1] ), float.Parse( s[2] ));
+			// scale must hold at least three comma-separated floats, read with a period as the
+			// decimal mark whatever the device's culture.
+			AppChr.mScale = new Vector3(float.Parse( s[0], CultureInfo.InvariantCulture ), float.Parse( s[1], CultureInfo.InvariantCulture ), float.Parse( s[2], CultureInfo.InvariantCulture ));
 			AppChr.mAttack	= data.attack;
 
 			AppChr.mDefence = data.defence;
@@ -600,8 +601,8 @@ public class VALVORIAAppEnemy : VALVORIAAppCharacter
 				AppChr.mSPSkillText = data_msSetting.sp_skill_explain_text;
 				AppChr.mSPSkill = (ChrDefine.eSPSkill)Enum.Parse (typeof(ChrDefine.eSPSkill), data_msSetting.sp_skill_categoly);
 				AppChr.SPSkillKeepTurn = int.Parse( data_msSetting.sp_skill_turn );
-				AppChr.mSPSkillValue01 = float.Parse(data_msSetting.sp_skill_value_1);
-				AppChr.mSPSkillValue02 = float.Parse(data_msSetting.sp_skill_value_2);
+				AppChr.mSPSkillValue01 = float.Parse(data_msSetting.sp_skill_value_1, CultureInfo.InvariantCulture);
+				AppChr.mSPSkillValue02 = float.Parse(data_msSetting.sp_skill_value_2, CultureInfo.InvariantCulture);
 			}
 
 			TreasureParamSetting data_treasureSetting		= LoadJsons_TreasureParamSetting.Get( data.treasureKindID );

@@ -25,14 +25,14 @@ public class VALVORIALoginEventBonus : VALVORIADefault
 	{
 		var repositionAction = new System.Action (() => {
 			// 表示を全て非表示
-			var hideItem01 = parent_transform.GetComponentInChildren<UIGrid>().transform.Find("item01").gameObject;
-			var hideItem02 = parent_transform.GetComponentInChildren<UIGrid>().transform.Find("item02").gameObject;
-			var hideItem03 = parent_transform.GetComponentInChildren<UIGrid>().transform.Find("item03").gameObject;
-			var hideItem04 = parent_transform.GetComponentInChildren<UIGrid>().transform.Find("item04").gameObject;
-			if( hideItem01 != null ) { hideItem01.SetActive (false); }
-			if( hideItem02 != null ) { hideItem02.SetActive (false); }
-			if( hideItem03 != null ) { hideItem03.SetActive (false); }
-			if( hideItem04 != null ) { hideItem04.SetActive (false); }
+			var hideItem01 = parent_transform.GetComponentInChildren<UIGrid>().transform.Find("item01");
+			var hideItem02 = parent_transform.GetComponentInChildren<UIGrid>().transform.Find("item02");
+			var hideItem03 = parent_transform.GetComponentInChildren<UIGrid>().transform.Find("item03");
+			var hideItem04 = parent_transform.GetComponentInChildren<UIGrid>().transform.Find("item04");
+			if( hideItem01 != null ) { hideItem01.gameObject.SetActive (false); }
+			if( hideItem02 != null ) { hideItem02.gameObject.SetActive (false); }
+			if( hideItem03 != null ) { hideItem03.gameObject.SetActive (false); }
+			if( hideItem04 != null ) { hideItem04.gameObject.SetActive (false); }
 			
 			// Unlike the daily version, there is no check for a null instance before GetSeet.
 			var data = LocationEntityBase<LoginEventBonus>.getInstance().GetSeet();

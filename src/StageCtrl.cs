@@ -108,7 +108,7 @@ public class StageCtrl : MonoBehaviour
             case eAxisType.POSITIVE_Z:
             {
                 Matrix4x4 mat = transform.localToWorldMatrix;
-                axis = mat.GetRow(2);
+                axis = mat.GetColumn(2);
                 axis.Normalize();
             }
             break;
@@ -116,7 +116,7 @@ public class StageCtrl : MonoBehaviour
             case eAxisType.NEGATIVE_Z:
             {
                 Matrix4x4 mat = transform.localToWorldMatrix;
-                axis = -mat.GetRow(2);
+                axis = -mat.GetColumn(2);
                 axis.Normalize();
             }
             break;
@@ -132,7 +132,7 @@ public class StageCtrl : MonoBehaviour
             return;
         }
         Matrix4x4 camMat = currentCamera.cameraToWorldMatrix;
-        Vector3 camFowardVec = -camMat.GetRow(2);
+        Vector3 camFowardVec = -camMat.GetColumn(2);
         camFowardVec.Normalize();
 
         Gizmos.color = Color.blue;

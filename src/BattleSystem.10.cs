@@ -322,7 +322,7 @@ public void HitEnemyLineAttack(AppCharacter _owner, List<AppCharacter> _chrlist)
       TeamSkillSetting setting = this.mTeamSkillList[addcount];
 
       //確率判定
-      float per = float.Parse(setting.team_skill_value_1);
+      float per = float.Parse(setting.team_skill_value_1, System.Globalization.CultureInfo.InvariantCulture);
       // The chance is rolled before the member match, so a setting can fail even when all three
       // members match.
       if (!SkillInvocationDecision(per)) continue;

@@ -83,7 +83,7 @@ internal class APEvent_Lobby_Monster : APEvent_Lobby_ChildBase
 		// active, and GetComponent would then throw.
 		GameObject evlobHomeParent = GameObject.Find("Lobby_Home/LobbyHomeLayerNonCamera/Panel/UI_layout_home");
 		var homeEvent = evlobHomeParent.GetComponent<APEvent_Lobby_Home>();
-		string test22 = "APEvent_Lobby.Event_Select_Home";
-		homeEvent.callInformationWindow2(test22);
+		string messageKey = "APEvent_Lobby.Event_Select_Home";
+		homeEvent.callInformationWindow2(messageKey);
 	}
 }

@@ -29,8 +29,8 @@ public class APEvent_Takeover : AttachPrefabEvent_Base
 	private void Attach(VALVORIASendMessageTelegram args)
 	{
 		// Parameter must name an objectType member, such as "uid" or "code"; anything else throws.
-		var foo = (objectType)System.Enum.Parse(typeof(objectType), args.Parameter.Trim());
-		objectList[foo] = args.gameObject;
+		var type = (objectType)System.Enum.Parse(typeof(objectType), args.Parameter.Trim());
+		objectList[type] = args.gameObject;
 	}
 
 	public void Event_Select_Back()

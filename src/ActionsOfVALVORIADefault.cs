@@ -166,7 +166,7 @@ public class ActionsOfVALVORIADefault
 				tmp_audioSource.clip = factory.load( element.assetbundle , element.AudioSource );
 			}else{
 				tmp_audioSource.clip = 
-				FactoryPrefab.Load<AudioClip> (VALVORIA.loadprefab.basedirectory + element.name);	
+				FactoryPrefab.Load<AudioClip> (VALVORIA.loadprefab.basedirectory + element.AudioSource);	
 			}
 			if(element.AudioSource_channel != null) {
 				var channel = MyRefretion.parseEnum< AudioSetting.Channel > ( element.AudioSource_channel );

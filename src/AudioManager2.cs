@@ -410,11 +410,13 @@ public class AudioManager2 : SystemBase<AudioManager2>
     private IEnumerator StopAudio(eKind kind, float fadetime = 0.0f)
     {
         Dictionary<AudioObject,float> startVolumes = new Dictionary<AudioObject, float>();
+        Dictionary<AudioObject,AudioClip> startClips = new Dictionary<AudioObject, AudioClip>();
         List<AudioObject> audios  = new List<AudioObject>();
         for (int i = 0; i < GetKindSetting(kind).audioNum; ++i)
         {
             AudioObject audio = GetAudioObject(kind, i);
             audio.mIsForceVolumeChange = true;
+            startClips.Add(audio, audio.mAudioSource.clip);
             if (audio.mAudioSource.clip != null)
             {
                 audios.Add(audio);
@@ -434,7 +436,7 @@ public class AudioManager2 : SystemBase<AudioManager2>
         {
             while (0 < fadetime - ++_timer)
             {
-                foreach (AudioObject s in audios)
+                foreach (AudioObject s in audios.Where(c => c.mAudioSource.clip == startClips[c]))
                 {
                     s.mAudioSource.volume -= startVolumes[s] / fadetime;
                 }
@@ -442,19 +444,24 @@ public class AudioManager2 : SystemBase<AudioManager2>
             }
         }
 
-        foreach (AudioObject s in audios)
+        foreach (AudioObject s in audios.Where(c => c.mAudioSource.clip == startClips[c]))
         {
             s.mAudioSource.volume = 0;
         }
 
+        // A sound requested during the fade keeps playing, and UpdateVolume gives it its volume.
         for (int i = 0; i < GetKindSetting(kind).audioNum; ++i)
         {
             AudioObject audio = GetAudioObject(kind, i);
-            audio.mAudioSource.Stop();
-            audio.mAudioSource.clip = null;
+            if (audio.mAudioSource.clip == startClips[audio])
+            {
+                audio.mAudioSource.Stop();
+                audio.mAudioSource.clip = null;
+            }
             audio.mIsForceVolumeChange = false;
             ResetAudioList(kind);
         }
+        isChangeVolume = true;
     }
 
     public void ReqBGM (string name,bool isLoop = true,string intro = null,string bundle = null) {

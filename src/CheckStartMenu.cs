@@ -227,13 +227,12 @@ public class CheckStartMenu : UIControllBase
 		// updates once it is ordered.
 		if(mIsDisconnectOrder)
 		{
-			// The dialog is opened only on the frame the order first shows up. If another dialog
-			// or a load is active then, no dialog is shown later.
+			// The dialog is opened once, on the first frame with no other dialog or load active.
 			if(mIsDisconnect != mIsDisconnectOrder)
 			{
-				mIsDisconnect = mIsDisconnectOrder;
 				if(DialogController.IsActiveDialog == false && !LoadStreamAccessManager.isLoading())
 				{
+					mIsDisconnect = mIsDisconnectOrder;
 					// The message holds comma-separated title, body and button text, and at least
 					// three parts are needed.
 					string[] txt_settings = Messages.get(
@@ -267,9 +266,9 @@ public class CheckStartMenu : UIControllBase
 		{
 			if(mIsFriendRoomOut != mIsFriendRoomOutOrder)
 			{
-				mIsFriendRoomOut = mIsFriendRoomOutOrder;
 				if(DialogController.IsActiveDialog == false && !LoadStreamAccessManager.isLoading())
 				{
+					mIsFriendRoomOut = mIsFriendRoomOutOrder;
 					string[] txt_settings = Messages.get(
 						LocationEntityBase<Lobby_Coop>.getInstance().transform,
 						"LoadJsons_CoopJoinMatching.roomDestroy"

@@ -42,7 +42,8 @@ public class ChrDefine
 		{ eAttackType.BOMB,          "eff_cm_0002_00" },
 		{ eAttackType.CHEMICAL,      "eff_cm_0003_00" },
 		{ eAttackType.TRAP,          "eff_cm_0004_00" },
-		{ eAttackType.HEAL,          "eff_cm_0005_00" }
+		{ eAttackType.HEAL,          "eff_cm_0005_00" },
+        { eAttackType.WATER,         "eff_cm_0020_00" }
     };
 
     // 攻撃種類別エフェクト（クリティカル時）
@@ -1143,8 +1144,8 @@ public class ChrDefine
     /// <summary>
     /// The numeric values are fixed explicitly, so they can be stored or compared as ints. WATER
     /// has no icon or team-skill range row, and HEAL has no team-skill range row, so those lookups
-    /// throw KeyNotFoundException. WATER does have a critical effect, a sound, a team-skill effect
-    /// and a frame-count row.
+    /// throw KeyNotFoundException. WATER does have an effect, a critical effect, a sound, a
+    /// team-skill effect and a frame-count row.
     /// </summary>
     public enum eAttackType
     {

@@ -232,11 +232,9 @@ public class Room : WSConnect
 		
 		if( roomOut != null && roomOut.vsid != mMyVsid )
 		{
-			removeRoomMember( roomOut.vsid );
-			
-			// Because the member was removed first, destroyRoom cannot find it and passes an empty
-			// RoomMember to onRoomDestroy.
 			destroyRoom( RoomDestroyReason.memberRoomout , roomOut.vsid );
+			
+			removeRoomMember( roomOut.vsid );
 		}
 	}
 	

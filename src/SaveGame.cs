@@ -74,7 +74,7 @@ public class SaveGame
 	public void Store<T>(T myData) where T : class
 	{
 		// Two passes: the data's XML bytes are encrypted with save_key_name, then the EncryptEcc
-		// wrapper holding them is serialized again and written as UTF-8 text.
+		// wrapper holding them, without the key, is serialized again and written as UTF-8 text.
 		lock(serializer)
 		{
 			//シリアライズ
@@ -112,6 +112,7 @@ public class SaveGame
 				return null;
 			}
 			var ecc = serializer.Deserialize<EncryptEcc> (StringToByte(text));
+			ecc.enc_key = save_key_name;
 			myData = serializer.Deserialize<T> (ecc.decode(ecc.data));
 		}
 		cache[typeof(T)] = myData;
@@ -164,6 +165,7 @@ public class EncryptEcc : ISaveEncrypt
 {
 	public EncryptEcc(){}
 	
+	[XmlIgnore]
 	public string enc_key {get;set;}
 	public byte[] data {get;set;}
 

@@ -614,7 +614,7 @@ public class WSNLibWrapper<TDriver, TParser>
 	//証明書情報
 	void onCertificateValidationCheck(object sender, WSCertEventArgs e) {
 		var webSocket = (TDriver)sender;
-		webSocket.isValidCert = true;
+		webSocket.isValidCert = e.Certificate != null && validCertFingerprintList.Contains(e.Certificate.GetCertHashString().ToLower());
 	}
 	
 	//----------------------------------------------

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -93,6 +94,8 @@ namespace Tests
 					Assert.Contains("btn_push_off  toggle=on", screen);
 					Assert.Contains("btn_push_on  toggle=off", screen);
 				}
+				// The saved files hold no encryption key.
+				Assert.DoesNotContain(Directory.GetFiles(folder, "*.xml", SearchOption.AllDirectories), f => File.ReadAllText(f).Contains("enc_key"));
 			}
 		}
 
